@@ -1,0 +1,217 @@
+using RootMotion.FinalIK;
+using UnityEngine;
+using zl;
+
+public class ActorMecha : ActorHandy
+{
+    public float biteDamage = 15f;
+    public Animator animator;
+    private float lastY;
+    private float lastYCheckInterval;
+    private bool onAttackState;
+    private float attackInterval = 1f;
+    private bool attackCharge;
+    public PickupRifle[] mainRockets;
+    public PickupRifle[] handRockets;
+    private CapsuleCollider cc;
+    public GameObject destroyiedParts;
+    public GameObject driverBody;
+    public GameObject explosionRef;
+    public GameObject[] spawnWhenKilled;
+    public MeshColorHelper shield;
+    private bool boot;
+    private bool usingShield = true;
+    private float shieldHealth = 60f;
+    private float shieldOff;
+    private Color cd;
+
+    public override void AwakeZL()
+    {
+        base.AwakeZL();
+        lastY = transform.position.y;
+    }
+
+    public override void StartZL()
+    {
+        base.StartZL();
+        foreach (PickupRifle pr in mainRockets)
+        {
+            pr.GotEquipped(this);
+        }
+        foreach (PickupRifle pr in handRockets)
+        {
+            pr.GotEquipped(this);
+        }
+    }
+
+    public override void UpdateZL()
+    {
+        base.UpdateZL();
+        UpdateShield();
+    }
+
+    public override Vector3 GetCenterPos()
+    {
+        return base.GetCenterPos();
+    }
+
+    public override void SetActorByControl(float xInput, float yInput)
+    {
+        if (!IsAlive())
+            return;
+        Vector3 vector = transform.position;
+        float xx = Mathf.Abs(xInput);
+        float yy = Mathf.Abs(yInput);
+        float zz = xx + yy;
+        base.SetActorByControl(xx, yy);
+        vector.x += xInput;
+        vector.z += yInput;
+        animator.SetFloat("moveX", zz);
+    }
+
+    public override void UpdateActor()
+    {
+        base.UpdateActor();
+        bool isAlive = IsAlive();
+    }
+
+    public override void GetCommandFire(int v, bool c)
+    {
+        if (!IsAlive())
+            return;
+        base.SetActorByControl(0f, 0f);
+        attackCharge = true;
+        onAttackState = true;
+        attackInterval = 2f;
+        for (int j = 0; j < mainRockets.Length; j++)
+        {
+            if (mainRockets[j] != null)
+                mainRockets[j].GetCommandFire(0, (c && v == 0));
+        }
+        for (int j = 0; j < handRockets.Length; j++)
+        {
+            if (handRockets[j] != null)
+                handRockets[j].GetCommandFire(0, (c && v == 1));
+        }
+    }
+
+    public override void UpdateStagger()
+    {
+        base.UpdateStagger();
+        if (OnStaggerState())
+        {
+            for (int j = 0; j < handRockets.Length; j++)
+            {
+                if (handRockets[j] != null)
+                    handRockets[j].GetCommandFire(0, false);
+            }
+            for (int j = 0; j < mainRockets.Length; j++)
+            {
+                if (mainRockets[j] != null)
+                    mainRockets[j].GetCommandFire(0, false);
+            }
+        }
+    }
+
+    public override void AimToPosition(Vector3 targetPos)
+    {
+        for (int j = 0; j < mainRockets.Length; j++)
+        {
+            if (mainRockets[j] != null)
+                mainRockets[j].SetTargetOverride(targetPos);
+        }
+        for (int j = 0; j < handRockets.Length; j++)
+        {
+            if (handRockets[j] != null)
+                handRockets[j].SetTargetOverride(targetPos);
+        }
+    }
+
+    public override void SetSpecialCommand1()
+    {
+    }
+
+    internal void EnableFollowerMode(bool enableIt)
+    {
+        if (!cc)
+            cc = GetComponent<CapsuleCollider>();
+        cc.enabled = !enableIt;
+    }
+
+    private void UpdateShield()
+    {
+        if (!boot)
+        {
+            usingShield = shield != null;
+            if (usingShield)
+            {
+                cd = shield.GetCurrentColor(0);
+                shield.SetDefaultColor(cd);
+            }
+            boot = true;
+        }
+    }
+
+    public override float ApplyDamage(float damage, Vector3 contactPoint, Actor attacker, DamageType damageType = DamageType.Standard, float pushforceratio = 1, bool isArmorPiercing = false)
+    {
+        if (usingShield && damageType == DamageType.Energy)
+        {
+            shieldHealth -= damage;
+            if (shieldHealth <= 0f)
+            {
+                DestroyShield();
+            }
+            else
+            {
+                shield.SetColor(Color.white, 1f);
+            }
+        }
+        return base.ApplyDamage(damage, contactPoint, attacker, damageType, pushforceratio, isArmorPiercing);
+    }
+
+    private void DestroyShield()
+    {
+        damageResistanceStandard = 0f;
+        usingShield = false;
+        shield.gameObject.SetActive(false);
+    }
+
+    public override void Die()
+    {
+        foreach (GameObject spwaned in spawnWhenKilled)
+        {
+            Transform tHelp = transform;
+            if (handRockets[0] != null)
+            {
+                tHelp = handRockets[0].transform;
+            }
+            GameObject parts = Instantiate(spwaned, tHelp.position, tHelp.rotation);
+            parts.name = spwaned.name;
+        }
+        base.Die();
+        if (destroyiedParts)
+        {
+            destroyiedParts.transform.parent = null;
+            destroyiedParts.SetActive(true);
+            Destroy(destroyiedParts, 5f);
+        }
+        for (int j = 0; j < mainRockets.Length; j++)
+        {
+            if (mainRockets[j] != null)
+                mainRockets[j].GetCommandFire(0, false);
+        }
+        for (int j = 0; j < handRockets.Length; j++)
+        {
+            if (handRockets[j] != null)
+                handRockets[j].GetCommandFire(0, false);
+        }
+        driverBody.transform.parent = null;
+        Destroy(driverBody, 5f);
+        FullBodyBipedIK ffbi = driverBody.GetComponent<FullBodyBipedIK>();
+        if (ffbi)
+            ffbi.enabled = false;
+        driverBody.GetComponent<IK_BipedHelper>().EnableRagdoll(true, default);
+        GameObject explosion = Instantiate(explosionRef, transform.position, transform.rotation);
+        Destroy(gameObject);
+    }
+}

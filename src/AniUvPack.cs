@@ -1,0 +1,5 @@
+[System.Serializable]
+public class AniUvPack
+{
+	public int[] frames;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AudioHelper : MonoBehaviour
+{
+    public AudioSource audioSource;
+    public void PlayAudio()
+    {
+        this.audioSource.Play();
+    }
+}

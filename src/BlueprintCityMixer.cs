@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BlueprintCityMixer : Blueprint
+{
+    public int numBlocksForMix = 2;
+    public int blockLenForMix = 10;
+
+    public Blueprint[] blocks;
+    public Blueprint[] connections;
+    public Blueprint[] fidaStops;
+
+    public override StageData[] Build(float money = 0, int level = 0)
+    {
+        List<int> optsIndices = new List<int>();
+        List<Blueprint> finalChoices = new List<Blueprint>();
+
+        for (int i = 0; i < blocks.Length; i++)
+            optsIndices.Add(i);
+
+        bool placeFidaStop = (level == 2 || level == 4) && fidaStops.Length != 0;
+
+        for (int i = 0; i < numBlocksForMix; i++)
+        {
+            int lastIndex = pelderen.Utils.Random(0, optsIndices.Count);
+            finalChoices.Add(blocks[optsIndices[lastIndex]]);
+
+            if (!placeFidaStop)
+            {
+                if (i < numBlocksForMix - 1 && connections.Length != 0)
+                {
+                    int conc = pelderen.Utils.Random(0, connections.Length);
+                    if (connections[conc] != null)
+                        finalChoices.Add(connections[conc]);
+                }
+            }
+            else
+            {
+                finalChoices.Add(fidaStops[pelderen.Utils.Random(0, fidaStops.Length)]);
+                placeFidaStop = false;
+            }
+
+            optsIndices.RemoveAt(lastIndex);
+        }
+
+        finalChoices[0].tilesZ = blockLenForMix;
+        StageData[] rval = finalChoices[0].Build(money, level);
+        int prevLen = rval.Length / 3;
+
+        for (int i = 1; i < finalChoices.Count; i++)
+        {
+            bool isConc = false;
+
+            if (connections.Length != 0)
+            {
+                foreach (Blueprint bp in connections)
+                {
+                    if (bp == finalChoices[i])
+                        isConc = true;
+                }
+            }
+
+            if (!isConc)
+                finalChoices[i].tilesZ = blockLenForMix;
+
+            StageData[] secd = finalChoices[i].Build(money, level);
+            StageData[] mixd = new StageData[rval.Length + secd.Length];
+
+            for (int j = 0; j < rval.Length; j++)
+                mixd[j] = rval[j];
+
+            for (int j = 0; j < secd.Length; j++)
+            {
+                mixd[rval.Length + j] = secd[j];
+
+                if (secd[j] != null)
+                {
+                    secd[j].AddToInitialPos(new Vector3(0, 0, prevLen * StageMotherSystem.tileSize));
+                }
+            }
+
+            rval = mixd;
+            prevLen = rval.Length / 3;
+        }
+
+        return rval;
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+using zl;
+
+[System.Serializable]
+public class BlueprintEpisode : Blueprint
+{
+    public List<Blueprint> stages;
+    public Blueprint bossStage;
+    List<Blueprint> sortedStages = new List<Blueprint>();
+
+    public override StageData[] Build(float money = 0f, int level = 0)
+    {
+        while (stages.Count > 0)
+        {
+            int index = Utils.Random(0, stages.Count);
+            sortedStages.Add(stages[index]);
+            stages.RemoveAt(index);
+        }
+        sortedStages.Add(bossStage);
+
+        level = 0;
+        StageData[] returned = sortedStages[0].Build(money, level);
+        int tileSubSize = returned.Length / 3;
+        for (int i = 1; i < sortedStages.Count; i++)
+        {
+            level++;
+            StageData[] others = sortedStages[i].Build(money, level);
+            StageData[] superSort = new StageData[returned.Length + others.Length];
+            for (int j = 0; j < returned.Length; j++)
+            {
+                superSort[j] = returned[j];
+            }
+            for (int j = 0; j < others.Length; j++)
+            {
+                superSort[returned.Length + j] = others[j];
+                if (others[j] != null)
+                {
+                    others[j].AddToInitialPos(new Vector3(0f, 0f, tileSubSize * StageMotherSystem.tileSize));
+                }
+            }
+            returned = superSort;
+            tileSubSize = returned.Length / 3;
+        }
+
+        return returned;
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class BossBarCaller : MonoBehaviour
+{
+    Actor actor;
+    float di;
+
+    public int bossMusicIndex;
+
+    void Start()
+    {
+        actor = GetComponent<Actor>();
+    }
+
+    void Update()
+    {
+        di -= Time.deltaTime;
+
+        if (di < 0)
+        {
+            di = 1;
+
+            if (actor.health > 0 && Vector3.Distance(actor.transform.position, MainPlayer.instance.transform.position) < 32)
+            {
+                EnemyHealthHud.instance.GetThisBoss(actor);
+                MusicPlayerIngame.PlayBossMusic(bossMusicIndex);
+                enabled = false;
+            }
+        }
+    }
+}

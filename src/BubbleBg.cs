@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BubbleBg : MonoBehaviour
+{
+    private List<RectTransform> bubs = new List<RectTransform>();
+    public GameObject bubbleRef;
+    RectTransform rt;
+
+    void Awake()
+    {
+        rt = GetComponent<RectTransform>();
+
+        for (int i = 0; i < 64; i++)
+        {
+            RectTransform rln = Instantiate(bubbleRef, bubbleRef.transform.position, bubbleRef.transform.rotation, bubbleRef.transform.parent).GetComponent<RectTransform>();
+            bubs.Add(rln);
+
+            Vector2 p = rln.anchoredPosition;
+            p.x = pelderen.Utils.Random(0, rt.sizeDelta.x) - (rt.sizeDelta.x * 0.5f);
+            p.y = pelderen.Utils.Random(0, rt.sizeDelta.y) - (rt.sizeDelta.y * 0.5f);
+            rln.anchoredPosition = p;
+        }
+
+        bubbleRef.SetActive(false);
+    }
+
+    void Update()
+    {
+        foreach (RectTransform rln in bubs)
+        {
+            Vector2 p = rln.anchoredPosition;
+            p.y -= Time.deltaTime * 50;
+
+            if (p.y < rt.sizeDelta.y * -0.5f)
+                p.y += rt.sizeDelta.y;
+
+            rln.anchoredPosition = p;
+        }
+    }
+}

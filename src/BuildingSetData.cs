@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BuildingSetData : MonoBehaviour
+{
+    public StageData sData;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Profiling;
+
+public class CheckpointSelector : MonoBehaviour
+{
+    public InteractableObject resumeButton;
+
+    void OnEnable()
+    {
+    }
+}

@@ -1,0 +1,139 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DeathScreen : MonoBehaviour
+{
+    public TextMeshProUGUI title;
+    public Text description;
+    public TextMeshProUGUI subTitle;
+    public Animator animator;
+    private void Start()
+    {
+    }
+
+    float interval;
+
+    float in2;
+    int changeMoneyCurrent;
+    int depositedCurrent;
+    int profitCurrent;
+    int finalDeposited;
+    float increaseRatio = 1;
+    public TextMeshProUGUI moneyDescription;
+    public TextMeshProUGUI moneyEnd;
+    public float timeAfterCalcComplete = 0.5f;
+    int finalChange;
+    int st;
+    void Update()
+    {
+        interval += Time.deltaTime;
+        string l = "";
+        if(st==0)
+        {
+            changeMoneyCurrent += Mathf.CeilToInt((10 + zl.Utils.Random(0, 50))*increaseRatio);
+            increaseRatio += Time.deltaTime;
+            if (changeMoneyCurrent >= finalChange)
+            {
+                in2 += Time.deltaTime;
+                changeMoneyCurrent = finalChange;
+                if (in2 > timeAfterCalcComplete)
+                {
+                    st = 1;
+                    in2 = 0;
+                    increaseRatio = 1;
+                }
+            }
+            l += "CHANGE MONEY: " + changeMoneyCurrent.ToString();
+        }
+        else if(st==1)
+        {
+            l += "CHANGE MONEY: " + (finalChange).ToString();
+            depositedCurrent += Mathf.CeilToInt((10 + zl.Utils.Random(0, 50))*increaseRatio);
+            increaseRatio += Time.deltaTime;
+            if (depositedCurrent >= finalDeposited)
+            {
+                in2 += Time.deltaTime;
+                depositedCurrent = finalDeposited;
+                if (in2 > timeAfterCalcComplete)
+                {
+                    st = 2;
+                    in2 = 0;
+                    increaseRatio = 1;
+                }
+            }
+            l += "\nDEPOSITED ON MAILBOXES: " + (depositedCurrent).ToString();
+        }
+        else if(st==2)
+        {
+            l += "CHANGE MONEY: " + (finalChange).ToString();
+            l += "\nDEPOSITED ON MAILBOXES: " + finalDeposited.ToString();
+            profitCurrent += Mathf.CeilToInt((10 + zl.Utils.Random(0, 50)) * increaseRatio);
+            increaseRatio += Time.deltaTime;
+            if (profitCurrent >= finalDeposited+finalChange)
+            {
+                in2 += Time.deltaTime;
+                profitCurrent = finalDeposited+finalChange;
+                if(in2>timeAfterCalcComplete)
+                {
+                    in2 = 0;
+                }
+            }
+            moneyEnd.text = "PROFIT: " + profitCurrent.ToString();
+        }
+
+
+        moneyDescription.text = l;
+    }
+
+    public void CallVictoryScreen(string title, string subText, string description)
+    {
+        finalChange = Mathf.RoundToInt(MainPlayer.instance.totalMoney);
+        in2 = 0;
+
+        finalDeposited = MainPlayer.GetDepositedMoney();
+        increaseRatio = 1;
+        changeMoneyCurrent = 0;
+        depositedCurrent = 0;
+        profitCurrent = 0;
+        subText = subText.ToUpper();
+        title = title.ToUpper();
+        animator.SetTrigger("setPlay");
+        this.title.text = title;
+        subTitle.text = subText;
+        this.description.text = description;
+        moneyDescription.text = "";
+        moneyEnd.text = "";
+        interval = 0;
+        st = 0;
+        MainPlayer.ResetMoney();
+    }
+
+    public void CallDeathScreen(string title, string subText, string description, bool overrideMoneyValues)
+    {
+        if (overrideMoneyValues)
+        {
+            finalChange = MainPlayer.GetDeathChangeMoney();
+            finalDeposited = MainPlayer.GetDepositedMoney();
+        }
+        in2 = 0;
+        increaseRatio = 1;
+        changeMoneyCurrent = 0;
+        depositedCurrent = 0;
+        profitCurrent = 0;
+        subText = subText.ToUpper();
+        title = title.ToUpper();
+        animator.SetTrigger("setPlay");
+        this.title.text = title;
+        subTitle.text = subText;
+        this.description.text = description;
+        moneyDescription.text = "";
+        moneyEnd.text = "";
+        interval = 0;
+        st = 0;
+    }
+    public void CloseDeathScreen()
+    {
+        animator.SetTrigger("setOff");
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class DisableAfterTime : MonoBehaviour
+{
+    public Rigidbody rigid;
+    public float randomOnEnableForce;
+    public bool useForwardDirection;
+    public float timeToDisappear = 2;
+    public float timeLeft = 1;
+    public Renderer renderer;
+    float gfukbck;
+
+    private void OnEnable()
+    {
+        timeLeft = timeToDisappear*pan.u.Random(0.5f, 1.5f);
+        if(!useForwardDirection && rigid)
+        rigid.velocity = zl.Utils.RandomVec3(randomOnEnableForce*6);
+    }
+
+    void Update()
+    {
+        timeLeft -= Time.deltaTime;
+        if(timeLeft<0)
+        {
+            gameObject.SetActive(false);
+        }
+
+        if (gfukbck > 0)
+        {
+            gfukbck -= Time.deltaTime;
+            if (gfukbck <= 0)
+            {
+                if (renderer)
+                {
+                    renderer.gameObject.layer = LayerData.DEFAULT;
+                }
+            }
+        }
+    }
+
+    internal void GetNewCartridgeProperties(Vector3 vel, Vector3 ang, bool v)
+    {
+        rigid.velocity = vel;
+        rigid.angularVelocity = ang;
+        if (renderer)
+        {
+            if (v)
+            {
+                renderer.gameObject.layer = LayerData.RENDER_WEP_ONLY;
+                gfukbck = 0.5f;
+            }
+        }
+    }
+}

@@ -1,0 +1,114 @@
+/*
+ * Fills the shared product display from an EshopData. This base is used by both the product page
+ * and the purchase popup. Every UI field is optional, and each is filled only when assigned. The
+ * title and description are looked up by the product object's name. The price comes from the shop
+ * system's discount. The stars are filled from the average of the product's ratings.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EShopProductShowBase : MonoBehaviour
+{
+    public Text productTitle;
+
+    public Text productPrice;
+
+    public Text productDiscountRate;
+
+    public Text productDescription;
+
+    public Image productImage;
+
+    public Image[] ratingStars;
+
+    internal EshopData e;
+
+    internal virtual void GetData(EshopData edata)
+    {
+        e = edata;
+        if ((bool)productTitle)
+        {
+            productTitle.text = StringMap.getText(e.productObject.name);
+        }
+        if ((bool)productPrice)
+        {
+            if (edata.IsOwned())
+            {
+                productPrice.text = "Owned";
+            }
+            else
+            {
+                // The discount percentage is put into the price text only when there is no
+                // separate discount label.
+                productPrice.text = GetPriceText(e.price, productDiscountRate == null);
+            }
+            if ((bool)productDiscountRate)
+            {
+                productDiscountRate.text = "-" + NewShopSystem.instance.GetDiscountRate() + "%";
+            }
+        }
+        if ((bool)productImage)
+        {
+            PickupBase pickup = e.productObject.GetComponent<PickupBase>();
+            // Without an explicit icon, the image falls back to the icon of the product's
+            // PickupBase component.
+            if (e.icon == null)
+            {
+                productImage.sprite = pickup.icon;
+            }
+            else
+            {
+                productImage.sprite = e.icon;
+            }
+        }
+        if ((bool)productDescription)
+        {
+            string text = StringMap.getText(e.productObject.name + "_DESCRIPTION");
+            PickupRifle rifle = e.productObject.GetComponent<PickupRifle>();
+            if ((bool)rifle)
+            {
+                text = text + "\nDamage: " + rifle.bulletDamage;
+            }
+            productDescription.text = text;
+        }
+        float average = 0f;
+        float count = 0f;
+        foreach (EShopRating eShopRating in e.ratings)
+        {
+            average += eShopRating.rating;
+            count += 1f;
+        }
+        average /= count;
+        // Each star is full when its index is below the average and empty when above it. For
+        // example, an average of 3.5 with five stars gives four full stars and one empty one.
+        for (int j = 0; j < ratingStars.Length; j++)
+        {
+            float fillAmount = 0f;
+            if ((float)j < average)
+            {
+                fillAmount = 1f;
+            }
+            else if ((float)j > average)
+            {
+                fillAmount = 0f;
+            }
+            else
+            {
+                float partial = average - (float)j;
+                fillAmount = partial;
+            }
+            ratingStars[j].fillAmount = fillAmount;
+        }
+    }
+
+    public static string GetPriceText(float price, bool showPercentage = false)
+    {
+        string text = "";
+        if (showPercentage)
+        {
+            text = text + "-" + NewShopSystem.instance.GetDiscountRate() + "% ";
+        }
+        // Uses a rich-text size tag to draw a smaller dollar sign before the discounted price.
+        return text + "<size=32>$</size>" + NewShopSystem.instance.GetPriceFor(price);
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class EnableByPlayerData : MonoBehaviour
+{
+    public GameObject target;
+    private bool updateMee;
+    public bool unlockedAtStartup;
+    private static int currentUpdate;
+    int lastUpdate;
+    private void OnEnable()
+    {
+        updateMee = true;
+
+        if (unlockedAtStartup)
+        {
+            CurrentSaveData.AddString(name, "true");
+        }
+    }
+
+    public static void FlagUpdate()
+    {
+        currentUpdate++;
+    }
+
+    void Update()
+    {
+        if(lastUpdate != currentUpdate)
+        {
+            lastUpdate = currentUpdate;
+            updateMee = true;
+        }
+
+        if (updateMee && MainCore.instance)
+        {
+            UpdateCheck();
+            updateMee = false;
+        }
+    }
+
+    public virtual void UpdateCheck()
+    {
+        if (MainCore.AllCheat())
+            return;
+        bool l = CurrentSaveData.GetString(name, "") != "";
+        transform.GetChild(0).gameObject.SetActive(l);
+    }
+}

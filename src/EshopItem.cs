@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EshopItem : EShopProductShowBase
+{
+    internal GameObject openedWindow;
+    override internal void GetData(EshopData eShopSaleDataComponent)
+    {
+        base.GetData(eShopSaleDataComponent);
+        openedWindow = null;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FollowTransform : MonoBehaviour
+{
+    public Transform transformToFollow;
+
+    void LateUpdate()
+    {
+        transform.position = transformToFollow.position;
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class GrenadePickupBehaviour : MonoBehaviour
+{
+    PickupBase p;
+    public GameObject g;
+    public float ticksToExplode = 3;
+    bool pinIsOn = true;
+
+    public bool IgniteOnThrow = true;
+    private void Awake()
+    {
+        p = GetComponent<PickupBase>();
+        p.OnDestroyEvent += new PickupBase.GeneralMethod(OnDestroyThis);
+        p.OnThrown += new PickupBase.GeneralMethod(OnThrown);
+    }
+
+    private void OnThrown()
+    {
+        if (IgniteOnThrow)
+        {
+            pinIsOn = false;
+        }
+    }
+
+    private void Update()
+    {
+        if (pinIsOn == false)
+        {
+            ticksToExplode -= Time.deltaTime;
+            if (ticksToExplode <= 0)
+            {
+                p.ApplyDamage(p.health + 1, false);
+            }
+        }
+    }
+
+    private void OnDestroyThis()
+    {
+        Instantiate(g, transform.position + Vector3.up * 0.2f, transform.rotation);
+        Explosion explosion = g.GetComponent<Explosion>();
+        if(explosion)
+        {
+            explosion.owner = p.lastOwner;
+            if (p.touchedByPlayer)
+                explosion.SetAsTouchedByPlayer();
+        }
+        Destroy(this.gameObject);
+    }
+}

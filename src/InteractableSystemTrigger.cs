@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class InteractableSystemTrigger : MonoBehaviour
+{
+	public InteractableSystem systemToTrigger;
+
+	public void PressIt()
+	{
+		systemToTrigger.EnterToInteract();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class JellyfishEyes : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public class MusicPlayer : MonoBehaviour
+{
+    public string ingameMusicFolder;
+    public AudioSource musicPlayer;
+
+    List<FileInfo> selection;
+    int currentTrack;
+    int finishedCount;
+
+    float timePlaying;
+
+    private void OnEnable()
+    {
+    }
+
+    IEnumerator LoadBackgroundMusic(FileInfo musicFile)
+    {
+        Debug.Log("Play music?: " + musicFile.Name);
+        if (musicFile.Name.Contains("meta"))
+        {
+            yield break;
+        }
+
+        Debug.Log("Play music!: " + musicFile.Name);
+        string f = musicFile.FullName.ToString();
+        string filePath = string.Format("file://{0}", f);
+        using (WWW www = new WWW(filePath))
+        {
+            yield return www;
+
+            musicPlayer.clip = www.GetAudioClip(false, false);
+        }
+        musicPlayer.Play();
+    }
+
+    private void Update()
+    {
+        
+    }
+
+    private void SongFinished()
+    {
+        Debug.Log("sound seek time: " + musicPlayer.timeSamples + " total " + musicPlayer.clip.samples );
+        currentTrack++;
+        finishedCount = 0;
+        timePlaying = 0;
+
+        if (currentTrack >= selection.Count)
+        {
+            currentTrack = 0;
+        }
+        var newfile = selection[currentTrack];
+        StartCoroutine("LoadBackgroundMusic", newfile);
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class PK_Magazine : PickupBase{
+    private bool trigger1IsOn;
+    private bool trigger2IsOn;
+    private float killme;
+
+    public Animator[] animatorPages;
+    private int currentPage;
+    public override void GetCommandFire(int v, bool b) {
+        if (v == 0) {
+            trigger1IsOn = b;
+        }
+        if (v == 1) {
+            trigger2IsOn = b;
+        }
+    }
+
+    public override void UpdateZL() {
+        base.UpdateZL();
+        killme -= Time.deltaTime;
+        IsEquipped();
+        if (owner && owner.isMainPlayer) {
+            if (killme < 0) {
+                if (trigger1IsOn) {
+                    killme = 0.5f;
+                    GoToNextPage(true);
+                    
+                }
+                else if (trigger2IsOn) {
+                    killme = 0.5f;
+                    GoToNextPage(false);
+                    
+                }
+            }
+        }
+        trigger1IsOn = false;
+    }
+
+    void GoToNextPage(bool v) {
+        if (v) {
+            if (currentPage < animatorPages.Length) {
+                animatorPages[currentPage].SetTrigger("OpenPage");
+                currentPage++;
+            }
+        }
+        else {
+            if(currentPage > 0) {
+                currentPage--;
+                animatorPages[currentPage].SetTrigger("ClosePage");
+            }
+        }
+        for(int i = 0; i < animatorPages.Length; i++) {
+            float dis = 0;
+            if (i < currentPage) {
+                dis = currentPage - i;
+            }
+            else if(i > currentPage) {
+                dis = i - currentPage;
+            }
+            animatorPages[i].transform.localPosition = -animatorPages[i].transform.up * (dis * 0.01f);
+        }
+    }
+}

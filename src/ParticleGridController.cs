@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ParticleGridController : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

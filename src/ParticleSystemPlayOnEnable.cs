@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ParticleSystemPlayOnEnable : MonoBehaviour
+{
+    void OnEnable()
+    {
+        GetComponent<ParticleSystem>().Play();
+    }
+}

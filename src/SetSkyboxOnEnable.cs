@@ -1,0 +1,17 @@
+/*
+ * On enable, replaces the scene skybox if a material is assigned.
+ */
+using UnityEngine;
+
+public class SetSkyboxOnEnable : MonoBehaviour
+{
+	public Material skyboxToSet;
+
+	private void OnEnable()
+	{
+		if ((bool)skyboxToSet)
+		{
+			RenderSettings.skybox = skyboxToSet;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UpgradesPool : MonoBehaviour
+{
+	public UpgradeBase[] upgrades;
+}

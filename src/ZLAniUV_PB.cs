@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class ZLAniUV_PB : ZLAni
+{
+	private Renderer _renderer;
+
+	private MaterialPropertyBlock _propBlock;
+
+	public int tilesX;
+
+	public int tilesY;
+
+	public AniUvPack[] packs;
+
+	private Vector4 coffset = new Vector4(1f, 1f, 0f, 0f);
+
+	private void Awake()
+	{
+		_propBlock = new MaterialPropertyBlock();
+		_renderer = GetComponent<Renderer>();
+		framesList = packs[zl.Utils.Random(0, packs.Length)].frames;
+		if (!onPlay)
+		{
+			NextFrame();
+		}
+	}
+
+	public override void NextFrame()
+	{
+		base.NextFrame();
+		int num = framesList[currentFrame] % tilesX;
+		int num2 = framesList[currentFrame] / tilesX;
+		_propBlock.SetVector("_MainTex_ST", new Vector4(1f, 1f, (float)num * (1f / (float)tilesX), (float)num2 * (1f / (float)tilesY)));
+		_renderer.SetPropertyBlock(_propBlock);
+	}
+}
