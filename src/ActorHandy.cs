@@ -126,7 +126,7 @@ public class ActorHandy : ActorCCB
     public void SetTriggerMain(bool pressed)
     {
         if (equippedPickup != null)
-            equippedPickup.SetTriggerMain(pressed);
+            equippedPickup.GetCommandFire(0, pressed);
     }
 
     internal int RefreshFlag()

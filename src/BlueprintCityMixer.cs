@@ -22,21 +22,21 @@ public class BlueprintCityMixer : Blueprint
 
         for (int i = 0; i < numBlocksForMix; i++)
         {
-            int lastIndex = pelderen.Utils.Random(0, optsIndices.Count);
+            int lastIndex = zl.Utils.Random(0, optsIndices.Count);
             finalChoices.Add(blocks[optsIndices[lastIndex]]);
 
             if (!placeFidaStop)
             {
                 if (i < numBlocksForMix - 1 && connections.Length != 0)
                 {
-                    int conc = pelderen.Utils.Random(0, connections.Length);
+                    int conc = zl.Utils.Random(0, connections.Length);
                     if (connections[conc] != null)
                         finalChoices.Add(connections[conc]);
                 }
             }
             else
             {
-                finalChoices.Add(fidaStops[pelderen.Utils.Random(0, fidaStops.Length)]);
+                finalChoices.Add(fidaStops[zl.Utils.Random(0, fidaStops.Length)]);
                 placeFidaStop = false;
             }
 

@@ -17,8 +17,8 @@ public class BubbleBg : MonoBehaviour
             bubs.Add(rln);
 
             Vector2 p = rln.anchoredPosition;
-            p.x = pelderen.Utils.Random(0, rt.sizeDelta.x) - (rt.sizeDelta.x * 0.5f);
-            p.y = pelderen.Utils.Random(0, rt.sizeDelta.y) - (rt.sizeDelta.y * 0.5f);
+            p.x = zl.Utils.Random(0, rt.sizeDelta.x) - (rt.sizeDelta.x * 0.5f);
+            p.y = zl.Utils.Random(0, rt.sizeDelta.y) - (rt.sizeDelta.y * 0.5f);
             rln.anchoredPosition = p;
         }
 

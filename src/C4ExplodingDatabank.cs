@@ -18,7 +18,7 @@ public class C4ExplodingDatabank : MonoBehaviour
 
         if(interv<0)
         {
-            interv = pelderen.Utils.Random(0.1f, 0.5f);
+            interv = zl.Utils.Random(0.1f, 0.5f);
             assound.PlayOneShot(assound.clip, MainCore.instance.volumeSound);
             GameCamera.ExplosionHappenedAt(transform.position, 20);
         }

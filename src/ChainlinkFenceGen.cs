@@ -35,7 +35,7 @@ public class ChainlinkFenceGen : MonoBehaviour
 
         float maxDist = Vector3.Distance(hits[0], hits[1]);
 
-        float ran = pelderen.Utils.Random(0, 1) * (maxDist - 1.2f);
+        float ran = zl.Utils.Random(0f, 1f) * (maxDist - 1.2f);
 
         door.transform.position = hits[0] - transform.right * (ran + 0.075f);
 

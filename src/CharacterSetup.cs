@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using pelderen;
+using zl;
 
 public class CharacterSetup
 {
@@ -12,7 +12,8 @@ public class CharacterSetup
    Military,
    Raider,
    Demon,
-   Alien
+   Alien,
+   Pickup
  }
 
  public enum ElementCategory

@@ -57,7 +57,7 @@ public class Controller : MonoBehaviour
     if(lwftimer > 0f){
      return false;
     }
-    lwftimer = pelderen.Utils.Random(0.125f,0.65f);
+    lwftimer = zl.Utils.Random(0.125f,0.65f);
     
     if(characterSystem.LookForInterest(this, out target, viewDistance)){
      return true;
@@ -71,7 +71,7 @@ public class Controller : MonoBehaviour
     if(lwfetimer > 0f){
      return false;
     }
-    lwfetimer = pelderen.Utils.Random(0.25f,0.75f);
+    lwfetimer = zl.Utils.Random(0.25f,0.75f);
     
     ElementPart e;
     if(characterSystem.LookForElements(this, out e, viewDistance)){

@@ -1,5 +1,5 @@
 using UnityEngine;
-using pelderen;
+using zl;
 
 public class Controller_Mecha : Controller_BaseEnemy
 {

@@ -368,7 +368,7 @@ public class Controller_Player : Controller
 								// Killed by player kick
 								if (rchact.controller != null)
 								{
-									if (rchact.controller.characterCategory != CharacterSetup.ElementCategory.Pickup)
+									if (rchact.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
 									{
 										wasKillHit = true;
 									}
@@ -400,7 +400,7 @@ public class Controller_Player : Controller
 									// Killed by player kick
 									if (rchact.controller != null)
 									{
-										if (rchact.controller.characterCategory != CharacterSetup.ElementCategory.Pickup)
+										if (rchact.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
 										{
 											wasKillHit = true;
 										}

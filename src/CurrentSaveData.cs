@@ -10,7 +10,6 @@ using UnityEngine;
 
 using pan;
 
-using static pan.AppLog;
 
 public class CurrentSaveData
 {
@@ -47,7 +46,7 @@ public class CurrentSaveData
         return currentData.GetString(attribute, standardValue);
     }
 
-    internal static int GetInt(string key, int v)
+    internal static int GetInt(string key, int v = 0)
     {
         return currentData.GetInt(key, v);
     }

@@ -38,13 +38,13 @@ public class EndBattleScript_A : MonoBehaviour
             CurrentSaveData.AddString(playerDataKeyToUnlock, "ok");
             triggeredEnding = true;
             // The player stays invincible until FlagPortalBreached is called.
-            MainPlayer.SetInvencible(f: true);
+            MainPlayer.SetInvencible(true);
             afterBossAnimation.enabled = true;
         }
     }
 
     public void FlagPortalBreached()
     {
-        MainPlayer.SetInvencible(f: false);
+        MainPlayer.SetInvencible(false);
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zu;
 using System.Collections.Generic;
 
 public class ExplosionNuke : Explosion

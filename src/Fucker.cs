@@ -1,5 +1,4 @@
 using UnityEngine;
-using zu;
 
 public class Fucker : JustBreakable
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zu;
 using TMPro;
 using UnityEngine.UI;
 

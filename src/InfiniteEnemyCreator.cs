@@ -1,7 +1,6 @@
 using UnityEngine;
 using zl;
 using System.Collections.Generic;
-using zu;
 
 public class InfiniteEnemyCreator : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using zl;
-using zu;
 
 public class Interact_OpenDoor : MonoBehaviour
 {

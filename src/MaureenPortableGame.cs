@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using zl;
-using Assets.Scripts.GameState;
 
 public class MaureenPortableGame : FirearmComponent
 {

@@ -17,6 +17,7 @@ public class PickupBase : Actor
         Pistol,
         RocketLauncher,
         Minigun,
+        SwordMachete,
     }
     public enum StackCategory
     {

@@ -10,7 +10,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using ff_libs;
 using InControl;
 using RootMotion;
 using RootMotion.Dynamics;

@@ -8,7 +8,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
-using static pan.AppLog;
 
 public class SaveDataHelper : SDF_Parent {
 

@@ -10,7 +10,6 @@ using pan;
 using System.Text;
 using System.Security.Cryptography;
 
-using static pan.AppLog;
 /// <summary>
 /// This Singleton should be used for creating a valid save file.
 /// How to use: Simple create a script in which you want to save an object. Use SaveManager.Instance.AddString("key","value") to save & use SaveManager.Instance.GetString("key","standardvalue") to load a schan.

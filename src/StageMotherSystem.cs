@@ -610,7 +610,7 @@ public class StageData {
 
     int GetRatingScore(MainCore.Rating r)
     {
-        if (r == MainCore.Rating.Kid) {
+        if (r == MainCore.Rating.Everyone) {
             return 0;
         }
         if (r == MainCore.Rating.Teen) {
@@ -700,7 +700,7 @@ public class BoundsCoord {
     public Vector3 bounds = new Vector2();
     Vector3 globalPos = Vector3.zero;
 
-    public BoundsCoord(BoundsCoord r, Vector3 pos)
+    public BoundsCoord(BoundsCoord r, Vector3 pos = default)
     {
         position = (r.position) + pos;
         bounds = r.bounds;

@@ -215,7 +215,7 @@ public class UI_Input : BaseWindowUI
 
 	internal bool BindIsNotAvailable(BindingSource binding)
 	{
-		PlayerAction[] nonCustomizableActions = PlayerSystem.player.nonCustomizableActions;
+		PlayerAction[] nonCustomizableActions = PlayerSystem.player.nonCustomizableActions.ToArray();
 		foreach (PlayerAction playerAction in nonCustomizableActions)
 		{
 			foreach (BindingSource binding2 in playerAction.Bindings)

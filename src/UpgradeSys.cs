@@ -36,7 +36,7 @@ public class UpgradeSys : MonoBehaviour
 			MainPlayer.instance.actor.ShowMessage("GOT AMMO BACKPACK", true);
 			break;
 		case UpgradeBase.UpgradeType.AtomicHealth:
-			MainPlayer.instance.actor.GetPickupHealth(50, showMessage: true);
+			MainPlayer.instance.actor.GetPickupHealth(50, atomicHealth: true);
 			MainPlayer.instance.actor.ShowMessage("GOT EXTRA HEALTH", true);
 			break;
 		case UpgradeBase.UpgradeType.BatWings:
@@ -44,11 +44,11 @@ public class UpgradeSys : MonoBehaviour
 			MainPlayer.instance.actor.ShowMessage("GOT BAT WINGS", true);
 			break;
 		case UpgradeBase.UpgradeType.HealthRefill:
-			MainPlayer.instance.actor.GetPickupHealth(200, showMessage: true);
+			MainPlayer.instance.actor.GetPickupHealth(200, atomicHealth: true);
 			MainPlayer.instance.actor.ShowMessage("GOT HEALTH REFILL", true);
 			break;
 		case UpgradeBase.UpgradeType.Teleporter:
-			MainPlayer.instance.actor.GetPickupHealth(200, showMessage: true);
+			MainPlayer.instance.actor.GetPickupHealth(200, atomicHealth: true);
 			MainPlayer.instance.actor.ShowMessage("GOT HEALTH REFILL", true);
 			break;
 		case UpgradeBase.UpgradeType.WeaponArmorPiercing:

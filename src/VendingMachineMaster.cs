@@ -62,7 +62,7 @@ public class VendingMachineMaster : MonoBehaviour
 		{
 			if (!(upgradeName != upgradeData.upgradeType.ToString()))
 			{
-				int totalMoney = MainPlayer.instance.totalMoney;
+				float totalMoney = MainPlayer.instance.totalMoney;
 				if ((float)upgradeData.price <= (float)totalMoney && UpgradeBase.IsApplicable(upgradeData.upgradeType, showReason: true))
 				{
 					MainPlayer.TakeMoneyNow(upgradeData.price, "Purchased Upgrade");

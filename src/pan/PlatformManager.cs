@@ -66,6 +66,7 @@ namespace pan
 
             if (currentPlatform == null)
             {
+                gameObject.AddComponent<SteamManager>();
                 currentPlatform = new PlatformSteam();
                 SetCurrentInputAs(InputModes.Keyboard);
 
