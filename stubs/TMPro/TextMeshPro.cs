@@ -1,16 +1,7 @@
-// Stands in for TextMeshPro's TMPro.TextMeshPro (world-space text component): keeps the text set on it.
-using UnityEngine.UI;
-
+// Stands in for TextMeshPro's TMPro.TextMeshPro (world-space text component).
 namespace TMPro
 {
-    public class TextMeshPro : MaskableGraphic
+    public class TextMeshPro : TMP_Text
     {
-        string m_text = "";
-
-        public string text
-        {
-            get { return m_text; }
-            set { m_text = value; }
-        }
     }
 }

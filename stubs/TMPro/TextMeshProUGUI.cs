@@ -1,16 +1,7 @@
-// Stands in for TextMeshPro's TMPro.TextMeshProUGUI (UI text component): keeps the text set on it.
-using UnityEngine.UI;
-
+// Stands in for TextMeshPro's TMPro.TextMeshProUGUI (UI text component).
 namespace TMPro
 {
-    public class TextMeshProUGUI : MaskableGraphic
+    public class TextMeshProUGUI : TMP_Text
     {
-        string m_text = "";
-
-        public string text
-        {
-            get { return m_text; }
-            set { m_text = value; }
-        }
     }
 }
