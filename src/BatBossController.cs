@@ -297,7 +297,6 @@ public class BatBossController : Controller_BaseEnemy
 
     void CreateNewBat()
     {
-        batsToCreateLeft--;
         GameObject g = Instantiate(batRef);
 
         ActorBat newBat = g.GetComponent<ActorBat>();

@@ -272,7 +272,7 @@ public class CharacterSetup
  {
   RaycastHit r;
 
-  if (Physics.Raycast(hunter.GetCenterPos(), prey.GetCenterPos() - hunter.GetCenterPos(), out r,
+  if (Physics.Raycast(hunter.GetCenterPos(), prey.GetCenterPos() - hunter.GetCenterPos(), out r, viewDistance,
    (int) LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
@@ -290,7 +290,7 @@ public class CharacterSetup
  {
   RaycastHit r;
 
-  if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.GetCenterPos() - hunter.actor.GetCenterPos(), out r,
+  if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.GetCenterPos() - hunter.actor.GetCenterPos(), out r, viewDistance,
    (int) LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
@@ -308,7 +308,7 @@ public class CharacterSetup
  {
   RaycastHit r;
 
-  if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.actor.GetCenterPos() - hunter.actor.GetCenterPos(), out r,
+  if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.actor.GetCenterPos() - hunter.actor.GetCenterPos(), out r, viewDistance,
    (int) LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
@@ -327,7 +327,7 @@ public class CharacterSetup
   RaycastHit r;
 		
 			Vector3 pos = hunter.actor.GetCenterPos();
-  if (Physics.Raycast(pos, prey.GetActor().GetCenterPos() - pos, out r,
+  if (Physics.Raycast(pos, prey.GetActor().GetCenterPos() - pos, out r, viewDistance,
    (int) LayerData.DefaultHitableLayers()))
   {
    if (r.collider.attachedRigidbody != null)

@@ -76,7 +76,7 @@ public class Controller_Mecha : Controller_BaseEnemy
 
         this.targetDistance = Vector3.Distance(actor.GetCenterPos(), target.GetCenterPos());
 
-        if ((usesAltFire && targetDistance > attackRange + 12) || TargetIsNotVisible())
+        if (attackType == 0 && ((usesAltFire && targetDistance > attackRange + 12) || TargetIsNotVisible()))
         {
             InitAlternativeAttack();
             return false;

@@ -26,7 +26,7 @@ public class DropItemOnDeath : MonoBehaviour
 				if (dropPool.Length > 0)
 				{
 					int choice = zl.Utils.Random(0, dropPool.Length);
-					int trueNUm = zl.Utils.Random(1, numDrops);
+					int trueNUm = zl.Utils.Random(1, numDrops + 1);
 					for (int i = 0; i < trueNUm; i++)
 					{
 						GameObject go = Instantiate(dropPool[choice], transform.position + Vector3.up, transform.rotation, transform.parent) as GameObject;

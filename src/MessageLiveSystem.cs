@@ -22,7 +22,8 @@ public class MessageLiveSystem : MonoBehaviour
 
     public static void ShowMessage(MessageLive mess)
     {
-        instance.currMess.Contains(mess);
+        if (instance.currMess.Contains(mess))
+            return;
 
         mess.CreateGameObject(instance.messageRef, instance);
 

@@ -20,7 +20,7 @@ public class MessageSystem : MonoBehaviour
 
     void ShowMessage()
     {
-        if (cIndex >= len)
+        if (cIndex > len)
         {
             ThisChatIsFinished();
             return;

@@ -25,6 +25,9 @@ public class Piramid_Chapter2_New : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        tome -= Time.deltaTime;
+        if (state == 0 && !chapter2Animator.GetCurrentAnimatorStateInfo(0).IsName("CHAT_INTRO") && tome < 0)
+            state = 1;
     }
 
     /// <summary>
