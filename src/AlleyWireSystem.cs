@@ -12,9 +12,10 @@ public class AlleyWireSystem : MonoBehaviour {
 	private AlleyWireSystem other;
 	private LineRenderer lr;
     private void OnEnable() {
+        wires.Add(this);
 	}
     private void Start() {
-
+        CheckWires();
     }
 
     private void CheckWires() {
@@ -80,6 +81,6 @@ public class AlleyWireSystem : MonoBehaviour {
 
     private void OnDisable()
     {
-        
+        wires.Remove(this);
     }
 }

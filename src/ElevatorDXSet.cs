@@ -79,9 +79,7 @@ public class ElevatorDXSet : MonoBehaviour
         {
             currentLerp -= Time.deltaTime * speed * 0.5f;
         }
-        // The events fire on any frame where the lerp sits at or past 1, or at or below 0 while a
-        // move is active.
-        if ((isMoving && currentLerp <= 0f) || currentLerp >= 1f)
+        if (isMoving && (currentLerp <= 0f || currentLerp >= 1f))
         {
             for (int i = 0; i < elevatorArriveEvents.Length; i++)
             {
@@ -90,7 +88,7 @@ public class ElevatorDXSet : MonoBehaviour
             isMoving = false;
         }
         currentLerp = Mathf.Clamp01(currentLerp);
-        elevatorPlatform.position = Vector3.Lerp(elevatorPositions[lastIndex].position, elevatorPositions[currentIndex].position, currentLerp);
-        elevatorPlatform.rotation = Quaternion.Lerp(elevatorPositions[lastIndex].rotation, elevatorPositions[currentIndex].rotation, currentLerp);
+        elevatorPlatform.position = Vector3.Lerp(elevatorPositions[Mathf.Min(lastIndex, currentIndex)].position, elevatorPositions[Mathf.Max(lastIndex, currentIndex)].position, currentLerp);
+        elevatorPlatform.rotation = Quaternion.Lerp(elevatorPositions[Mathf.Min(lastIndex, currentIndex)].rotation, elevatorPositions[Mathf.Max(lastIndex, currentIndex)].rotation, currentLerp);
     }
 }

@@ -66,7 +66,7 @@ public class ElevatorSet : MonoBehaviour
         {
             currentLerp -= Time.deltaTime * speed * 0.5f;
         }
-        if ((isMoving && currentLerp <= 0f) || currentLerp >= 1f)
+        if (isMoving && (currentLerp <= 0f || currentLerp >= 1f))
         {
             for (int i = 0; i < elevatorArriveEvents.Length; i++)
             {

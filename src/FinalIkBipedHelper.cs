@@ -37,7 +37,7 @@ public class FinalIkBipedHelper : MonoBehaviour
             testHandPoser.Disable();
         }
 
-        if(rightHandTarget!=null)
+        if(rightHandPoser!=null)
         {
             rightHandPoser.Disable();
         }
@@ -117,7 +117,7 @@ public class FinalIkBipedHelper : MonoBehaviour
             Quaternion rightHandRotation = rightHandTarget.transform.rotation;
 
             Vector3 leftHandPos = leftHandTarget.transform.position;
-            Quaternion leftHandRotation = rightHandTarget.transform.rotation;
+            Quaternion leftHandRotation = leftHandTarget.transform.rotation;
 
             onHandsItem.transform.position = oldFUCK;
             onHandsItem.transform.rotation = quatOld;

@@ -16,6 +16,9 @@ public class MusicPlayer : MonoBehaviour
 
     private void OnEnable()
     {
+        selection = new List<FileInfo>(new DirectoryInfo(Path.Combine(Application.dataPath, ingameMusicFolder)).GetFiles());
+        currentTrack = 0;
+        StartCoroutine("LoadBackgroundMusic", selection[currentTrack]);
     }
 
     IEnumerator LoadBackgroundMusic(FileInfo musicFile)
@@ -40,7 +43,12 @@ public class MusicPlayer : MonoBehaviour
 
     private void Update()
     {
-        
+        // A song counts as finished once the source has stayed stopped for a few frames after its first second.
+        timePlaying += Time.deltaTime;
+        if (!musicPlayer.isPlaying && timePlaying > 1f && ++finishedCount > 3)
+        {
+            SongFinished();
+        }
     }
 
     private void SongFinished()

@@ -10,7 +10,7 @@ public class RandomizeAudioClipOnEnable : MonoBehaviour
     void OnEnable()
     {
         AudioSource sauce = GetComponent<AudioSource>();
-        sauce.clip = clips[zl.Utils.Random(0,clips.Length-1)];
+        sauce.clip = clips[zl.Utils.Random(0,clips.Length)];
         sauce.Play();
     }
 }

@@ -32,9 +32,13 @@ public class WeatherSystem : MonoBehaviour
 		}
 	}
 
-	private void OnEnabled()
+	private void OnEnable()
 	{
-		ApplyCurrentWeather();
+		preciptationManager = PrecipitationManager.instance;
+		if ((bool)preciptationManager)
+		{
+			ApplyCurrentWeather();
+		}
 	}
 
 	private void OnDisable()

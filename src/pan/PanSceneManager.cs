@@ -22,7 +22,8 @@ namespace pan
 
         public static void LoadScene(string sceneNameToLoad)
         {
-            SceneIsLoaded(sceneNameToLoad);
+            if (SceneIsLoaded(sceneNameToLoad))
+                return;
             instance.AddOrder(new SM_Order(sceneNameToLoad, true));
         }
 

@@ -96,5 +96,14 @@ namespace pan
 
             statChanged = true;
         }
+
+        public override void UpdateStat(StatData sd)
+        {
+            if (SteamManager.fakeSteamInit)
+                return;
+
+            SteamUserStats.SetStat(sd.steamStatID, sd.currentQuantity);
+            statChanged = true;
+        }
     }
 }
