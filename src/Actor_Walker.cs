@@ -275,7 +275,7 @@ public class Actor_Walker : ActorHandy {
 	// Used to lazy fix triangulation of aiming and placement of arm, maybe build a function that ensures they look at each other, better method than this.
 	public void ApplyCurrentRotation () {
 		Vector3 rotEuler = transform.rotation.eulerAngles;
-		mouseLook.x = -rotEuler.y;
+		mouseLook.x = rotEuler.y;
 	}
 
 	public void UpdateRotation() {
