@@ -333,7 +333,7 @@ public class Actor : ObjectZL {
 
     internal void ReceiveFireDamage(float fixedDamage, Vector3 position, Actor owner) {
         fireDamageOwner = owner;
-        fireDamage = Mathf.Ceil(fireDamage * 0.5f);
+        fireDamage = Mathf.Ceil(fixedDamage * 0.5f);
         fireDamage = Mathf.Clamp(fireDamage,1,fireDamage);
         fireTimeLeft = fixedDamage * 0.5f;
         isOnFire = true;

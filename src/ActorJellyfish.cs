@@ -174,7 +174,7 @@ public class ActorJellyfish : ActorCCB
             if (health-damage < startingHealth * 0.5f)
                 ExplodeItsShell();
         }
-        return base.ApplyFixedDamage(damage, contactPoint, attacker, damageType);
+        return base.ApplyFixedDamage(damage, contactPoint, attacker, damageType, useArmorPiercing);
     }
 
     private void ExplodeItsShell()

@@ -268,12 +268,6 @@ public class Bullet : Actor
             float distancePerFrame = Time.deltaTime * speed;
             transform.position = currentPos + transform.forward * distancePerFrame;
         }
-        lifeTime -= Time.deltaTime;
-        if (lifeTime < 0f)
-        {
-            Destroy(this.gameObject);
-            OnBulletHit?.Invoke();
-        }
     }
 
     internal void SetArcToTargetPos(Vector3 vector3)

@@ -73,6 +73,7 @@ public class FirearmComponent : MonoBehaviour
 
     public virtual void UpdateWeapon()
     {
+        targetFramesLifetime--;
         if (!trigger1IsOn)
         {
             dogIsReady = true;
@@ -220,9 +221,9 @@ public class FirearmComponent : MonoBehaviour
             bullettest.SetTruePhysics(pos, dir);
         }
 
-        owner.GetBulletFiredJustBecause(bullettest);
+        if (owner) owner.GetBulletFiredJustBecause(bullettest);
 
-        cols = owner.GetColliders();
+        if (owner) cols = owner.GetColliders();
         bullettest.IgnoreCollisionsFrom(cols, null);
 
         SoundSpaceSim.RegisterSound(transform.position, 16);

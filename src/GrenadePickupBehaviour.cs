@@ -37,8 +37,8 @@ public class GrenadePickupBehaviour : MonoBehaviour
 
     private void OnDestroyThis()
     {
-        Instantiate(g, transform.position + Vector3.up * 0.2f, transform.rotation);
-        Explosion explosion = g.GetComponent<Explosion>();
+        GameObject spawned = Instantiate(g, transform.position + Vector3.up * 0.2f, transform.rotation);
+        Explosion explosion = spawned.GetComponent<Explosion>();
         if(explosion)
         {
             explosion.owner = p.lastOwner;

@@ -1,0 +1,207 @@
+// Jobs 15-17: firearms, melee and throwables, projectiles and damage, through the player's triggers and the engine's hit messages.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WeaponTests : GameTest
+{
+    ActorCC player;
+
+    void Start()
+    {
+        Rig.World();
+        player = Rig.Player();
+        Engine.Step();
+    }
+
+    void Hold(PickupBase weapon)
+    {
+        player.CollectAndEquipAtOnce(weapon);
+        Run(0.4f);
+    }
+
+    static Bullet Shot(GameObject prefab, Actor owner, Vector3 at)
+    {
+        var b = Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<Bullet>();
+        b.SetOwner(owner);
+        return b;
+    }
+
+    [Fact]
+    public void FiringARifleUsesAmmoAndSpawnsABulletOwnedByThePlayer()
+    {
+        Start();
+        var pistol = Rig.Weapon<PickupRifle>("Pistol");
+        Hold(pistol);
+        int ammo = player.HasAmmo(Element.ammoLittle);
+
+        Input.SetKey(KeyCode.Mouse0, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Mouse0, false);
+
+        var bullet = Object.FindObjectsOfType<Bullet>().Single();
+        Assert.Same(player, bullet.owner);
+        Assert.Equal(5f, bullet.fixedDamage);
+        Assert.Equal(ammo - 1, player.HasAmmo(Element.ammoLittle));
+        Vector3 at = bullet.transform.position;
+        Engine.Step();
+        Assert.True(Vector3.Distance(at, bullet.transform.position) > 1f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AltFireComponentShootsAlongItsMuzzleOnceAnOldAimOverrideHasRunOut()
+    {
+        Start();
+        var launcher = Rig.Weapon<PickupRifle>("Launcher");
+        var fc = Rig.Child(launcher.gameObject, "AltFire").AddComponent<FirearmComponent>();
+        fc.bullet = Rig.BulletPrefab();
+        fc.muzzleTransform = new[] { launcher.muzzleTransform[0] };
+        fc.aniHelperOnFire = new AniHelper[0];
+        fc.precisionDefcit = 0;
+        launcher.firearmComponent = new[] { fc };
+
+        launcher.SetTargetOverride(launcher.transform.position + Vector3.right * 10);
+        Run(0.2f);
+        launcher.GetCommandFire(1, true);
+        Engine.Step();
+
+        var bullet = Object.FindObjectsOfType<Bullet>().Single();
+        Assert.True(Vector3.Dot(bullet.transform.forward, Vector3.forward) > 0.99f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TwoHandedMeleeChargesOnHoldAndSwingsOnRelease()
+    {
+        Start();
+        var bat = Rig.Weapon<PK_Melee2Hands>("Bat");
+        var trail = Rig.Child(bat.gameObject, "Trail").AddComponent<TrailRenderer>();
+        bat.trailRenderers = new[] { trail };
+        bat.particleSystems = new ParticleSystem[0];
+        Hold(bat);
+
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run(0.2f);
+        Assert.True(player.animator.IsTriggerSet("setAttack2"));
+        Assert.False(player.animator.IsTriggerSet("setAttack1"));
+        Input.SetKey(KeyCode.Mouse0, false);
+        Engine.Step();
+        Assert.True(player.animator.IsTriggerSet("setAttack1"));
+        Assert.True(trail.enabled);
+        Assert.True(bat.IsActiveAttacking());
+        Run(0.3f);
+        Assert.False(trail.enabled);
+        Assert.False(bat.IsActiveAttacking());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ThrownGrenadeExplodesAfterItsFuseWithThePlayerAsOwner()
+    {
+        Start();
+        var grenade = Rig.Weapon<PK_Throwable>("Grenade");
+        grenade.gameObject.SetActive(false);
+        grenade.stackCategory = PickupBase.StackCategory.Grenades;
+        grenade.gameObject.AddComponent<GrenadePickupBehaviour>().g = Engine.CreateAsset("Explosion", g => g.AddComponent<Explosion>().elementalParts = new ElementalData[0]);
+        grenade.gameObject.SetActive(true);
+        Hold(grenade);
+
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run(0.05f);
+        Input.SetKey(KeyCode.Mouse0, false);
+        Assert.Null(player.equippedPickup);
+        Assert.Null(Object.FindObjectOfType<Explosion>());
+
+        Run(3.1f);
+        Assert.True(grenade == null);
+        Assert.Same(player, Object.FindObjectOfType<Explosion>().owner);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BulletKillingAnActorShowsTheDamageCountsTheKillAndDropsMoney()
+    {
+        Start();
+        var zombie = Rig.Target("Zombie 2", health: 10);
+        zombie.moneyToDrop = 3;
+        var bullet = Shot(Rig.BulletPrefab(20), player, zombie.transform.position - Vector3.forward);
+        Engine.Step();
+
+        bullet.SendMessage("OnCollisionEnter", new Collision(zombie.GetComponent<Collider>()));
+        Engine.Step();
+
+        Assert.False(zombie.IsAlive());
+        Assert.True(bullet == null);
+        Assert.Equal(1, CurrentSaveData.GetInt("KILLED_Zombie"));
+        Assert.Equal("20", Object.FindObjectOfType<DamageNumber>().text.text);
+        Assert.Equal(3, Object.FindObjectsOfType<MoneyBill>().Length);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BurningBulletKeepsDamagingByItsOwnDamage()
+    {
+        Start();
+        var zombie = Rig.Target("Zombie");
+        var prefab = Rig.BulletPrefab(20);
+        prefab.GetComponent<Bullet>().isFire = true;
+        var bullet = Shot(prefab, player, zombie.transform.position);
+        Engine.Step();
+
+        bullet.SendMessage("OnCollisionEnter", new Collision(zombie.GetComponent<Collider>()));
+        Assert.Equal(80f, zombie.health);
+        Run(0.3f);
+        Assert.Equal(70f, zombie.health);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ArmourPiercingBulletsReachThroughArmour(bool jellyfish)
+    {
+        Start();
+        Actor target;
+        if (jellyfish)
+        {
+            var g = new GameObject("Jellyfish");
+            g.SetActive(false);
+            g.AddComponent<CharacterController>();
+            var j = g.AddComponent<ActorJellyfish>();
+            j.plasmaShellExplosion = Rig.Child(g, "Shell");
+            j.eyesAnimator = g.AddComponent<Animator>();
+            target = j;
+            g.SetActive(true);
+        }
+        else
+            target = Rig.Target("Mecha");
+        target.armor = 50;
+        var prefab = Rig.BulletPrefab(20);
+        prefab.GetComponent<Bullet>().hasArmorPiercing = true;
+        Shot(prefab, player, target.transform.position).SendMessage("OnCollisionEnter", new Collision(target.GetComponent<Collider>()));
+
+        Assert.Equal(81f, target.health);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ExpiredBulletIsDestroyedOnceAtTheEndOfItsLifetime()
+    {
+        Start();
+        var spark = Engine.CreateAsset("Spark", g => g.AddComponent<Light>());
+        var prefab = Rig.BulletPrefab();
+        prefab.GetComponent<Bullet>().lifeTime = 1;
+        var spawn = prefab.AddComponent<BulletOnDestroySpawn>();
+        spawn.bulletRef = prefab.GetComponent<Bullet>();
+        spawn.objectToSpawnOnDestroy = spark;
+        spawn.elementalParts = new ElementalData[0];
+        var bullet = Shot(prefab, player, Vector3.zero);
+
+        Run(0.7f);
+        Assert.False(bullet == null);
+        Run(0.5f);
+        Assert.True(bullet == null);
+        Assert.Single(Object.FindObjectsOfType<Light>());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
