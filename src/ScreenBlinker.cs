@@ -25,7 +25,7 @@ public class ScreenBlinker : MonoBehaviour
         if (isActive)
         {
             Color c = blinkImage.color;
-            c.a -= Time.unscaledTime * 0.00125f;
+            c.a -= Time.unscaledDeltaTime * 0.00125f;
             blinkImage.color = c;
 
             if(c.a <= 0)

@@ -59,11 +59,11 @@ public class ScreenHudCursor : MonoBehaviour
             Image im = hairs[i].GetComponent<Image>();
             if (thick == true)
             {
-                im.sprite = crosshairThin;
+                im.sprite = crosshairFat;
             }
             else
             {
-                im.sprite = crosshairFat;
+                im.sprite = crosshairThin;
             }
             Color c = im.color;
             c.a = alpha;

@@ -78,6 +78,14 @@ internal static class Rig
             hud.savingGameMessage = Child(g, "Saving");
             hud.savingGameMessage.AddComponent<TextMeshPro>();
             hud.textInteract = Child(g, "Interact").AddComponent<TextMeshPro>();
+            hud.hudLocation = Build<HudLocation>("Location", (l, loc) =>
+            {
+                loc.transform.SetParent(g.transform);
+                loc.textLocationName = Child(l, "Name").AddComponent<TextMeshProUGUI>();
+                loc.canvasgroupo = l.AddComponent<CanvasGroup>();
+                loc.dots = new[] { Child(l, "Dot0").AddComponent<Image>(), Child(l, "Dot1").AddComponent<Image>() };
+                loc.lines = new[] { Child(l, "Line0").AddComponent<Image>(), Child(l, "Line1").AddComponent<Image>() };
+            });
             hud.screenCursor = Build<ScreenHudCursor>("Cursor", (c, cur) =>
             {
                 cur.transform.SetParent(g.transform);
@@ -279,6 +287,12 @@ public class PlayerTests : GameTest
         Assert.True(player.animator.GetBool("isCrouching"));
         Input.SetKey(KeyCode.LeftControl, false);
 
+        float y = player.transform.position.y;
+        Press(KeyCode.Space);
+        Assert.True(player.transform.position.y > y);
+        Press(KeyCode.Q);
+        Assert.True(player.ikBipedHelper.GetKickState() > 1f);
+
         Press(KeyCode.Escape);
         Assert.True(MainCore.instance.screenPauseOn.activeSelf);
         Assert.Equal(0f, Time.timeScale);
@@ -345,6 +359,7 @@ public class PlayerTests : GameTest
         player.SetBaseArmor(0);
         player.ApplyFixedDamage(10, player.transform.position + Vector3.forward, null);
         Assert.Equal(88f, player.health);
+        Assert.Single(Object.FindObjectsOfType<DamageScreenIndicator>());
 
         var box = new GameObject("Medkit");
         var pickupGo = Rig.Child(box, "Pickup");
@@ -405,5 +420,138 @@ public class PlayerTests : GameTest
         Assert.False(player.GetComponent<Controller_Player>().enabled);
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(saveDir, "Savegame0.fdpsav")));
         Assert.Equal("GAME SAVED", PlayerHUD.instance.savingGameMessage.GetComponentInChildren<TextMeshPro>().text);
+    }
+
+    [Fact]
+    public void DroppedMoneyIsCollectedCountedAndDepositedAtTheMailbox()
+    {
+        Start();
+        StageMotherSystem.CityMode = true;
+        var mail = new GameObject("MailBox");
+        mail.AddComponent<Animator>();
+        mail.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        var box = mail.AddComponent<MailBox>();
+        box.moveUV = mail.AddComponent<MoveUV>();
+        var slot = Rig.Child(mail, "Slot");
+        slot.AddComponent<Interact_DepositMoney>().mailbox = box;
+
+        FiDaPuti.DropMoney(123, Vector3.zero);
+        Assert.Equal(5, Object.FindObjectsOfType<MoneyBill>().Length);
+        Run(5f);
+        Assert.Equal(123f, MainPlayer.instance.totalMoney);
+        Assert.Equal("123", MoneyCounter.instance.moneyText.text);
+
+        slot.SendMessage("PressIt");
+        Assert.Equal(123f, MainPlayer.instance.depositedMoney);
+        Assert.Equal(0f, MainPlayer.instance.totalMoney);
+        Assert.Equal("Deposit made: $123", MoneyCounter.instance.extraText.text);
+        Assert.False(box.IsAvailable());
+        Assert.False(slot.activeSelf);
+        Assert.True(mail.GetComponent<Animator>().IsTriggerSet("SetPlay"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HudShowsCrosshairInteractTextSavingMessageAndDamageNumbers()
+    {
+        Start();
+        player.screenHudCursor = PlayerHUD.instance.screenCursor;
+        var hair = PlayerHUD.instance.screenCursor.hairs[0];
+        Assert.Equal("fat", hair.GetComponent<Image>().sprite.name);
+        Assert.Equal(0.6f, hair.GetComponent<Image>().color.a, 3);
+
+        player.CollectAndEquipAtOnce(Rig.Weapon<PickupRifle>("Pistol"));
+        Run(2f);
+        Assert.Equal(2.5f * 5 * 1.75f, hair.anchoredPosition.magnitude, 0);
+
+        PlayerHUD.ShowLocationName("Alley", 1);
+        Run(1f);
+        Assert.Equal("Alley", PlayerHUD.instance.hudLocation.textLocationName.text);
+        Assert.Equal(1f, PlayerHUD.instance.hudLocation.canvasgroupo.alpha, 1);
+
+        PlayerHUD.instance.ShowInteractText("e: open");
+        Engine.Step();
+        Assert.Equal("E: OPEN", PlayerHUD.instance.textInteract.text);
+        Run(0.05f);
+        Assert.Equal("", PlayerHUD.instance.textInteract.text);
+
+        PlayerHUD.ShowSavingGameMessage();
+        Assert.True(PlayerHUD.instance.savingGameMessage.activeSelf);
+        Time.timeScale = 0;
+        Run(6.1f);
+        Assert.False(PlayerHUD.instance.savingGameMessage.activeSelf);
+        Time.timeScale = 1;
+
+        MainCore.DisplayDamageNumber(12, Vector3.up);
+        Assert.Equal("12", Object.FindObjectOfType<DamageNumber>().text.text);
+        Run(1.1f);
+        Assert.Null(Object.FindObjectOfType<DamageNumber>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ScreenBlinkFadesTheSameWhateverTheTimeSinceStart()
+    {
+        Start();
+        var blinker = new GameObject("Blinker");
+        blinker.SetActive(false);
+        var image = blinker.AddComponent<Image>();
+        blinker.AddComponent<ScreenBlinker>().blinkImage = image;
+        blinker.SetActive(true);
+
+        ScreenBlinker.Blink(1);
+        Engine.Step();
+        float early = image.color.a;
+        Run(100f);
+        ScreenBlinker.Blink(1);
+        Engine.Step();
+        Assert.Equal(early, image.color.a, 4);
+        Assert.True(image.enabled);
+    }
+
+    [Fact]
+    public void SLizaTransformsOnItsKeyAndEndsWhenTheChargeRunsOut()
+    {
+        Start();
+        StageMotherSystem.CityMode = true;
+        player.currentArmor = Rig.Armor("Suit", 10);
+        var pistol = Rig.Weapon<PickupRifle>("Pistol");
+        player.CollectAndEquipAtOnce(pistol);
+        var sliza = player.GetComponent<SLizaSystem>();
+        sliza.specialWeapon = Rig.Weapon<PK_Melee2Hands>("Claws").gameObject;
+        sliza.specialWeapon.SetActive(false);
+        sliza.underarmor = Rig.Armor("SLiza Suit");
+        var cutscene = Rig.Child(new GameObject("Cutscenes"), "Transform", false);
+        var transform = cutscene.AddComponent<CutsceneTransform>();
+        transform.timeline = cutscene.AddComponent<PlayableDirector>();
+        new GameObject("CutsceneSystem").AddComponent<CutsceneSystem>().cutsceneTransform = transform;
+        MainPlayer.EnableSLizaTrigger(true);
+        player.AddKillBonusForSlizaCharge(1);
+        var controller = player.GetComponent<Controller_Player>();
+        float kick = controller.kickDamage;
+
+        Press(KeyCode.H);
+        Assert.False(controller.enabled);
+        Assert.True(cutscene.activeSelf);
+        Assert.False(PlayerHUD.instance.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(11, player.GetPickupList().Length);
+        Assert.Equal("Claws", player.equippedPickup.name);
+        Assert.Equal(3 * kick, controller.kickDamage);
+
+        transform.AnimationFinished();
+        Engine.Step();
+        Assert.True(controller.enabled);
+        Assert.True(MainPlayer.IsSLiza());
+        Assert.True(PlayerHUD.instance.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        Run(41f);
+        Assert.False(player.OnSLizaMode());
+        Assert.Equal(10, player.GetPickupList().Length);
+        Assert.Same(pistol, player.equippedPickup);
+        Assert.Equal(kick, controller.kickDamage);
+        Assert.Equal(10, player.armorPoints);
+        Assert.Empty(Engine.Exceptions);
     }
 }
