@@ -28,7 +28,7 @@ public class ZL_RegistryBrowser : InteractableComponent
 		int num = 0;
 		for (int i = 0; i < registry.Length; i++)
 		{
-			if (CurrentSaveData.GetInt("KILLED_" + registry[i].reference.name, 0) > 0)
+			if (CurrentSaveData.GetInt("KILLED_" + registry[i].reference.GetComponent<Actor>().GetID(), 0) > 0)
 			{
 				num++;
 			}
@@ -120,11 +120,11 @@ public class ZL_RegistryBrowser : InteractableComponent
 			return;
 		}
 		RegistryData registryData = registry[index];
-		if (CurrentSaveData.GetInt("KILLED_" + registryData.reference.name, 0) > 0)
+		if (CurrentSaveData.GetInt("KILLED_" + registryData.reference.GetComponent<Actor>().GetID(), 0) > 0)
 		{
 			dataTitle.text = registryData.reference.name;
 			string text = "Base Health: " + registryData.reference.GetComponent<Actor>().health;
-			text = text + "\nCasualties: " + CurrentSaveData.GetInt("KILLED_" + registryData.reference.name, 0);
+			text = text + "\nCasualties: " + CurrentSaveData.GetInt("KILLED_" + registryData.reference.GetComponent<Actor>().GetID(), 0);
 			dataExtra.text = text;
 			dataDescription.text = registryData.description;
 			if ((bool)registryData.sprite)
