@@ -44,6 +44,7 @@ public class MaureenPortableGame : FirearmComponent
             if (playerCadence < 0)
             {
                 playerCadence = 0.2f;
+                CreatePlayerBullet();
             }
 
             return;

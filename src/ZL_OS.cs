@@ -31,6 +31,7 @@ public class ZL_OS : InteractableComponent
 
     void Start()
     {
+        shopSystem = GetComponent<NewShopSystem>();
     }
 
     void OnEnable()
