@@ -281,7 +281,7 @@ public class ComputerTests : GameTest
         registry.dataExtra = Label(registry.gameObject);
         registry.dataDescription = Label(registry.gameObject);
         registry.dataThumb = Ui("Thumb", registry.gameObject).AddComponent<Image>();
-        var button = os.mainScreen.transform.GetChild(os.mainScreen.transform.childCount - 1).gameObject.AddComponent<RegistryButton>();
+        var button = os.mainScreen.transform.Find(name + "Button").gameObject.AddComponent<RegistryButton>();
         button.registry = registry;
         return registry;
     }

@@ -272,4 +272,49 @@ public class ShopTests : GameTest
         Assert.All(vending.itemSlots, s => Assert.False(s.gameObject.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
+
+    static NewShopSystem ShopWith(params string[] products)
+    {
+        var g = new GameObject("Shop");
+        g.SetActive(false);
+        var shop = g.AddComponent<NewShopSystem>();
+        shop.saleBankMom = Scenes.Child(g, "SaleBank").transform;
+        shop.adThumbRefs = new GameObject[0];
+        foreach (var product in products) OnSale(shop.saleBankMom, product, 100);
+        g.SetActive(true);
+        return shop;
+    }
+
+    [Theory]
+    [InlineData(0, 50, 50)]
+    [InlineData(1, 25, 75)]
+    [InlineData(2, 0, 100)]
+    public void TheDiscountShrinksAsMoreOfTheShopIsOwned(int owned, float rate, float price)
+    {
+        foreach (var product in new[] { "Pistol", "Shotgun" }.Take(owned)) CurrentSaveData.AddString(product, "true");
+        var shop = ShopWith("Pistol", "Shotgun");
+        Assert.Equal(rate, shop.GetDiscountRate());
+        Assert.Equal(price, shop.GetPriceFor(100));
+    }
+
+    [Theory]
+    [InlineData(true, "Knife", "", "", -1, true)]
+    [InlineData(true, "Pistol", "", "", -1, false)]
+    [InlineData(false, "Pistol", "MET_DEALER", "", -1, true)]
+    [InlineData(false, "Pistol", "MET_BOSS", "", -1, false)]
+    [InlineData(false, "Pistol", "", "NumCityEntered", 1, true)]
+    [InlineData(false, "Pistol", "", "NumCityEntered", 2, false)]
+    public void AProductIsOnSaleOnlyOnceItsConditionsAreMet(bool needPickup, string product, string unlock, string counter, int atLeast, bool available)
+    {
+        CurrentSaveData.AddInt(PickupBase.GetEquippedKeyData("Knife"), 1);
+        CurrentSaveData.AddString("MET_DEALER", "yes");
+        CurrentSaveData.AddInt(Tagmap.NUM_CITY_ENTERED, 1);
+        var shop = ShopWith(product);
+        var sale = shop.saleBankMom.GetComponentInChildren<EShopSaleDataComponent>();
+        sale.needPickupEntry = needPickup;
+        sale.unlockCommand = unlock;
+        sale.unlockCommandExtra = counter;
+        sale.extraValue = atLeast;
+        Assert.Equal(available, shop.FilterProductAvailability(sale));
+    }
 }
