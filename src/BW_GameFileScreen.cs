@@ -20,7 +20,7 @@ public class BW_GameFileScreen : BaseWindowUI
         thumbuttRef.SetActive(false);
         noFileWarning.SetActive(false);
         loadingWarning.SetActive(true);
-        base.OnDisable();
+        base.OnEnable();
     }
 
     // ClearButts

@@ -69,6 +69,8 @@ public class CurrentSaveData
 
     internal static void Save(  )
     {
+        if (SaveManager.Instance && SaveManager.Instance.DoUpdateSave != null)
+            SaveManager.Instance.DoUpdateSave();
         // Brings items up to date with the list before serializing, so a reader using
         // LoadFromArray gets the current entries.
         currentData.SaveToArray();

@@ -1,8 +1,8 @@
 /*
- * Scene singleton that holds the current SaveDataHelper and offers typed add and get calls that
- * forward to it. It also carries the DoLoadSave and DoUpdateSave delegates that SaveBasic
- * components subscribe to. Awake sets both static references and starts with an empty helper,
- * which SetCurrentSaveFile can later replace.
+ * Scene singleton whose typed add and get calls forward to CurrentSaveData's helper, the save that
+ * is loaded and written to disk. It also carries the DoLoadSave and DoUpdateSave delegates that
+ * SaveBasic components subscribe to: Start runs DoLoadSave once the scene is up, and
+ * CurrentSaveData.Save runs DoUpdateSave before writing. SetCurrentSaveFile selects another save.
  */
 using UnityEngine;
 using System.Xml.Serialization;
@@ -18,20 +18,22 @@ using System.Security.Cryptography;
 public class SaveManager : MonoBehaviour {
     static public SaveManager instance;
 	// Our current Save for the current Save interval.
-	private SaveDataHelper currentSave;
+	private SaveDataHelper currentSave { get { return CurrentSaveData.currentData; } set { CurrentSaveData.SelectCurrentData(value); } }
     public SaveList DoLoadSave;
     public SaveList DoUpdateSave;
 
 	public void Awake() {
-        // The first SaveManager to wake keeps both static references. A later one still gets its
-        // own empty currentSave, but it cannot be reached through Instance.
+        // The first SaveManager to wake keeps both static references.
         if (!instance) {
             instance = this;
         }
         if (!m_Instance) {
             m_Instance = instance;
         }
-        currentSave = new SaveDataHelper();
+    }
+
+    void Start() {
+        if (DoLoadSave != null) DoLoadSave();
     }
 	
 	/// <summary>
@@ -90,8 +92,7 @@ public class SaveManager : MonoBehaviour {
     internal static void SetCurrentSaveFile(SaveDataFormat savedata)
     {
         // savedata must be a SaveDataHelper; for any other SaveDataFormat, the as cast leaves
-        // currentSave null. This writes through instance, which is the same object as Instance
-        // when only one SaveManager has woken.
+        // no current save.
         instance.currentSave = savedata as SaveDataHelper ;
     }
 
