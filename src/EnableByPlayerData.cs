@@ -7,13 +7,14 @@ public class EnableByPlayerData : MonoBehaviour
     public bool unlockedAtStartup;
     private static int currentUpdate;
     int lastUpdate;
+    protected virtual string Key => name;
     private void OnEnable()
     {
         updateMee = true;
 
         if (unlockedAtStartup)
         {
-            CurrentSaveData.AddString(name, "true");
+            CurrentSaveData.AddString(Key, "true");
         }
     }
 
@@ -41,7 +42,7 @@ public class EnableByPlayerData : MonoBehaviour
     {
         if (MainCore.AllCheat())
             return;
-        bool l = CurrentSaveData.GetString(name, "") != "";
+        bool l = CurrentSaveData.GetString(Key, "") != "";
         transform.GetChild(0).gameObject.SetActive(l);
     }
 }

@@ -12,6 +12,7 @@ public class SwapByPlayerData : EnableByPlayerData
     public GameObject[] enableIt;
     public GameObject[] disableIt;
     public bool cheatable = true;
+    protected override string Key => unlockKey;
 
 	void Awake () {
 		// With no key set, the object's own name is used as the key.

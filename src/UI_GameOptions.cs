@@ -163,6 +163,7 @@ public class UI_GameOptions : MonoBehaviour
         result += 0.1f;
         result = Mathf.Clamp(result, 0.2f, 2f);
         MainCore.instance.SetMouseRatio(result);
+        mouseSensivitySlider.value = result / 2.0f;
         Refresh();
     }
     public void DecreaseMouseRatio()
@@ -172,6 +173,7 @@ public class UI_GameOptions : MonoBehaviour
         result -= 0.1f;
         result = Mathf.Clamp(result, 0.2f, 2f);
         MainCore.instance.SetMouseRatio(result);
+        mouseSensivitySlider.value = result / 2.0f;
         Refresh();
     }
 
@@ -184,6 +186,7 @@ public class UI_GameOptions : MonoBehaviour
             result = 0.2f;
         result = Mathf.Clamp(result, 0.2f, 2f);
         MainCore.instance.SetMouseRatio(result);
+        mouseSensivitySlider.value = result / 2.0f;
         Refresh();
     }
 
@@ -231,6 +234,7 @@ public class UI_GameOptions : MonoBehaviour
             result = 0.2f;
         result = Mathf.Clamp(result, 0.2f, 2f);
         MainCore.instance.SetMouseRatio(result);
+        mouseSensivitySlider.value = result / 2.0f;
     }
 
     public void ChangeFOVRatio(float ratio)

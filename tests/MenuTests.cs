@@ -1,0 +1,132 @@
+// Jobs 7-12: options, content rating, key bindings, language, pause and menu windows, debug console.
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    /// <summary>A button under parent whose onClick calls call, clicked once.</summary>
+    static void Click(GameObject parent, UnityAction call)
+    {
+        var button = Scenes.Child(parent, "Button").AddComponent<Button>();
+        button.onClick.AddListener(call);
+        button.onClick.Invoke();
+    }
+
+    /// <summary>The options window as the title scene holds it: every text and slider it names.</summary>
+    static UI_GameOptions Options(MainCore mc)
+    {
+        var go = Scenes.Child(mc.titleScreenBase, "Options", false);
+        var o = go.AddComponent<UI_GameOptions>();
+        foreach (var f in typeof(UI_GameOptions).GetFields())
+        {
+            if (f.FieldType == typeof(TextMeshProUGUI)) f.SetValue(o, Scenes.Child(go, f.Name).AddComponent<TextMeshProUGUI>());
+            if (f.FieldType == typeof(Slider)) f.SetValue(o, Scenes.Child(go, f.Name).AddComponent<Slider>());
+        }
+        return o;
+    }
+
+    static MainCore TitleWithOptions(out UI_GameOptions options)
+    {
+        Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+        var mc = SaveTests.Title();
+        new GameObject("ResolutionManager").AddComponent<ResolutionManager>();
+        Run(0.1f);
+        options = Options(mc);
+        options.gameObject.SetActive(true);
+        Engine.Step();
+        return mc;
+    }
+
+    static string Pref(string dir, string key) =>
+        JsonUtility.FromJson<pan.PrefsList>(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, pan.PlayerPrefs.PREFS_FILENAME))).list.Single(p => p.key == key).data;
+
+    [Fact]
+    public void OptionsChangeTheSettingsAndWriteThePreferencesFile()
+    {
+        var mc = TitleWithOptions(out var o);
+        Assert.Equal("FOV: 90", o.fovText.text);
+        Assert.Equal("RESOLUTION: 1920x1080", o.resolutionText.text);
+
+        o.volumeMusicSlider.value = 0.1f;
+        o.fovSlider.value = 0.25f;
+        Click(o.gameObject, o.IncreaseMouseRatio);
+        Click(o.gameObject, o.ChangeResolution);
+        Assert.Equal("RESOLUTION: 600x338", o.resolutionText.text);
+        Click(o.gameObject, o.ChangeScreenMode);
+        Assert.Equal("SCREEN: WINDOWED", o.fullscreenText.text);
+        Click(o.gameObject, o.TriggerFilters);
+        Assert.Equal("SCREEN FILTERS: NO", o.filtersText.text);
+        Run(1f);
+
+        Assert.True(mc.audioMixer.GetFloat("volumeMusic", out float db));
+        Assert.Equal(-20f, db, 3);
+        Assert.Equal("FOV: 75", o.fovText.text);
+        Assert.Equal(0.6f, mc.GetMouseRatio(), 4);
+        Assert.Equal(600, Screen.width);
+        Assert.Equal("0.1", Pref(saveDir, "VolumeMusic"));
+        Assert.Equal("75", Pref(saveDir, "FovValue"));
+        Assert.Equal("0.6", Pref(saveDir, "MouseSensivity"));
+        Assert.Equal("false", Pref(saveDir, "Use Filters"));
+        Assert.False(pan.PlatformManager.IsFileOpsBusy());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(true, 0.4f)]
+    [InlineData(false, 1.75f)]
+    public void MouseRatioButtonsStepTheRatioAndWrapAtTheTop(bool decrease, float from)
+    {
+        var mc = TitleWithOptions(out var o);
+        o.mouseSensivitySlider.value = from / 2f;
+        Engine.Step();
+        for (int i = 0; i < 3; i++) { Click(o.gameObject, decrease ? o.DecreaseMouseRatio : o.ChangeMouseRatio); Engine.Step(); }
+        Assert.Equal(0.2f, mc.GetMouseRatio(), 4);
+    }
+
+    [Fact]
+    public void RatingSwitchSwapsTexturesAndSprites()
+    {
+        var mc = TitleWithOptions(out var o);
+        var poster = new Material((Shader)null);
+        Texture original = new Texture2D(2, 2), safe = new Texture2D(2, 2);
+        var sfw = new GameObject("SFW");
+        sfw.SetActive(false);
+        sfw.AddComponent<SFW_Manager>().contents = new[] { new NSFWContent { material = poster, originalImage = original, sfwTexture = safe } };
+        sfw.SetActive(true);
+        var watcher = new GameObject("Badge").AddComponent<SafeContentWatcher>();
+        watcher.imgToWatch = watcher.gameObject.AddComponent<Image>();
+        watcher.safeSprite = new Sprite();
+        watcher.notSafeSprite = new Sprite();
+        Engine.Step();
+        Assert.Same(original, poster.mainTexture);
+        Assert.Same(watcher.notSafeSprite, watcher.imgToWatch.sprite);
+
+        Click(o.gameObject, o.TriggerNSFW);
+        Engine.Step();
+        Assert.Equal("NSFW (WIP): NO (DONT TRUST ME)", o.nsfwText.text);
+        Assert.Same(safe, poster.mainTexture);
+        Assert.Same(watcher.safeSprite, watcher.imgToWatch.sprite);
+    }
+
+    [Fact]
+    public void SwitchUnlockedAtStartupShowsItsUnlockedSide()
+    {
+        SaveTests.Title();
+        var go = new GameObject("Shelf");
+        go.SetActive(false);
+        var swap = go.AddComponent<SwapByPlayerData>();
+        swap.unlockKey = "POSTER_UNLOCKED";
+        swap.unlockedAtStartup = true;
+        swap.enableIt = new[] { Scenes.Child(go, "Poster", false) };
+        swap.disableIt = new[] { Scenes.Child(go, "EmptyWall") };
+        go.SetActive(true);
+        Engine.Step();
+        Assert.True(swap.enableIt[0].activeSelf);
+        Assert.False(swap.disableIt[0].activeSelf);
+        Assert.Equal("true", CurrentSaveData.GetString("POSTER_UNLOCKED", ""));
+    }
+}
