@@ -166,11 +166,11 @@ public class UI_Input : BaseWindowUI
 		int num = 0;
 		if (binding.DeviceClass == InputDeviceClass.Controller || binding.DeviceClass == InputDeviceClass.Remote)
 		{
-			num = 0;
+			num = 1;
 		}
 		else
 		{
-			num = 1;
+			num = 0;
 		}
 		int num2 = -1;
 		for (int i = 0; i < PlayerSystem.player.customizablePlayerActions.Count; i++)

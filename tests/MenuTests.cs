@@ -129,4 +129,81 @@ public class MenuTests : GameTest
         Assert.False(swap.disableIt[0].activeSelf);
         Assert.Equal("true", CurrentSaveData.GetString("POSTER_UNLOCKED", ""));
     }
+
+    /// <summary>The key-binding window as the options hold it: a field template, the press-a-key panel, defaults and exit buttons.</summary>
+    static UI_Input InputWindow(MainCore mc)
+    {
+        new GameObject("StringMap").AddComponent<StringMap>();
+        var go = Scenes.Child(mc.titleScreenBase, "Input", false);
+        var ui = go.AddComponent<UI_Input>();
+        ui.buttonSet = new Selectable[0];
+        ui.inputUIObject = new GameObject("Field", typeof(RectTransform));
+        ui.inputUIObject.transform.SetParent(go.transform, false);
+        ui.inputUIObject.AddComponent<Button>();
+        ui.inputUIObject.AddComponent<TextMeshProUGUI>();
+        ui.inputUIObject.AddComponent<UI_InputButton>().input = ui;
+        ui.pressAnyKeyText = Scenes.Child(Scenes.Child(go, "PressAnyKey"), "Text").AddComponent<TextMeshProUGUI>();
+        ui.defaultsButton = Scenes.Child(go, "Defaults").AddComponent<Button>();
+        ui.exitButton = Scenes.Child(go, "Exit").AddComponent<Button>();
+        go.SetActive(true);
+        return ui;
+    }
+
+    static TextMeshProUGUI Field(UI_Input ui, string action) =>
+        ui.GetComponentsInChildren<UI_InputButton>().Single(b => b.name == action).GetComponent<TextMeshProUGUI>();
+
+    /// <summary>Clicks the action's field once the window accepts clicks, then presses the key.</summary>
+    static void Rebind(UI_Input ui, string action, KeyCode key)
+    {
+        Run(1.1f);
+        var field = Field(ui, action).GetComponent<Button>();
+        field.onClick.AddListener(field.GetComponent<UI_InputButton>().InputButtonClicked);
+        field.onClick.Invoke();
+        Assert.True(ui.pressAnyKeyText.transform.parent.gameObject.activeSelf);
+        Press(key);
+    }
+
+    [Fact]
+    public void RebindingSwapsConflictsAndIsSavedAndLoadedBack()
+    {
+        var mc = SaveTests.Title();
+        var ui = InputWindow(mc);
+        Assert.Equal("JUMP: SPACE, ACTION4, ", Field(ui, "Jump").text);
+
+        Rebind(ui, "Jump", KeyCode.J);
+        Assert.False(ui.pressAnyKeyText.transform.parent.gameObject.activeSelf);
+        Assert.Equal("JUMP: J, ACTION4, ", Field(ui, "Jump").text);
+        Rebind(ui, "LeftStickXLeft", KeyCode.D);
+        Assert.Equal("LEFTSTICKXLEFT: D, LEFTSTICKLEFT, ", Field(ui, "LeftStickXLeft").text);
+        Assert.Equal("LEFTSTICKXRIGHT: A, LEFTSTICKRIGHT, ", Field(ui, "LeftStickXRight").text);
+        Input.SetKey(KeyCode.J, true);
+        Engine.Step();
+        Assert.True(PlayerSystem.player.JumpWasPressed());
+        Input.SetKey(KeyCode.J, false);
+        ui.gameObject.SetActive(false);
+        Run(0.1f);
+
+        pan.PlayerPrefs.data = new pan.PrefsList();
+        PlayerSystem.player.ResetToDefaults();
+        SaveTests.BackToTitle();
+        ui.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal("JUMP: J, ACTION4, ", Field(ui, "Jump").text);
+        Assert.Equal("LEFTSTICKXRIGHT: A, LEFTSTICKRIGHT, ", Field(ui, "LeftStickXRight").text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EscapeCancelsListeningAndDefaultsUndoRebinding()
+    {
+        var ui = InputWindow(SaveTests.Title());
+        Rebind(ui, "Kick", KeyCode.K);
+        Rebind(ui, "Kick", KeyCode.Escape);
+        Assert.False(ui.pressAnyKeyText.transform.parent.gameObject.activeSelf);
+        Assert.Equal("KICK: K, RIGHTSTICKBUTTON, ", Field(ui, "Kick").text);
+
+        Click(ui.gameObject, ui.ResetToDefaults);
+        Engine.Step();
+        Assert.Equal("KICK: Q, RIGHTSTICKBUTTON, ", Field(ui, "Kick").text);
+    }
 }

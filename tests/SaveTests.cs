@@ -142,10 +142,11 @@ public class SaveTests : GameTest
     static string SavingText() => PlayerHUD.instance.savingGameMessage.GetComponent<TextMeshPro>().text;
 
     /// <summary>Goes back to the title scene and runs until it has read the save files again.</summary>
-    static MainCore BackToTitle()
+    internal static MainCore BackToTitle()
     {
         SceneManager.LoadScene(Scenes.MainMenu);
-        RunUntil(() => MainCore.instance.titleScreenBase.activeSelf);
+        Run(0.5f);
+        Assert.True(MainCore.instance.titleScreenBase.activeSelf);
         return MainCore.instance;
     }
 
