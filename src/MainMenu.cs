@@ -65,9 +65,22 @@ public class MainMenu : MonoBehaviour {
     }
 
 
+    /// <summary>
+    /// Sends the highlighted entry's goCommand to this object's components, then shows its goTo
+    /// list in place of the current one when that list has entries.
+    /// </summary>
     void CommitSelectedOption()
     {
-
+        MenuElement element = selectedMenuData.menuItem[currentSelectedIndex];
+        if (element.goCommand != "")
+        {
+            SendMessage(element.goCommand);
+        }
+        if (element.goTo != null && element.goTo.menuItem != null && element.goTo.menuItem.Count > 0)
+        {
+            ShowPauseMenu(false);
+            RenderMenu(element.goTo);
+        }
     }
 
 

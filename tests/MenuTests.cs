@@ -206,4 +206,165 @@ public class MenuTests : GameTest
         Engine.Step();
         Assert.Equal("KICK: Q, RIGHTSTICKBUTTON, ", Field(ui, "Kick").text);
     }
+
+    [Fact]
+    public void TextTableGivesLinesSequencesAndTheChosenLanguage()
+    {
+        int changes = 0;
+        StringMap.onLanguageChanged += () => changes++;
+        var map = Make<StringMap>();
+        Assert.Equal("Press a key for", StringMap.getText("ID_HUD_PRESS_A_KEY_MOUSE_I"));
+        Assert.Equal("NO_SUCH_KEY", StringMap.getText("NO_SUCH_KEY"));
+        Assert.Equal(3, StringMap.GetTextSequenceLength("CHAPTER4_C0_1"));
+        Assert.Equal("Then let's open it.", StringMap.GetIndexedText("CHAPTER4_C0_1", 2, out string mood));
+        Assert.Equal("PLAYER", mood);
+        string line = StringMap.GetRandomText("CHAPTER4_C0_1", out mood);
+        Assert.Contains(line + "|" + mood, new[] { "The database is behind this terminal.|LIZA", "Then let's open it.|PLAYER", "Stand back.|LIZA" });
+
+        StringMap.SetLanguage(SystemLanguage.German);
+        map.jumpToNextLanguage(true);
+        Assert.Equal(Language.French, StringMap.GetLanguage());
+        Assert.Equal(2, changes);
+    }
+
+    [Theory]
+    [InlineData(SystemLanguage.Portuguese, "PT-BR")]
+    [InlineData(SystemLanguage.Chinese, "ZH-CN")]
+    [InlineData(SystemLanguage.French, "F")]
+    [InlineData(SystemLanguage.Unknown, "EN-US")]
+    public void EachLanguageReadsItsOwnColumn(SystemLanguage system, string code)
+    {
+        var row = string.Join(",", LanguageExtension.languages.Select(l => "\"" + l.LocaleCode() + "\":\"" + l.LocaleCode() + "\""));
+        Engine.RegisterResource("Textdata", new TextAsset("{\"Sheet\":[{\"key\":\"ID\"," + row + "}]}"));
+        Make<StringMap>();
+        StringMap.SetLanguage(system);
+        Assert.Equal(code, StringMap.getText("ID"));
+        Assert.Equal(StringMap.GetLanguage(), LanguageExtension.LocaleCodeLanguage(code));
+    }
+
+    /// <summary>Receives the pause list's commands, as a component beside the menu would.</summary>
+    class MenuCommands : MonoBehaviour
+    {
+        public System.Collections.Generic.List<string> calls = new System.Collections.Generic.List<string>();
+        void Resume() => calls.Add("Resume");
+    }
+
+    static MenuElement Entry(string title, string command = "", params MenuElement[] sub) =>
+        new MenuElement { title = title, goCommand = command, goTo = new MenuData { menuItem = sub.ToList() } };
+
+    [Fact]
+    public void PauseListHighlightsWithArrowsAndCommitsWithE()
+    {
+        var canvas = new GameObject("Canvas");
+        var template = new GameObject("Entry", typeof(RectTransform));
+        template.transform.SetParent(canvas.transform, false);
+        template.AddComponent<Text>();
+        template.SetActive(false);
+        var go = new GameObject("PauseMenu");
+        go.SetActive(false);
+        var menu = go.AddComponent<MainMenu>();
+        var commands = go.AddComponent<MenuCommands>();
+        menu.menuTextRef = template.GetComponent<Text>();
+        menu.mainMenuData = Entry("", "", Entry("RESUME", "Resume"), Entry("OPTIONS", "", Entry("BACK")), Entry("QUIT")).goTo;
+        go.SetActive(true);
+        Text[] Shown() => canvas.GetComponentsInChildren<Text>();
+        string Red() => Shown().Single(t => t.color == Color.red).text;
+
+        Press(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(new[] { "RESUME", "OPTIONS", "QUIT" }, Shown().Select(t => t.text));
+        Assert.Equal("RESUME", Red());
+        Press(KeyCode.UpArrow);
+        Assert.Equal("QUIT", Red());
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow);
+        Assert.Equal("OPTIONS", Red());
+        Press(KeyCode.E);
+        Assert.Equal("BACK", Shown().Single().text);
+
+        Press(KeyCode.Escape);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Shown());
+        Press(KeyCode.Escape);
+        Press(KeyCode.E);
+        Assert.Equal(new[] { "Resume" }, commands.calls);
+    }
+
+    static Button WindowButton(GameObject window, string name, GameObject next, string function = "")
+    {
+        var go = Scenes.Child(window, name);
+        var button = go.AddComponent<Button>();
+        var bb = go.AddComponent<BaseButton>();
+        bb.nextWindow = next;
+        bb.functionNameToCall = function;
+        button.onClick.AddListener(bb.OnClick);
+        return button;
+    }
+
+    [Fact]
+    public void PauseWindowButtonsMoveControlBetweenWindowsAndResume()
+    {
+        var mc = SaveTests.Title();
+        var sound = new GameObject("Sound", typeof(AudioSource)).AddComponent<SoundManager>();
+        sound.menuConfirm = new AudioClip();
+        var optionsWindow = Scenes.Child(mc.gameObject, "OptionsWindow", false);
+        optionsWindow.AddComponent<BaseWindowUI>().buttonSet = new Selectable[0];
+        var back = WindowButton(optionsWindow, "Back", mc.screenPauseOn);
+        mc.screenPauseOn.AddComponent<BaseWindowUI>().buttonSet = new Selectable[0];
+        var resume = WindowButton(mc.screenPauseOn, "Resume", mc.gameObject, "UnpauseGame");
+        var options = WindowButton(mc.screenPauseOn, "Options", optionsWindow);
+        GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+
+        MainCore.SwapPause();
+        Engine.Step();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Same(resume.gameObject, Selected());
+
+        options.onClick.Invoke();
+        Engine.Step();
+        Assert.False(mc.screenPauseOn.activeSelf);
+        Assert.Same(back.gameObject, Selected());
+        Assert.Same(sound.menuConfirm, sound.audioSource.playedOneShots.Last());
+        back.onClick.Invoke();
+        Engine.Step();
+        Assert.False(optionsWindow.activeSelf);
+        Assert.Same(resume.gameObject, Selected());
+
+        resume.onClick.Invoke();
+        Engine.Step();
+        Assert.False(mc.screenPauseOn.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ConsoleTogglesWithQuoteAndSendsTypedCommands()
+    {
+        var mc = SaveTests.Title();
+        var console = new GameObject("Console").AddComponent<pan.Console>();
+        var panel = Scenes.Child(console.gameObject, "Panel", false);
+        console.consoleText = Scenes.Child(panel, "Text").AddComponent<Text>();
+        console.inputField = Scenes.Child(panel, "Input").AddComponent<InputField>();
+        console.objectToSendMessageTo = mc.gameObject;
+        void Type(string line) { console.inputField.text = line; Click(panel, console.CommitCommand); }
+
+        Press(KeyCode.Quote);
+        Assert.True(panel.activeSelf);
+        Assert.Same(console.inputField.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Type("PauseGame");
+        Assert.True(mc.screenPauseOn.activeSelf);
+        Assert.Equal("", console.inputField.text);
+        console.objectToSendMessageTo = null;
+        Type("PauseGame");
+        Assert.Equal("\nNo object to send message to...", console.consoleText.text);
+
+        console.objectToSendMessageTo = mc.gameObject;
+        Press(KeyCode.Quote);
+        Assert.False(panel.activeSelf);
+        Type("LoadScene _Quarantine");
+        Assert.Equal("LoadScene _Quarantine", console.inputField.text);
+        Press(KeyCode.Quote);
+        Click(panel, console.CommitCommand);
+        SaveTests.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Quarantine);
+    }
 }
