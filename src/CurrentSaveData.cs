@@ -1,9 +1,9 @@
 /*
  * Static front for one shared SaveDataHelper that callers add entries to and read them from. Save
  * first runs the scene SaveManager's DoUpdateSave, then copies the entries into the array field,
- * serializes the whole helper to JSON with JsonUtility and passes it to PlatformManager.WriteSave under the helper's filename while showing the saving
- * message. SaveCompleteCall then looks up that file's state and either calls Save again or shows
- * the saved message.
+ * serializes the whole helper to JSON with JsonUtility and passes it to PlatformManager.WriteSave
+ * under the helper's filename while showing the saving message. SaveCompleteCall then looks up
+ * that file's state and either calls Save again or shows the saved message.
  */
 using UnityEngine;
 
