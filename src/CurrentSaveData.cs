@@ -1,9 +1,9 @@
 /*
  * Static front for one shared SaveDataHelper that callers add entries to and read them from. Save
- * copies the entries into the array field, serializes the whole helper to JSON with JsonUtility
- * and passes it to PlatformManager.WriteSave under the helper's filename while showing the saving
- * message. SaveCompleteCall then looks up that file's state and either calls Save again or shows
- * the saved message.
+ * first runs the scene SaveManager's DoUpdateSave, then copies the entries into the array field,
+ * serializes the whole helper to JSON with JsonUtility and passes it to PlatformManager.WriteSave
+ * under the helper's filename while showing the saving message. SaveCompleteCall then looks up
+ * that file's state and either calls Save again or shows the saved message.
  */
 using UnityEngine;
 
@@ -69,6 +69,8 @@ public class CurrentSaveData
 
     internal static void Save(  )
     {
+        if (SaveManager.Instance && SaveManager.Instance.DoUpdateSave != null)
+            SaveManager.Instance.DoUpdateSave();
         // Brings items up to date with the list before serializing, so a reader using
         // LoadFromArray gets the current entries.
         currentData.SaveToArray();
