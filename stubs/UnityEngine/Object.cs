@@ -263,9 +263,9 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		// The object it is called on is searched even when inactive, as Unity documents.
-		public T GetComponentInChildren<T>(bool includeInactive) { var own = GetComponent<T>(); if (own != null) return own; foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default; }
+		public T GetComponentInChildren<T>(bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default; }
 		public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
-		public Component GetComponentInChildren(Type t, bool includeInactive) { var own = GetComponent(t); if (own != null) return own; foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent(t); if (c != null) return c; } return null; }
+		public Component GetComponentInChildren(Type t, bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent(t); if (c != null) return c; } return null; }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
