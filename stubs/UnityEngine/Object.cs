@@ -262,7 +262,6 @@ namespace UnityEngine
 				foreach (var g in ch.gameObject.SelfAndDescendants(includeInactive, true)) yield return g;
 		}
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		// The object it is called on is searched even when inactive, as Unity documents.
 		public T GetComponentInChildren<T>(bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default; }
 		public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
 		public Component GetComponentInChildren(Type t, bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent(t); if (c != null) return c; } return null; }
