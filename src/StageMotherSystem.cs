@@ -316,7 +316,7 @@ public class StageMotherSystem : MonoBehaviour {
         locind = 0;
 
 
-        for (int q = 0; q < stageData.Length; q++) {
+        for (int q = 0; q < stageData.Length / tilesX; q++) {
             for (int x = 0; x < tilesX; x++) {
                 int index = tilesX * q + x;
                 if (index >= stageData.Length) {
@@ -331,15 +331,15 @@ public class StageMotherSystem : MonoBehaviour {
                         locpos.Add(q * tileSize);
                     }
                     stageData[index].Render(! GeneralStats.LowendMode);
+                    if (q > renderLomit) {
+                        stageData[index].Render(false);
+                    }
                 }
             }
-            float ratio = (q + 0f) / (float)stageData.Length;
+            float ratio = (q + 0f) / (float)(stageData.Length / tilesX);
             MainPlayer.instance.TranstitingToWorld(ratio);
             GeneralHud.instance.ShowLoading(true, ratio);
             MainCore.DecreaseDeltaTime(0.01f);
-            if (q > renderLomit && stageData[q] != null) {
-                stageData[q].Render(false);
-            }
             yield return null;
         }
 
