@@ -11,7 +11,7 @@ public class CityTests : GameTest
 {
     static GameObject Child(GameObject parent, string name, bool active = true) => Scenes.Child(parent, name, active);
 
-    /// <summary>The in-game systems a level scene holds: core, camera, HUDs, blinker, parallax, enemy setup, and the player.</summary>
+    /// <summary>The in-game systems a level scene holds: core, camera, HUDs and blinker, pools, and the player.</summary>
     static ActorCC BuildLevel()
     {
         var core = new GameObject("MainCore");
@@ -23,7 +23,13 @@ public class CityTests : GameTest
         mc.incontrolInputModule = Child(core, "EventSystem").AddComponent<InControl.InControlInputModule>();
         core.SetActive(true);
         new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+        new GameObject("PlatformManager").AddComponent<pan.PlatformManager>().statsData = new pan.StatData[0];
         new GameObject("LayerData").AddComponent<LayerData>();
+        var pool = new GameObject("PoolManager");
+        pool.SetActive(false);
+        pool.AddComponent<PoolManager>().elementalRooster = new ElementalRoosterData[0];
+        pool.GetComponent<PoolManager>().sfxFleshHit = new AudioClip[0];
+        pool.SetActive(true);
 
         var cam = new GameObject("GameCamera");
         cam.SetActive(false);
@@ -46,8 +52,16 @@ public class CityTests : GameTest
         var gh = hud.AddComponent<GeneralHud>();
         gh.loadStageScreen = Child(hud, "LoadStage").AddComponent<LoadStageScreen>();
         gh.loadStageScreen.loadbar = Child(gh.loadStageScreen.gameObject, "Bar").AddComponent<Image>();
+        var death = gh.deathScreen = Part<DeathScreen>(hud, "DeathScreen");
+        death.animator = death.gameObject.AddComponent<Animator>();
+        death.title = Part<TextMeshProUGUI>(death.gameObject, "Title");
+        death.subTitle = Part<TextMeshProUGUI>(death.gameObject, "SubTitle");
+        death.description = Part<Text>(death.gameObject, "Description");
+        death.moneyDescription = Part<TextMeshProUGUI>(death.gameObject, "Money");
+        death.moneyEnd = Part<TextMeshProUGUI>(death.gameObject, "Profit");
         var ph = hud.AddComponent<PlayerHUD>();
         ph.savingGameMessage = Child(hud, "Saving");
+        Part<TextMeshPro>(ph.savingGameMessage, "Text");
         ph.screenCursor = Child(hud, "Cursor").AddComponent<ScreenHudCursor>();
         ph.screenCursor.hairs = new RectTransform[0];
         var loc = Child(hud, "Location");
@@ -75,6 +89,7 @@ public class CityTests : GameTest
         var actor = player.AddComponent<ActorCC>();
         actor.isMainPlayer = true;
         actor.moveSpeed = 8;
+        actor.SendDamageMessage = new[] { cam };
         actor.ikBipedHelper = ik;
         actor.animator = animator;
         actor.aimTarget = Child(player, "AimTarget").transform;
@@ -113,57 +128,82 @@ public class CityTests : GameTest
         setup.episode1Enemies = Part<EnemySetup>(setupObj, "Episode1");
         setup.episode1Enemies.enemyRooster = new[] { pack };
         setup.episode1Enemies.barricadeLinks = new[] { Engine.CreateAsset("Barricade") };
+        setup.episode1Enemies.enemyMain = Part<EnemyRooster>(setupObj, "MainForce");
+        setup.episode1Enemies.enemyMain.enemyList = new[] { new EnemyRoosterData { enemyType = EnemyRef.EnemyType.Heavy, enemyRef = Engine.CreateAsset("Brute", g => g.AddComponent<Actor>()) } };
+        setup.episode2Enemies = setup.episode3Enemies = setup.episode1Enemies;
     }
 
-    /// <summary>A generated block of the given rows: road cells by BP_SquareTile (pieces, lights, barricades, wall props with
-    /// one variant per rating), buildings from a four-part set.</summary>
-    static BlueprintCityBlock CityBlock(GameObject holder, int rows)
+    static BuildingSetData Houses(GameObject holder)
     {
-        var street = Engine.CreateAsset("Street");
-        var block = Part<BlueprintCityBlock>(holder, "Block");
-        block.tilesZ = rows;
         var set = Part<BuildingSetData>(holder, "Houses");
         set.sData = Tile("House", null);
         set.sData.typesAvailable = Enumerable.Range(0, 4).Select(i => Tile("House" + i, Engine.CreateAsset("House" + i))).ToArray();
-        block.listBuildings = new[] { set };
-        block.listRoads = new[] { Tile("Road", street) };
-        block.listAlts = new[] { Tile("Gap", street) };
-        block.extraFillers = new BP_Filler[0];
-        block.tilesetInnerBuild = Part<BP_Filler>(holder, "Inner");
-        var roads = block.tileSetRoads = Part<BP_SquareTile>(holder, "Roads");
+        return set;
+    }
+
+    static StageDataComponent RoadCell() => Engine.CreateAsset("RoadCell", g =>
+    {
+        var cell = g.AddComponent<StageDataComponent>();
+        cell.spawnRects.Add(Rect(0, 0, 4));
+        cell.typesAvailable = new StageData[0];
+    }).GetComponent<StageDataComponent>();
+
+    /// <summary>The road set: pieces, lights, barricades and wall props with one variant per rating.</summary>
+    static BP_SquareTile Roads(GameObject holder)
+    {
+        var roads = Part<BP_SquareTile>(holder, "Roads");
         roads.tileFilled = roads.tileEmpty = roads.tileHalf = roads.tileCornerIn = roads.tileCornerOut = new[] { Tile("Piece", Engine.CreateAsset("RoadPiece")) };
-        roads.blankObjRef = Engine.CreateAsset("RoadCell", g =>
-        {
-            var cell = g.AddComponent<StageDataComponent>();
-            cell.spawnRects.Add(Rect(0, 0, 4));
-            cell.typesAvailable = new StageData[0];
-        }).GetComponent<StageDataComponent>();
+        roads.blankObjRef = RoadCell();
         roads.streetLight = Engine.CreateAsset("StreetLight");
         var props = Engine.CreateAsset("Props", g => g.AddComponent<StageDataComponent>().typesAvailable = new[]
         {
             Tile("Bin", Engine.CreateAsset("Bin")), Tile("Poster", Engine.CreateAsset("Poster"), MainCore.Rating.Teen), Tile("Graffiti", Engine.CreateAsset("Graffiti"), MainCore.Rating.Mature),
         });
         roads.roadWallRandoms = roads.roadWallSidewalkElements = roads.mailbox = props.GetComponent<StageDataComponent>();
+        return roads;
+    }
+
+    static BlueprintCityBlock CityBlock(GameObject holder, int rows)
+    {
+        var block = Part<BlueprintCityBlock>(holder, "Block");
+        block.tilesZ = rows;
+        block.listBuildings = new[] { Houses(holder) };
+        block.listRoads = new[] { Tile("Road", Engine.CreateAsset("Street")) };
+        block.listAlts = new[] { Tile("Gap", Engine.CreateAsset("Street")) };
+        block.extraFillers = new BP_Filler[0];
+        block.tilesetInnerBuild = Part<BP_Filler>(holder, "Inner");
+        block.tileSetRoads = Roads(holder);
         return block;
     }
 
-    /// <summary>An episode prefab: StageMotherSystem whose queue holds a district of a hand-made entrance (its gate starts
-    /// the location LOC_GATE, the row after it has spawn rects) and a generated block, with start camera, Scanwall and parallax.</summary>
-    static GameObject BuildEpisode(int blockRows, int index = 0) => Engine.CreateAsset("Episode" + index, root =>
+    /// <summary>A hand-made entrance: its gate starts the location LOC_GATE, the row after it has spawn rects.</summary>
+    static BlueprintHardCoded Entrance(GameObject holder)
+    {
+        var entrance = Part<BlueprintHardCoded>(holder, "Entrance");
+        var wall = Tile("Wall", Engine.CreateAsset("Wall"));
+        var walk = Tile("Walk", Engine.CreateAsset("Street"), rects: Rect(0, 0, 4));
+        var gate = Engine.CreateAsset("Gate", g => Child(g, "Guard").AddComponent<EnemyRef>().enemyType = EnemyRef.EnemyType.Heavy);
+        gate.transform.Find("Guard").position = new Vector3(0, 0, 70);
+        entrance.lines = new[] { new HC_Line { line = new[] { wall, Tile("Gate_LOC_LOC_GATE", gate), wall } }, new HC_Line { line = new[] { walk, walk, walk } } };
+        return entrance;
+    }
+
+    /// <summary>An episode prefab: StageMotherSystem with its start camera, Scanwall and parallax, whose queue holds the blueprint
+    /// made by queue (by default a district of the entrance and a generated block).</summary>
+    static GameObject BuildEpisode(int blockRows, int index = 0, System.Func<GameObject, Blueprint> queue = null) => Engine.CreateAsset("Episode" + index, root =>
     {
         var sms = root.AddComponent<StageMotherSystem>();
         sms.episodeIndex = index;
         sms.startCamera = Part<Camera>(root, "StartCamera");
         var holder = Child(root, "Blueprints");
-        var street = Engine.CreateAsset("Street");
-        var entrance = Part<BlueprintHardCoded>(holder, "Entrance");
-        var wall = Tile("Wall", Engine.CreateAsset("Wall"));
-        var walk = Tile("Walk", street, rects: Rect(0, 0, 4));
-        entrance.lines = new[] { new HC_Line { line = new[] { wall, Tile("Gate_LOC_LOC_GATE", Engine.CreateAsset("Gate")), wall } }, new HC_Line { line = new[] { walk, walk, walk } } };
-        var district = Part<BlueprintDistrict>(holder, "District");
-        district.cityBlueprint = entrance;
-        district.blocks = new Blueprint[] { CityBlock(holder, blockRows) };
-        sms.bluepringQueue = new Blueprint[] { district };
+        if (queue == null)
+        {
+            var district = Part<BlueprintDistrict>(holder, "District");
+            district.cityBlueprint = Entrance(holder);
+            district.blocks = new Blueprint[] { CityBlock(holder, blockRows) };
+            queue = h => district;
+        }
+        sms.bluepringQueue = new[] { queue(holder) };
 
         var scanwall = Child(root, "Scanwall");
         scanwall.transform.position = new Vector3(0, 0, -24);
@@ -174,6 +214,18 @@ public class CityTests : GameTest
         parallax.leaveMeeee = Child(parallax.gameObject, "Leave").transform;
         parallax.alwaysFarTransform = Child(parallax.gameObject, "Far").transform;
     });
+
+    /// <summary>Builds the level, brings its player into a fresh episode as the hub portal does and runs until it has loaded.</summary>
+    static StageMotherSystem EnterCity(out ActorCC player, int blockRows = 8, float enemyValue = 5)
+    {
+        player = BuildLevel();
+        BuildEnemySetup(enemyValue);
+        Engine.Step();
+        var sms = Object.Instantiate(BuildEpisode(blockRows)).GetComponent<StageMotherSystem>();
+        StageMotherSystem.TeleportThis(player.gameObject);
+        RunUntil(() => !StageMotherSystem.isLoading);
+        return sms;
+    }
 
     static int RunUntil(System.Func<bool> done, int maxFrames = 600)
     {
@@ -198,12 +250,16 @@ public class CityTests : GameTest
         var sms = Object.Instantiate(BuildEpisode(14)).GetComponent<StageMotherSystem>();
         StageMotherSystem.TeleportThis(player.gameObject);
         var loadbar = GeneralHud.instance.loadStageScreen.loadbar;
+        // One row a frame: the bar shows 15/16 at frame 15 and the load ends the frame after.
         Assert.Equal(15, RunUntil(() => loadbar.fillAmount == 15f / 16));
-        Assert.Equal(16, RunUntil(() => !StageMotherSystem.isLoading) + 15);
+        Assert.Equal(1, RunUntil(() => !StageMotherSystem.isLoading));
         Assert.False(loadbar.gameObject.activeInHierarchy);
         Assert.Equal(new[] { "Wall", "Gate", "Wall" }, Row(sms, 0).Select(g => g.name));
         Assert.Equal(new[] { -12f, 0f, 12f }, Row(sms, 15).Select(g => g.transform.position.x));
         Assert.DoesNotContain(Enumerable.Range(0, 16).SelectMany(z => Row(sms, z)), g => g.activeSelf);
+        var guard = Row(sms, 0)[1].transform.Find("Brute").gameObject;
+        Run(0.1f);
+        Assert.False(guard.activeSelf);
 
         Input.SetKey(KeyCode.W, true);
         Run(1);
@@ -213,12 +269,81 @@ public class CityTests : GameTest
         Run(8);
         Assert.All(Row(sms, 11), g => Assert.True(g.activeSelf));
 
-        var enemies = Object.FindObjectsOfType<Actor>().Where(a => !a.isMainPlayer).ToArray();
+        var enemies = Object.FindObjectsOfType<Actor>().Where(a => a.name == "Thug(Clone)").ToArray();
         Assert.NotEmpty(enemies);
         Assert.All(enemies, e => Assert.True(e.transform.parent == sms.transform && e.transform.position.z > 3 * StageMotherSystem.tileSize - 3));
         int meters = Mathf.CeilToInt(player.transform.position.z);
         Assert.True(meters > 30);
+        Assert.True(guard.activeSelf);
         Assert.Equal("score: " + meters + "\nbest: 0", StageMotherSystem.GetScoreText());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static Blueprint Generator(GameObject holder, string kind)
+    {
+        switch (kind)
+        {
+            case "alley":
+                var alley = Part<CityBlockAlley>(holder, "Alley");
+                alley.tilesZ = 6;
+                alley.listBuildings = new[] { Houses(holder) };
+                alley.listRoads = new[] { Tile("Road", Engine.CreateAsset("Street")) };
+                alley.listAlts = new[] { Tile("Gap", Engine.CreateAsset("Street")) };
+                alley.firstFuk = Tile("Gate", Engine.CreateAsset("Gate"));
+                alley.tileSetRoads = Roads(holder);
+                var alleys = alley.tilesetAlleys = Part<BP_Alleyway>(holder, "Alleys");
+                alleys.alleyBuildings = new[] { Tile("Shack", Engine.CreateAsset("Shack")) };
+                alleys.blankObjRef = RoadCell();
+                alleys.horizCheckpoints = new[] { Engine.CreateAsset("Checkpoint", g => g.AddComponent<SelfCleaningStageData>().deleteMeAfterThisPoint = g.transform) };
+                return alley;
+            case "horizontal":
+                var horizontal = Part<BlueprintCityHorizontal>(holder, "Horizontal");
+                horizontal.tilesZ = 6;
+                horizontal.listBuildings = new[] { Houses(holder) };
+                horizontal.listRoads = new[] { Tile("Road", Engine.CreateAsset("Street")) };
+                horizontal.listAlts = new[] { Tile("Gap", Engine.CreateAsset("Street")) };
+                horizontal.tileSetRoads = Roads(holder);
+                var inner = Part<BP_InnerBuilding>(holder, "Inner");
+                inner.innerBs = new[] { Tile("Yard", Engine.CreateAsset("Yard")) };
+                horizontal.tilesetInnerBuild = inner;
+                return horizontal;
+            case "mixer":
+                var mixer = Part<BlueprintCityMixer>(holder, "Mixer");
+                mixer.blockLenForMix = 5;
+                mixer.blocks = new Blueprint[] { CityBlock(holder, 5), CityBlock(holder, 5) };
+                mixer.connections = new Blueprint[] { Entrance(holder) };
+                mixer.fidaStops = new Blueprint[0];
+                return mixer;
+            default:
+                var episode = Part<BlueprintEpisode>(holder, "Episode");
+                episode.stages = new System.Collections.Generic.List<Blueprint> { CityBlock(holder, 6), Entrance(holder) };
+                episode.bossStage = Entrance(holder);
+                return episode;
+        }
+    }
+
+    [Theory]
+    [InlineData("alley", 6)]
+    [InlineData("horizontal", 6)]
+    [InlineData("mixer", 12)]
+    [InlineData("episode", 10)]
+    public void EveryGeneratorLaysItsRowsEndToEndThreeTilesWide(string kind, int rows)
+    {
+        BuildLevel();
+        BuildEnemySetup(5);
+        var sms = Object.Instantiate(BuildEpisode(0, 0, h => Generator(h, kind))).GetComponent<StageMotherSystem>();
+        RunUntil(() => !StageMotherSystem.isLoading);
+        Assert.All(Enumerable.Range(0, rows), z => Assert.Equal(new[] { -12f, 0f, 12f }, Row(sms, z).Select(g => g.transform.position.x)));
+        Assert.Empty(Row(sms, rows));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void StreetEnemiesDearerThanTheBudgetNeverSpawn()
+    {
+        EnterCity(out _, 14, 1000);
+        Run(2);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Actor>(), a => a.name == "Thug(Clone)");
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -249,5 +374,239 @@ public class CityTests : GameTest
         RunUntil(() => !StageMotherSystem.isLoading);
         var props = sms.GetComponentsInChildren<Transform>(true).Select(t => t.name).Where(n => n == "Bin" || n == "Poster" || n == "Graffiti");
         Assert.Equal(kept, string.Join(",", props.Distinct().OrderBy(n => n)));
+    }
+
+    [Theory]
+    [InlineData(0, 0.5f)]
+    [InlineData(1, 0.75f)]
+    [InlineData(2, 0.9f)]
+    [InlineData(3, 1f)]
+    public void ScanwallCreepsAfterThePlayerByDifficultyAndPurgesHimOnContact(int difficulty, float factor)
+    {
+        EnterCity(out var player);
+        CurrentSaveData.AddInt("Difficulty", difficulty);
+        Run(0.5f);
+        var wall = Scanwall.instance;
+        Assert.Equal(-24f, wall.transform.position.z);
+
+        player.SetPosition(new Vector3(0, 1, 10));
+        Engine.Step();
+        float gap = 10 - wall.transform.position.z;
+        Engine.Step();
+        Assert.True(gap > 28);
+        Assert.Equal(Time.deltaTime * factor * (0.2f * 2) * gap * 0.15f, wall.transform.position.z - (10 - gap), 5);
+
+        var thug = Object.FindObjectsOfType<Actor>().First(a => !a.isMainPlayer);
+        wall.SendMessage("OnTriggerEnter", thug.GetComponent<Collider>() ?? thug.gameObject.AddComponent<CapsuleCollider>());
+        Assert.False(thug.gameObject.activeSelf);
+        wall.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        var death = GeneralHud.instance.deathScreen;
+        Assert.False(ActorPlayerStub.playerIsAvailable);
+        Assert.Equal("PURGED", death.title.text);
+        Assert.Equal("BY SCANWALL", death.subTitle.text);
+        Assert.Equal("Meters advanced: 10(New Best)", death.description.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ScanwallLimitBehindThePlayerHoldsTheWallAtIt()
+    {
+        EnterCity(out var player);
+        Run(0.5f);
+        new GameObject("Limit").AddComponent<ScanwallLimit>().transform.position = new Vector3(0, 0, -20);
+        player.SetPosition(new Vector3(0, 1, 40));
+        Run(20);
+        float z = Scanwall.instance.transform.position.z;
+        Assert.True(z > -23 && z < -20, "wall at " + z);
+    }
+
+    /// <summary>The hub: a room holding the city portal (two episode buttons, the episodes, the return point) and the outer portal.</summary>
+    static CityPortal BuildHub(params GameObject[] episodes)
+    {
+        var room = new GameObject("HubPortalRoom");
+        var portalObj = Child(room, "CityPortal", false);
+        var portal = portalObj.AddComponent<CityPortal>();
+        portal.buttons = new[] { Child(portalObj, "Episode1"), Child(portalObj, "Resume") };
+        portal.buttons[0].AddComponent<Image>().color = Color.white;
+        portal.buttons[1].AddComponent<Image>().color = Color.gray;
+        portal.episodes = episodes;
+        portal.returnPosRef = Child(room, "ReturnPoint").transform;
+        portal.returnPosRef.position = new Vector3(5, 0, -5);
+        portalObj.SetActive(true);
+        var outer = Child(room, "OuterPortal", false).AddComponent<OuterPortal>();
+        outer.returnPosRef = Child(room, "OuterReturnPoint").transform;
+        outer.returnPosRef.position = new Vector3(-5, 0, 30);
+        outer.gameObject.SetActive(true);
+        return portal;
+    }
+
+    [Fact]
+    public void CityPortalSendsThePlayerIntoTheResumedEpisodeAndDeathBringsHimBack()
+    {
+        var player = BuildLevel();
+        BuildEnemySetup(5);
+        CurrentSaveData.AddInt("RESUMEKEY", 1);
+        var portal = BuildHub(BuildEpisode(6, 0), BuildEpisode(6, 1));
+        var room = portal.transform.parent.gameObject;
+        player.transform.parent = room.transform;
+        Engine.Step();
+        Assert.True(portal.buttons[1].activeSelf);
+        Assert.Equal(Color.white, portal.buttons[1].GetComponent<Image>().color);
+        Assert.Equal(1, player.GetPickupList().Length);
+
+        portal.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        var sms = StageMotherSystem.instance;
+        Assert.Equal(1, sms.episodeIndex);
+        Assert.Equal(sms.transform, player.transform.parent);
+        Assert.Equal(0, CurrentSaveData.GetInt("RESUMEKEY"));
+        Assert.Equal(10, player.GetPickupList().Length);
+        RunUntil(() => !StageMotherSystem.isLoading);
+        Assert.False(room.activeSelf);
+        Assert.True(StageMotherSystem.CityMode);
+
+        player.ApplyDamage(6666);
+        player.ikBipedHelper.TriggerEvent1();
+        Engine.Step();
+        Assert.True(room.activeSelf);
+        Assert.Equal(room.transform, player.transform.parent);
+        Assert.Equal(new Vector3(5, 0, -5), player.transform.position);
+        Assert.False(StageMotherSystem.CityMode);
+        Assert.True(sms == null);
+        Assert.Equal(1, player.GetPickupList().Length);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void BossTeleporterTravelsAFullRunToTheNextEpisodeOrReturnsThroughTheOuterPortal(bool fullRun)
+    {
+        var player = BuildLevel();
+        BuildEnemySetup(5);
+        var portal = BuildHub(BuildEpisode(6, 0));
+        Engine.Step();
+        portal.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        var first = StageMotherSystem.instance;
+        first.isFullRun = fullRun;
+        RunUntil(() => !StageMotherSystem.isLoading);
+        var teleporter = Child(first.gameObject, "BossTeleporter", false).AddComponent<BossTeleporter>();
+        teleporter.renderers = new GameObject[0];
+        teleporter.dataToSave = new DoubleStringData[0];
+        teleporter.nextEpisode = BuildEpisode(6, 2);
+        teleporter.gameObject.SetActive(true);
+        Run(4.5f);
+        MainPlayer.instance.totalMoney = 40;
+
+        teleporter.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        Run(0.2f);
+        Assert.True(first == null);
+        if (fullRun)
+        {
+            Assert.Equal(2, StageMotherSystem.instance.episodeIndex);
+            Assert.Equal(2, CurrentSaveData.GetInt("RESUMEKEY"));
+            Assert.Equal(StageMotherSystem.instance.transform, player.transform.parent);
+            Assert.True(StageMotherSystem.CityMode);
+        }
+        else
+        {
+            Assert.True(StageMotherSystem.instance == null);
+            Assert.Equal(new Vector3(-5, 0, 30), player.transform.position);
+            Assert.True(portal.transform.parent.gameObject.activeSelf);
+            Assert.Equal(40, CurrentSaveData.GetInt("STORED_PROFIT"));
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static Transform At(GameObject parent, string name, float x, float z)
+    {
+        var t = Child(parent, name).transform;
+        t.position = new Vector3(x, 0, z);
+        return t;
+    }
+
+    static T Doors<T>(GameObject metro, string name, TrainLevelMainScript train) where T : Component
+    {
+        var obj = Child(metro, name, false);
+        var doors = obj.AddComponent<T>();
+        var type = typeof(T);
+        type.GetField("doorsToClose").SetValue(doors, new[] { At(obj, "DoorL", -3, 0), At(obj, "DoorR", 3, 0) });
+        type.GetField("doorsRefs").SetValue(doors, new[] { At(obj, "ShutL", -1, 0), At(obj, "ShutR", 1, 0) });
+        type.GetField("collidersToEnable").SetValue(doors, new[] { Child(obj, "Blocker", name == "Exit") });
+        type.GetField("trainLevelSCript").SetValue(doors, train);
+        type.GetField("doorSound").SetValue(doors, obj.AddComponent<AudioSource>());
+        obj.SetActive(true);
+        return doors;
+    }
+
+    static DoorAuto TrainDoor(GameObject metro, string name)
+    {
+        var obj = Child(metro, name, false);
+        obj.AddComponent<AudioSource>();
+        var door = obj.AddComponent<DoorAuto>();
+        door.doors = new[] { At(obj, "Leaf", 0, 0) };
+        door.endPos = new[] { At(obj, "Open", 2, 0) };
+        obj.SetActive(true);
+        return door;
+    }
+
+    [Fact]
+    public void MetroRideRunsFromTheEntranceThroughTheTravelToTheExit()
+    {
+        var sms = EnterCity(out var player, 14);
+        var metro = new GameObject("Metro");
+        metro.SetActive(false);
+        var train = metro.AddComponent<TrainLevelMainScript>();
+        train.stationIntro = Child(metro, "StationIntro");
+        train.stationOutro = Child(metro, "StationOutro");
+        train.onTravelObject = Child(metro, "OnTravel");
+        var rail = Part<RailParallax>(metro, "Rails");
+        rail.railObject = Child(rail.gameObject, "Rail");
+        rail.numObjs = 3;
+        train.railParallax = new[] { rail };
+        var sound = train.metroAmbientSound = Part<MetroAmbientsound>(metro, "Ambient");
+        sound.metroAmbientSound = sound.gameObject.AddComponent<AudioSource>();
+        sound.metroPlacedSounds = new AudioSource[0];
+        sound.metroStart = new AudioClip { name = "start" };
+        sound.metroEnding = new AudioClip { name = "ending" };
+        train.doorAuto = TrainDoor(metro, "TrainDoor");
+        train.doorAutoFinal = TrainDoor(metro, "FinalDoor");
+        var tunnel = Part<MetroParallax>(metro, "Tunnel");
+        tunnel.parts = new[] { Child(tunnel.gameObject, "TunnelA"), Child(tunnel.gameObject, "TunnelB") };
+        tunnel.altTracks1 = new[] { Child(tunnel.gameObject, "Junction", false) };
+        tunnel.partsLoop = tunnel.altPartsLoop = 1;
+        metro.SetActive(true);
+        var entrance = Doors<MetroEntranceDetection>(metro, "Entrance", train);
+        var exit = Doors<MetroExitDetection>(metro, "Exit", train);
+        Engine.Step();
+        Assert.False(train.stationOutro.activeSelf);
+        Assert.False(train.onTravelObject.activeSelf);
+        Assert.True(train.doorAuto.isLocked);
+
+        entrance.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        Assert.True(entrance.collidersToEnable[0].activeSelf);
+        Assert.Equal("start", sound.metroAmbientSound.clip.name);
+        Run(2);
+        Assert.Equal(-1f, entrance.doorsToClose[0].position.x, 1);
+        Assert.True(train.onTravelObject.activeSelf);
+        Assert.False(train.stationIntro.activeSelf);
+        Assert.Equal(2f, train.doorAuto.doors[0].position.x, 1);
+        Assert.True(rail.railObject.transform.position.z > 0);
+        player.SetPosition(new Vector3(0, 1, 84));
+        Run(0.5f);
+        Assert.All(Row(sms, 13), g => Assert.False(g.activeSelf));
+
+        exit.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+        Assert.False(train.onTravelObject.activeSelf);
+        Assert.True(train.doorAutoFinal.isLocked);
+        Assert.Equal("ending", sound.metroAmbientSound.clip.name);
+        Run(10);
+        Assert.False(train.stationOutro.activeSelf);
+        Run(3);
+        Assert.True(train.stationOutro.activeSelf);
+        Assert.False(exit.collidersToEnable[0].activeSelf);
+        Assert.Equal(1f, exit.doorsToClose[1].position.x, 1);
+        Assert.All(Row(sms, 13), g => Assert.True(g.activeSelf));
+        Assert.True(tunnel.altTracks1[0].activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -253,12 +253,13 @@ namespace UnityEngine
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 		public Component[] GetComponents(Type type) => Live().Where(type.IsInstanceOfType).ToArray();
 
-		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
+		// The object searched from is always included, as Unity does; below it, children switched off are left out.
+		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive, bool isChild = false)
 		{
-			if (!includeInactive && !activeInHierarchy && !isAsset) yield break;
+			if (isChild && !includeInactive && !activeSelf && !isAsset) yield break;
 			yield return this;
 			foreach (var ch in m_Transform.children.ToArray())
-				foreach (var g in ch.gameObject.SelfAndDescendants(includeInactive)) yield return g;
+				foreach (var g in ch.gameObject.SelfAndDescendants(includeInactive, true)) yield return g;
 		}
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default; }
