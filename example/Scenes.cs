@@ -34,12 +34,15 @@ public static class Scenes
         boot.SetActive(true);
     }
 
-    public static void BuildMainMenu()
+    public static void BuildMainMenu() => BuildCore(true);
+
+    /// <summary>MainCore with its screens and UI input module, the platform manager and the player system, as the title and level scenes hold them.</summary>
+    public static MainCore BuildCore(bool onMainMenu)
     {
         var core = new GameObject("MainCore");
         core.SetActive(false);
         var mc = core.AddComponent<MainCore>();
-        mc.isOnMainMenu = true;
+        mc.isOnMainMenu = onMainMenu;
         mc.audioMixer = new AudioMixer { name = "Master" };
         mc.screenLoading = Child(core, "ScreenLoading", false);
         mc.screenPauseOn = Child(core, "ScreenPause", false);
@@ -55,6 +58,7 @@ public static class Scenes
 
         new GameObject("PlatformManager").AddComponent<pan.PlatformManager>().statsData = new pan.StatData[0];
         new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+        return mc;
     }
 
     public static void BuildQuarantine()

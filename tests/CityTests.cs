@@ -14,16 +14,7 @@ public class CityTests : GameTest
     /// <summary>The in-game systems a level scene holds: core, camera, HUDs and blinker, pools, and the player.</summary>
     static ActorCC BuildLevel()
     {
-        var core = new GameObject("MainCore");
-        core.SetActive(false);
-        var mc = core.AddComponent<MainCore>();
-        mc.audioMixer = new AudioMixer { name = "Master" };
-        mc.screenPauseOn = Child(core, "ScreenPause", false);
-        mc.titleScreenBase = Child(core, "TitleScreenBase");
-        mc.incontrolInputModule = Child(core, "EventSystem").AddComponent<InControl.InControlInputModule>();
-        core.SetActive(true);
-        new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
-        new GameObject("PlatformManager").AddComponent<pan.PlatformManager>().statsData = new pan.StatData[0];
+        Scenes.BuildCore(false);
         new GameObject("LayerData").AddComponent<LayerData>();
         var pool = new GameObject("PoolManager");
         pool.SetActive(false);

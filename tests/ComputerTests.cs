@@ -20,18 +20,7 @@ public class ComputerTests : GameTest
     /// <summary>The in-game core: MainCore with its EventSystem and input module, PlayerSystem, StringMap and the HUD parts the computer and shops touch.</summary>
     internal static void BuildCore()
     {
-        var core = new GameObject("MainCore");
-        core.SetActive(false);
-        var mc = core.AddComponent<MainCore>();
-        mc.audioMixer = new UnityEngine.Audio.AudioMixer { name = "Master" };
-        mc.screenPauseOn = Scenes.Child(core, "ScreenPause", false);
-        mc.titleScreenBase = Scenes.Child(core, "TitleScreenBase", false);
-        var events = Scenes.Child(core, "EventSystem");
-        events.AddComponent<UnityEngine.EventSystems.EventSystem>();
-        mc.incontrolInputModule = events.AddComponent<InControl.InControlInputModule>();
-        core.SetActive(true);
-        new GameObject("PlatformManager").AddComponent<pan.PlatformManager>().statsData = new pan.StatData[0];
-        new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+        Scenes.BuildCore(false);
         Make<StringMap>();
         Make<LayerData>();
 

@@ -33,25 +33,12 @@ internal static class Rig
 
     public static void World()
     {
-        Build<MainCore>("MainCore", (g, mc) =>
-        {
-            mc.audioMixer = new AudioMixer { name = "Master" };
-            mc.screenLoading = Child(g, "ScreenLoading", false);
-            mc.screenPauseOn = Child(g, "ScreenPause", false);
-            mc.titleScreenBase = Child(g, "TitleScreenBase", false);
-            mc.titleScreenMenu = Child(mc.titleScreenBase, "TitleScreenMenu", false);
-            mc.difficultySelectScreen = Child(mc.titleScreenBase, "DifficultySelect", false);
-            mc.loadingScreen = Child(g, "LoadingScreen", false);
-            mc.loadingText = Child(mc.loadingScreen, "LoadingText").AddComponent<TextMeshProUGUI>();
-            mc.incontrolInputModule = Child(g, "EventSystem").AddComponent<InControl.InControlInputModule>();
-        });
-        new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+        Scenes.BuildCore(false);
         new GameObject("StringMap").AddComponent<StringMap>();
         new GameObject("LayerData").AddComponent<LayerData>();
         new GameObject("SoundManager").AddComponent<SoundManager>();
         new GameObject("UpgradeSys").AddComponent<UpgradeSys>();
         new GameObject("SoundSpaceSim").AddComponent<SoundSpaceSim>();
-        new GameObject("PlatformManager").AddComponent<pan.PlatformManager>().statsData = new pan.StatData[0];
         Build<PoolManager>("PoolManager", (g, pm) =>
         {
             var fx = Prefab("Effect");
