@@ -150,6 +150,30 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void MechaBossFarFromItsTargetStandsForItsAlternativeAttack()
+    {
+        var target = Target(new Vector3(0, 0, 60));
+        var boss = Inactive<ActorMechaBoss>("MechaBoss", out var go);
+        go.AddComponent<CharacterController>().isGrounded = true;
+        boss.animator = go.AddComponent<Animator>();
+        boss.mainRockets = new[] { Rifle(go.transform) };
+        boss.handRockets = new PickupRifle[0];
+        boss.spawnWhenKilled = new GameObject[0];
+        boss.shield = new GameObject("Shield").AddComponent<MeshColorHelper>();
+        boss.shield.meshToBlink = new Renderer[] { boss.shield.gameObject.AddComponent<MeshRenderer>() };
+        var controller = go.AddComponent<MechaBossController>();
+        controller.animator = boss.animator;
+        controller.boundsWid = new Vector3(200, 10, 200);
+        go.SetActive(true);
+        Engine.Step();
+
+        controller.GetTarget(target);
+        Run(0.5f);
+        Assert.True(boss.animator.GetBool("IsStanding"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void DropItemOnDeathDropsUpToNumDrops()
     {
         Core();
