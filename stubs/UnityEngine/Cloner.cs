@@ -143,8 +143,8 @@ namespace UnityEngine
 			}
 			if (!IsSerializableType(t, lenient)) return v;
 			if (t.IsValueType && IsStubType(t)) return v;
-			object copy = t.IsValueType ? v : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t));
-			if (t.IsValueType) copy = RuntimeHelpers.GetUninitializedObject(t);
+			bool hasCtor = !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+			object copy = hasCtor ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			foreach (var f in (IsStubType(t) ? AllFields(t).Where(f => !f.IsNotSerialized && !f.IsInitOnly) : SerializedFields(t)))
 				f.SetValue(copy, CopyValue(f.GetValue(v), f.FieldType, map, lenient || IsStubType(t), depth + 1));
 			return copy;

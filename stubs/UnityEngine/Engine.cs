@@ -58,7 +58,7 @@ namespace UnityEngine
 			foreach (var g in objects.ToArray()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			objects.Clear(); running.Clear(); invokes.Clear(); toDestroy.Clear(); Exceptions.Clear();
 			fixedAccumulator = 0; creatingAssets = 0;
-			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Resources.Reset();
+			Time.Reset(); Input.Reset(); Screen.Reset(); PlayerPrefs.DeleteAll(); Resources.Reset();
 			SceneManagement.SceneManager.Reset();
 			EventSystems.EventSystem.current = null;
 			Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
@@ -235,7 +235,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 		enum Phase { Update, Fixed, EndOfFrame }
-		class CoState { public float resumeAt; public bool realtime; public int frame; }
+		class CoState { public float resumeAt; public int frame; }
 		static readonly Dictionary<Coroutine, CoState> states = new Dictionary<Coroutine, CoState>();
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, Coroutine parent)
@@ -272,7 +272,7 @@ namespace UnityEngine
 				c.waitingOn = y;
 				switch (y)
 				{
-					case WaitForSecondsRealtime wr: st.resumeAt = Time.realtimeSinceStartup + wr.waitTime; st.realtime = true; return;
+					case WaitForSecondsRealtime wr: st.resumeAt = Time.realtimeSinceStartup + wr.waitTime; return;
 					case CustomYieldInstruction _: return;
 					case IEnumerator nested:
 						var child = StartCoroutine(c.owner, nested, c);
@@ -282,7 +282,7 @@ namespace UnityEngine
 					case Coroutine co:
 						if (co.done) continue;
 						return;
-					case WaitForSeconds w: st.resumeAt = Time.time + w.seconds; st.realtime = false; return;
+					case WaitForSeconds w: st.resumeAt = Time.time + w.seconds; return;
 					default: return;
 				}
 			}
