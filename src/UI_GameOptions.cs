@@ -108,6 +108,7 @@ public class UI_GameOptions : MonoBehaviour
         bool b = MainCore.instance.invertMouseY;
         b = !b;
         MainCore.instance.invertMouseY = b;
+        MainCore.instance.SavePlayerPrefs();
         Refresh();
     }
 
@@ -116,6 +117,7 @@ public class UI_GameOptions : MonoBehaviour
         bool b = MainCore.instance.thickCrosshair;
         b = !b;
         MainCore.instance.thickCrosshair = b;
+        MainCore.instance.SavePlayerPrefs();
         Refresh();
     }
 
@@ -210,7 +212,9 @@ public class UI_GameOptions : MonoBehaviour
         MainCore.instance.SetMouseRatio(mouseSensivitySlider.value * 2.0f);
         ChangeFOVRatio(fovSlider.value);
 
-        if (MainCore.instance.crosshairAlpha != crosshairAlpha.value)
+        if (MainCore.instance.crosshairAlpha != crosshairAlpha.value ||
+            MainCore.instance.screenshakeRatio != sliderScreenshake.value ||
+            MainCore.instance.weaponEffectsRatio != sliderWeaponLights.value)
         {
             callRefreshVolumeMixer = true;
         }
@@ -248,6 +252,7 @@ public class UI_GameOptions : MonoBehaviour
     public void ChangeScreenMode()
     {
         MainCore.instance.ChangeScreenMode();
+        MainCore.instance.SavePlayerPrefs();
         Refresh();
     }
 

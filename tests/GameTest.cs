@@ -14,10 +14,16 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        Engine.Reset();
-        ResetGameStatics();
+        Restart();
         Directory.CreateDirectory(saveDir);
         Application.persistentDataPath = saveDir;
+    }
+
+    /// <summary>Starts the game afresh: no objects, statics at their first values; the save folder stays.</summary>
+    protected static void Restart()
+    {
+        Engine.Reset();
+        ResetGameStatics();
     }
 
     public virtual void Dispose()

@@ -56,8 +56,6 @@ public class MenuTests : GameTest
         Click(o.gameObject, o.IncreaseMouseRatio);
         Click(o.gameObject, o.ChangeResolution);
         Assert.Equal("RESOLUTION: 600x338", o.resolutionText.text);
-        Click(o.gameObject, o.ChangeScreenMode);
-        Assert.Equal("SCREEN: WINDOWED", o.fullscreenText.text);
         Click(o.gameObject, o.TriggerFilters);
         Assert.Equal("SCREEN FILTERS: NO", o.filtersText.text);
         Run(1f);
@@ -72,6 +70,23 @@ public class MenuTests : GameTest
         Assert.Equal("0.6", Pref(saveDir, "MouseSensivity"));
         Assert.Equal("false", Pref(saveDir, "Use Filters"));
         Assert.False(pan.PlatformManager.IsFileOpsBusy());
+
+        // Changed last, with nothing else saving after them: they must still be in the file at the next start.
+        Click(o.gameObject, o.ChangeScreenMode);
+        Assert.Equal("SCREEN: WINDOWED", o.fullscreenText.text);
+        Click(o.gameObject, o.ToggleInvertMouse);
+        Click(o.gameObject, o.ToggleCrosshairThick);
+        o.sliderScreenshake.value = 0.25f;
+        o.sliderWeaponLights.value = 0.5f;
+        Run(1f);
+        o.gameObject.SetActive(false);
+        Assert.Empty(Engine.Exceptions);
+
+        Restart();
+        mc = TitleWithOptions(out o);
+        Assert.Equal(new object[] { 1, true, false, 0.25f, 0.5f },
+            new object[] { mc.fullscreenMode, mc.invertMouseY, mc.thickCrosshair, mc.screenshakeRatio, mc.weaponEffectsRatio });
+        Assert.Equal("0.1", Pref(saveDir, "VolumeMusic"));
         Assert.Empty(Engine.Exceptions);
     }
 
