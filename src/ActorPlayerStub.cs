@@ -652,7 +652,7 @@ public class ActorPlayerStub : Actor_Walker
         }
 
         this.health = this.startingHealth;
-        this.maxArmor = this.armorPoints = 999;
+        this.armor = this.maxArmor = this.armorPoints = 999;
     }
 
     
@@ -831,6 +831,8 @@ public class ActorPlayerStub : Actor_Walker
 
     public override float ApplyDamage(float damage, bool isArmorPiercing = false)
     {
+        if (isMainPlayer && MainPlayer.invencible)
+            return 0;
         float ratio = 0.2f;
 
         if (isMainPlayer)
@@ -946,6 +948,7 @@ public class ActorPlayerStub : Actor_Walker
     {
         armorPoints += quantity;
         armorPoints = Mathf.Clamp(armorPoints, 0, maxArmor);
+        armor = armorPoints;
         if (isMainPlayer)
         {            
             ShowMessage("got " + quantity + " armor");

@@ -140,8 +140,11 @@ public class MainPlayer : MonoBehaviour
         }
     }
 
+    internal static bool invencible;
+
     internal static void SetInvencible(bool v)
     {
+        invencible = v;
     }
 
     /// <summary>

@@ -414,11 +414,6 @@ public class MechaBossController : Controller_BaseEnemy
 
     void InitAlternativeAttack()
     {
-        attackType = 1;
-
-        altAttackTime = altAttackTimeCheck;
-
-        animator.SetBool("IsStanding", true);
     }
 
     bool TargetIsNotVisible()

@@ -19,6 +19,7 @@ public class ThreewayFireballs : Bullet
     public override void StartZL()
     {
         base.StartZL();
+        b.SetOwner(owner);
         // Pellets sit eulerRange/pellets apart, starting at -eulerRange/2. With 60 and 9 the step
         // is about 6.67, giving offsets from -30 to about +23.3.
         float eulerRepeatEach = eulerRange / pellets;

@@ -38,9 +38,9 @@ public class EnemyTests : GameTest
         return target;
     }
 
-    static PickupRifle Rifle(Transform holder)
+    static PickupRifle Rifle(Transform holder, string bulletName = "Bullet")
     {
-        var bullet = Engine.CreateAsset("Bullet", g => g.AddComponent<Bullet>());
+        var bullet = Engine.CreateAsset(bulletName, g => g.AddComponent<Bullet>());
         var rifle = Inactive<PickupRifle>("Rifle", out var go);
         go.transform.SetParent(holder, false);
         rifle.bullet = bullet;
@@ -150,14 +150,14 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void MechaBossFarFromItsTargetStandsForItsAlternativeAttack()
+    public void MechaBossFarFromItsTargetKeepsTheAttackPatternItRolled()
     {
         var target = Target(new Vector3(0, 0, 60));
         var boss = Inactive<ActorMechaBoss>("MechaBoss", out var go);
         go.AddComponent<CharacterController>().isGrounded = true;
         boss.animator = go.AddComponent<Animator>();
         boss.mainRockets = new[] { Rifle(go.transform) };
-        boss.handRockets = new PickupRifle[0];
+        boss.handRockets = new[] { Rifle(go.transform, "HandRocket") };
         boss.spawnWhenKilled = new GameObject[0];
         boss.shield = new GameObject("Shield").AddComponent<MeshColorHelper>();
         boss.shield.meshToBlink = new Renderer[] { boss.shield.gameObject.AddComponent<MeshRenderer>() };
@@ -167,9 +167,16 @@ public class EnemyTests : GameTest
         go.SetActive(true);
         Engine.Step();
 
+        // The target stays out of range, so the controller's far-target check runs every frame;
+        // the rocket pattern, once rolled, must still fire the hand rockets.
         controller.GetTarget(target);
-        Run(0.5f);
-        Assert.True(boss.animator.GetBool("IsStanding"));
+        bool handRocketFired = false;
+        for (int frame = 0; frame < 1800 && !handRocketFired; frame++)
+        {
+            Engine.Step();
+            handRocketFired = Object.FindObjectsOfType<Bullet>().Any(b => b.name.StartsWith("HandRocket"));
+        }
+        Assert.True(handRocketFired);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -338,6 +338,21 @@ public class PlayerTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    /// <summary>A pickup lying in the level (a box holding its trigger), touched by the player.</summary>
+    GameObject TouchPickup(string name, Element type, int quantity)
+    {
+        var box = new GameObject(name);
+        var pickupGo = Rig.Child(box, "Pickup");
+        pickupGo.AddComponent<BoxCollider>();
+        var pickup = pickupGo.AddComponent<Pickup>();
+        pickup.type = type;
+        pickup.quantity = quantity;
+        Engine.Step();
+        pickupGo.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+        Engine.Step();
+        return box;
+    }
+
     [Fact]
     public void PlayerDamageDependsOnDifficultyAndPickupsHealAndArm()
     {
@@ -348,18 +363,33 @@ public class PlayerTests : GameTest
         Assert.Equal(88f, player.health);
         Assert.Single(Object.FindObjectsOfType<DamageScreenIndicator>());
 
-        var box = new GameObject("Medkit");
-        var pickupGo = Rig.Child(box, "Pickup");
-        pickupGo.AddComponent<BoxCollider>();
-        var pickup = pickupGo.AddComponent<Pickup>();
-        pickup.type = Element.health;
-        pickup.quantity = 20;
-        Engine.Step();
-        pickupGo.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-        Engine.Step();
+        var box = TouchPickup("Medkit", Element.health, 20);
         Assert.Equal(100f, player.health);
         Assert.True(box == null);
         Assert.Equal("GOT 15 HP", FPS_GenericConsole.instance.GetComponent<TextMeshPro>().text);
+
+        // Picked-up armour counts from the next hit on: 25 armour (the cap) takes a 36 hit down to 19.
+        TouchPickup("Vest", Element.armor, 40);
+        player.ApplyFixedDamage(30, player.transform.position + Vector3.forward, null);
+        Assert.Equal(81f, player.health);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossEndingKeepsThePlayerUnharmedUntilThePortalIsBreached()
+    {
+        Start();
+        var ending = Make<EndBattleScript_A>();
+        ending.afterBossAnimation = ending.gameObject.AddComponent<Animator>();
+        ending.afterBossAnimation.enabled = false;
+        Engine.Step();
+        Assert.True(ending.afterBossAnimation.enabled);
+
+        player.ApplyFixedDamage(20, player.transform.position + Vector3.forward, null);
+        Assert.Equal(100f, player.health);
+        ending.FlagPortalBreached();
+        player.ApplyFixedDamage(20, player.transform.position + Vector3.forward, null);
+        Assert.Equal(80f, player.health);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -532,6 +562,8 @@ public class PlayerTests : GameTest
         Assert.True(MainPlayer.IsSLiza());
         Assert.True(PlayerHUD.instance.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+        player.ApplyFixedDamage(30, player.transform.position + Vector3.forward, null);
+        Assert.Equal(96f, player.health);
 
         Run(41f);
         Assert.False(player.OnSLizaMode());

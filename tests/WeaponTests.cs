@@ -50,6 +50,25 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void FanOfFireballsIsOwnedByTheShooter()
+    {
+        Start();
+        var fan = Engine.CreateAsset("Fan", g => g.AddComponent<ThreewayFireballs>().bullet = Rig.BulletPrefab());
+        fan.GetComponent<ThreewayFireballs>().renderers = new Renderer[0];
+        Hold(Rig.Weapon<PickupRifle>("Staff", bullet: fan));
+
+        Input.SetKey(KeyCode.Mouse0, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Mouse0, false);
+        Engine.Step();
+
+        var fireballs = Object.FindObjectsOfType<Bullet>().Where(b => b.name == "Bullet(Clone)(Clone)").ToArray();
+        Assert.Equal(9, fireballs.Length);
+        Assert.All(fireballs, f => Assert.Same(player, f.owner));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void AltFireComponentShootsAlongItsMuzzleOnceAnOldAimOverrideHasRunOut()
     {
         Start();
