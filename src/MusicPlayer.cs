@@ -53,7 +53,7 @@ public class MusicPlayer : MonoBehaviour
 
     private void SongFinished()
     {
-        Debug.Log("sound seek time: " + musicPlayer.timeSamples + " total " + musicPlayer.clip.samples );
+        Debug.Log("sound seek time: " + musicPlayer.timeSamples + " total " + (musicPlayer.clip ? musicPlayer.clip.samples : 0));
         currentTrack++;
         finishedCount = 0;
         timePlaying = 0;

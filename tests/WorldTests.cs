@@ -171,6 +171,53 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void MusicPlayerGetsPastAMetaEntryListedFirst()
+    {
+        // A listing's order isn't fixed: take the first folder whose listing puts the .meta entry first.
+        string folder = null, song = null;
+        for (int i = 0; i < 20 && folder == null; i++)
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(saveDir, "Music" + i));
+            song = "theme" + i;
+            foreach (var name in i % 2 == 0 ? new[] { song + ".ogg.meta", song + ".ogg" } : new[] { song + ".ogg", song + ".ogg.meta" })
+                File.WriteAllBytes(Path.Combine(dir.FullName, name), new byte[16]);
+            if (dir.GetFiles()[0].Name.EndsWith(".meta")) folder = dir.FullName;
+        }
+        Assert.NotNull(folder);
+        var music = Build<MusicPlayer>(m => { m.ingameMusicFolder = folder; m.musicPlayer = m.gameObject.AddComponent<AudioSource>(); });
+
+        Run(1.5f);
+        Assert.Equal(song, music.musicPlayer.clip.name);
+        Assert.True(music.musicPlayer.isPlaying);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelTrackResumesWhereItWasAfterTheTransformationTrack()
+    {
+        Core();
+        var level = new AudioClip { name = "Level" };
+        var music = Build<MusicPlayerIngame>(m =>
+        {
+            m.gameObject.AddComponent<AudioSource>();
+            m.tracks = new[] { level };
+            m.transformationTracks = new[] { new AudioClip { name = "SLiza" } };
+        });
+        Engine.Step();
+        var source = music.GetComponent<AudioSource>();
+        source.time = 42f;
+
+        MusicPlayerIngame.PlayTransformationMusic();
+        Assert.Equal("SLiza", source.clip.name);
+        source.Stop();
+        Engine.Step();
+        Assert.Same(level, source.clip);
+        Assert.Equal(42f, source.time);
+        Assert.True(source.isPlaying);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void RandomClipOnEnableCanBeTheLastClip()
     {
         Random.InitState(7);

@@ -411,7 +411,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		/// <summary>Clips given to PlayOneShot, newest last, so a run can see what was played.</summary>
 		[NonSerialized] public readonly List<AudioClip> playedOneShots = new List<AudioClip>();
-		public void Play() { isPlaying = clip != null; time = 0; }
+		public void Play() { isPlaying = clip != null; }
 		public void Play(ulong delay) => Play();
 		public void PlayDelayed(float d) => Play();
 		public void PlayScheduled(double t) => Play();
