@@ -85,10 +85,11 @@ public class AmbientSoundVolume : MonoBehaviour {
                 }
 
                 // Slots beyond this frame's count may still hold volumes from earlier frames, so
-                // those are stopped here.
+                // those are stopped and cleared here.
                 for (int i = lui; i < vus.Length; i++) {
                     if (vus[i] != null) {
                         vus[i].DisableIt();
+                        vus[i] = null;
                     }
                 }
 
@@ -151,6 +152,7 @@ public class AmbientSoundVolume : MonoBehaviour {
         }
 
         currentAudioSource = ass;
+        usesAudioSource = true;
 
         if (clip == null) {
             ass.clip = secondary;

@@ -205,6 +205,12 @@ public class BakenekoAtHome : MonoBehaviour
         int dialogIndex = GetDialogIndexToFlagCompleted();
         SetCatResting(true);
 
+        if (abruptly)
+        {
+            chatGoingOn = false;
+            return;
+        }
+
         if (dialogIndex == 0)
         {
             CurrentSaveData.AddInt("C4FT", 1);

@@ -11,11 +11,13 @@ public class BlueprintEpisode : Blueprint
 
     public override StageData[] Build(float money = 0f, int level = 0)
     {
-        while (stages.Count > 0)
+        sortedStages.Clear();
+        List<Blueprint> toSort = new List<Blueprint>(stages);
+        while (toSort.Count > 0)
         {
-            int index = Utils.Random(0, stages.Count);
-            sortedStages.Add(stages[index]);
-            stages.RemoveAt(index);
+            int index = Utils.Random(0, toSort.Count);
+            sortedStages.Add(toSort[index]);
+            toSort.RemoveAt(index);
         }
         sortedStages.Add(bossStage);
 

@@ -117,7 +117,7 @@ public class ParallaxObject
             copy.transform.parent = p;
             SetAhead(i);
         }
-        latestIndex = copiesAhead;
+        latestIndex = copiesAhead - 1;
     }
 
     private void SetAhead(int elementIndex)

@@ -16,6 +16,7 @@ public sealed class GrayscaleRenderer : PostProcessEffectRenderer<Grayscale>
     {
         var sheet = context.propertySheets.Get(Shader.Find("Hidden/Custom/Grayscale"));
         sheet.properties.SetFloat("_Blend", settings.blend);
+        context.command.BlitFullscreenTriangle(context.source, context.destination, sheet, 0);
 
         Debug.Log("arse: " + settings.blend.value.ToString() + " - value: " + settings.blend.value.ToString() + " context: " + context.height.ToString() + " - " + context + " s: " + settings + " - ");         
     }

@@ -21,7 +21,8 @@ public class MaterialTextureSwapper : MonoBehaviour
     {
         foreach (var content in contents)
         {
-            content.UpdateMaterial(original);
+            if (content.material)
+                content.UpdateMaterial(original);
         }
     }
 }

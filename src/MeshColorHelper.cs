@@ -110,8 +110,7 @@ public class MeshColorHelper : MonoBehaviour {
 
     /// <summary>
     /// t grows as strength falls: at 1 the colour is unchanged, and at 0.5 it moves halfway to the
-    /// default. The result is stored back into currentColor, so each later call, including one per
-    /// renderer in a pass, moves it closer still.
+    /// default. currentColor keeps the tint, so every renderer in a pass gets the same colour.
     /// </summary>
     public void HelpColoringMesh(Renderer meshRenderer)
     {
@@ -121,9 +120,9 @@ public class MeshColorHelper : MonoBehaviour {
 
             float t = 1- currentColorStrength;
 
-            currentColor = Color.Lerp(currentColor, defaultColor, t);
+            Color color = Color.Lerp(currentColor, defaultColor, t);
 
-        meshRenderer.material.SetColor("_Color", currentColor);
+        meshRenderer.material.SetColor("_Color", color);
 
     }
 

@@ -41,6 +41,7 @@ public class Piramid_Chapter2 : MonoBehaviour
     }
 
     public void OnTriggerEnter() {
+        if (!dormant) return;
         tome = 2;
         dormant = false;
         state = 0;

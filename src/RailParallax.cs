@@ -22,7 +22,7 @@ public class RailParallax : MonoBehaviour
             GameObject n = Instantiate(railObject);
             n.transform.parent = railObject.transform.parent;
             n.transform.rotation = railObject.transform.rotation;
-            n.transform.position = railObject.transform.position - (n.transform.forward * i) * objLength;
+            n.transform.position = railObject.transform.position - (n.transform.forward * (i + 1)) * objLength;
             railObjs.Add(n);
         }
     }
@@ -35,11 +35,11 @@ public class RailParallax : MonoBehaviour
             item.transform.position = item.transform.position + (item.transform.forward * speed);
 
             // lastPos is the original piece's starting z. A piece that passes below it is moved
-            // back along its forward axis by railObjs.Count * (objLength - 1), for example 21 * 7
-            // = 147 units with the defaults.
+            // back along its forward axis by railObjs.Count * objLength, the chain's length, for
+            // example 21 * 8 = 168 units with the defaults.
             if(item.transform.position.z < lastPos)
             {
-                item.transform.position = item.transform.position - (item.transform.forward * railObjs.Count) * (objLength - 1);
+                item.transform.position = item.transform.position - (item.transform.forward * railObjs.Count) * objLength;
             }
         }
     }

@@ -1,6 +1,6 @@
 /*
  * Flashes a full-screen image. Blink sets the image's alpha to the given value and shows it.
- * Update then lowers the alpha each frame based on unscaled time until it reaches zero, and hides
+ * Update then lowers the alpha by 1.25 per second of unscaled time until it reaches zero, and hides
  * the image.
  */
 using UnityEngine;
@@ -25,7 +25,7 @@ public class ScreenBlinker : MonoBehaviour
         if (isActive)
         {
             Color c = blinkImage.color;
-            c.a -= Time.unscaledDeltaTime * 0.00125f;
+            c.a -= Time.unscaledDeltaTime * 1.25f;
             blinkImage.color = c;
 
             if(c.a <= 0)

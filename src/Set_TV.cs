@@ -135,6 +135,10 @@ public class Set_TV : MonoBehaviour
                 SetSprite(TvGlobalSystem.currentTvSprite);
             }
         }
+        else if (currentTvMode == TvMode.AV && connectedTV)
+        {
+            SetSprite(connectedTV.screenSprite.sprite);
+        }
         else if (currentTvMode == TvMode.Off)
             {
             if(screenOff)

@@ -513,10 +513,12 @@ public class StageData {
                     objectsAmount++;
                 }
             }
-            typeID = arrais[UnityEngine.Random.Range(0, objectsAmount)];
+            if (objectsAmount > 0) {
+                typeID = arrais[UnityEngine.Random.Range(0, objectsAmount)];
+            }
         }
 
-        if (typesAvailable == null || typesAvailable.Length == 0) {
+        if (typesAvailable == null || typesAvailable.Length == 0 || typeID < 0) {
             objToBuild = this.prefabLink;
         } else {
             objToBuild = typesAvailable[typeID].prefabLink;

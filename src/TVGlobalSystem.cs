@@ -38,7 +38,8 @@ public class TvGlobalSystem : MonoBehaviour
                 if (currentFrame >= tvAnimationFrames.Length)
                     currentFrame = 0;
 
-                currentTvSprite = tvAnimationFrames[currentFrame];
+                if (tvAnimationFrames.Length != 0)
+                    currentTvSprite = tvAnimationFrames[currentFrame];
             }
         }
     }

@@ -62,10 +62,11 @@ public class TrainLevelMainScript : MonoBehaviour
             case 5:
                 Vector3 prev = stationOutro.transform.position;
                 // endlerp gains accelerationSpeed plus 0.085 per second and triggers InitExit at
-                // 1. accelerationSpeed is then replaced by 0.00125 times how far stationOutro
-                // moved between the two reads in this frame.
+                // 1; stationOutro slides with it from outroStart to outroPos. accelerationSpeed is
+                // then replaced by 0.00125 times how far stationOutro moved in this frame.
                 endlerp += Time.deltaTime * accelerationSpeed+ Time.deltaTime * 0.085f;
                 endlerp = Mathf.Clamp01(endlerp);
+                stationOutro.transform.position = Vector3.Lerp(outroStart, outroPos, endlerp);
                 Scanwall.SetSlowdown();
                 accelerationSpeed = Vector3.Distance(prev, stationOutro.transform.position) * 0.00125f;
                 

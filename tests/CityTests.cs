@@ -600,4 +600,46 @@ public class CityTests : GameTest
         Assert.True(tunnel.altTracks1[0].activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void EpisodeBuiltAgainLaysItsStagesAndBossOnce()
+    {
+        BuildLevel();
+        BuildEnemySetup(5);
+        var episode = (BlueprintEpisode)Generator(new GameObject("Blueprints"), "episode");
+        int tiles = episode.Build().Length;
+        Assert.Equal(tiles, episode.Build().Length);
+        Assert.Equal(2, episode.stages.Count);
+    }
+
+    [Fact]
+    public void PropsWithNoVariantTheRatingAllowsBuildNone()
+    {
+        Random.InitState(1);
+        BuildLevel();
+        BuildEnemySetup(5);
+        MainCore.instance.rating = MainCore.Rating.Everyone;
+        var episode = BuildEpisode(30);
+        episode.GetComponentInChildren<BP_SquareTile>().roadWallRandoms.typesAvailable = new[] { Tile("Graffiti", Engine.CreateAsset("Graffiti"), MainCore.Rating.Mature) };
+        var sms = Object.Instantiate(episode).GetComponent<StageMotherSystem>();
+        RunUntil(() => !StageMotherSystem.isLoading);
+        Assert.DoesNotContain(sms.GetComponentsInChildren<Transform>(true), t => t.name == "Graffiti");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RailPiecesKeepTheirSpacingAsTheyLoop()
+    {
+        var rail = Make<RailParallax>("Rails");
+        rail.railObject = new GameObject("Rail");
+        rail.railObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+        rail.numObjs = 3;
+        Engine.Step();
+        for (int i = 0; i < 40; i++) rail.UpdateSpeed(1.5f);
+
+        var z = Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Rail(") || t.name == "Rail").Select(t => t.position.z).OrderBy(v => v).ToArray();
+        Assert.Equal(4, z.Length);
+        Assert.All(z.Skip(1).Zip(z, (b, a) => b - a), d => Assert.Equal(8f, d, 2));
+        Assert.InRange(z[0], 0f, 8f);
+    }
 }

@@ -150,4 +150,38 @@ public class StoryTests : GameTest
         Engine.Run(3f);
         Assert.Equal(new[] { "Then let's open it." }, Bubbles(system));
     }
+
+    [Fact]
+    public void PyramidChapter2EventRunsOnceAndTheChapterSwapSkipsUnsetMaterials()
+    {
+        Player();
+        var chapters = Inactive<ChapterSystem>("ChapterSystem", out var cg);
+        var texture = new Texture2D(1, 1);
+        var material = new Material((Shader)null);
+        cg.AddComponent<MaterialTextureSwapper>().contents = new[] { new MaterialContent(), new MaterialContent { material = material, originalImage = texture } };
+        chapters.chapterObjs = new[] { new GameObject("Chapter1"), new GameObject("Chapter2"), new GameObject("Chapter3") };
+        cg.SetActive(true);
+        var room = Inactive<Piramid_Chapter2>("Chapter2Room", out var go);
+        room.containerBall = new GameObject("Container");
+        room.chapter2Animator = go.AddComponent<Animator>();
+        go.SetActive(true);
+        Engine.Step();
+        Assert.Empty(Engine.Exceptions);
+        Assert.Same(texture, material.mainTexture);
+
+        room.SendMessage("OnTriggerEnter");
+        Engine.Run(2.1f);
+        room.PlayerPressedContainer();
+        Assert.Equal(3, CurrentSaveData.GetInt("CHAPTER"));
+        Assert.True(chapters.chapterObjs[2].activeSelf);
+
+        room.chapter2Animator.ResetTrigger("PlayerEnteredRoom");
+        room.chapter2Animator.ResetTrigger("PlayerPressedContainer");
+        room.SendMessage("OnTriggerEnter");
+        Engine.Run(2.1f);
+        room.PlayerPressedContainer();
+        Assert.False(room.chapter2Animator.IsTriggerSet("PlayerEnteredRoom"));
+        Assert.False(room.chapter2Animator.IsTriggerSet("PlayerPressedContainer"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

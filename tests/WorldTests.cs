@@ -313,4 +313,108 @@ public class WorldTests : GameTest
         Assert.Equal(helper.leftHandTarget.rotation, helper.ik.solver.leftHandEffector.rotation);
         Assert.Equal(helper.rightHandTarget.rotation, helper.ik.solver.rightHandEffector.rotation);
     }
+
+    [Fact]
+    public void TintFadesAlikeOnEveryRendererBackToTheDefaultOverTwoSeconds()
+    {
+        var helper = Build<MeshColorHelper>(h => h.meshToBlink = new Renderer[] { Make<MeshRenderer>("Body"), Make<MeshRenderer>("Head") });
+        helper.SetColor(Color.red, 0.5f);
+        Assert.Equal(new Color(1, 0.5f, 0.5f), helper.GetCurrentColor(0));
+        Assert.Equal(helper.GetCurrentColor(0), helper.GetCurrentColor(1));
+
+        helper.SetColor(Color.red, 1);
+        Run(1f);
+        Assert.Equal(0.5f, helper.GetCurrentColor(1).g, 1);
+        Run(1.1f);
+        Assert.Equal(Color.white, helper.GetCurrentColor(0));
+    }
+
+    [Fact]
+    public void ScreenBlinkFadesOutWithinASecond()
+    {
+        var blinker = Build<ScreenBlinker>(b => b.blinkImage = b.gameObject.AddComponent<UnityEngine.UI.Image>());
+        ScreenBlinker.Blink(1);
+        Run(0.5f);
+        Assert.True(blinker.blinkImage.enabled);
+        Run(0.4f);
+        Assert.False(blinker.blinkImage.enabled);
+    }
+
+    [Fact]
+    public void TvsListedAfterTheFirstMirrorItsProgram()
+    {
+        Core();
+        var off = new Sprite { name = "Off", rect = new Rect(0, 0, 128, 96) };
+        var frame = new Sprite { name = "Frame", rect = new Rect(0, 0, 64, 48) };
+        Set_TV Tv(string name) => Build<Set_TV>(t =>
+        {
+            t.screenSprite = new GameObject(name).AddComponent<SpriteRenderer>();
+            t.screenSprite.sprite = t.screenOff = off;
+            t.currentTvMode = Set_TV.TvMode.AV;
+        });
+        var tvs = new[] { Tv("Screen0"), Tv("Screen1"), Tv("Screen2") };
+        var program = Engine.CreateAsset("Program", g => g.AddComponent<DvdProgram_AnimatorVideo>().spriteRenderer = g.AddComponent<SpriteRenderer>());
+        program.GetComponent<SpriteRenderer>().sprite = frame;
+        var disc = Build<PK_DvdDisc>(d =>
+        {
+            d.gameObject.AddComponent<Rigidbody>();
+            d.colliders = new Collider[] { d.gameObject.AddComponent<BoxCollider>() };
+            d.programToInstall = program;
+        });
+        Build<Set_DVD>(d =>
+        {
+            d.dvdtray_refs = new[] { Point("TrayOut", new Vector3(0, 0, 1)), Point("TrayIn", Vector3.zero) };
+            d.dvdTray = Point("Tray", Vector3.zero);
+            d.discPosRef = Point("DiscPos", Vector3.zero);
+            d.tvsConnected = tvs;
+            d.currentDisc = disc;
+        });
+
+        Run(2f);
+        Assert.All(tvs, tv => Assert.Same(frame, tv.screenSprite.sprite));
+        var next = new Sprite { name = "Next", rect = new Rect(0, 0, 32, 24) };
+        Object.FindObjectOfType<DvdProgram_AnimatorVideo>().spriteRenderer.sprite = next;
+        Run(0.1f);
+        Assert.All(tvs, tv => Assert.Same(next, tv.screenSprite.sprite));
+        Assert.Equal(4f, tvs[2].screenSprite.transform.localScale.x, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AmbientSoundPlaysOnWhileRefreshedAndStopsOnceNot()
+    {
+        Core();
+        var player = Make<MainPlayer>("Player");
+        var city = new AudioClip { name = "City" };
+        Build<AmbientSoundVolume>(v => { v.isGlobal = true; v.clip = city; });
+        Build<AmbientSoundVolume>(v => { v.transform.position = new Vector3(100, 0, 0); v.bounds = new Rect(0, 0, 10, 10); v.clip = new AudioClip { name = "Rain" }; });
+
+        player.transform.position = new Vector3(104, 0, 0);
+        Run(0.1f);
+        player.transform.position = Vector3.zero;
+        Run(0.1f);
+        var source = AmbientSoundVolume.instance.GetComponents<AudioSource>()[0];
+        Assert.Same(city, source.clip);
+        Assert.True(source.isPlaying);
+        source.time = 5;
+        Engine.Step();
+        Assert.Equal(5f, source.time);
+
+        Object.Destroy(player.gameObject);
+        Run(0.1f);
+        Assert.False(source.isPlaying);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GrayscaleBlitsTheSourceToTheDestinationThroughItsSheet()
+    {
+        var context = new PostProcessRenderContext { source = new UnityEngine.Rendering.RenderTargetIdentifier(1), destination = new UnityEngine.Rendering.RenderTargetIdentifier(2) };
+        new GrayscaleRenderer { settings = ScriptableObject.CreateInstance<Grayscale>() }.Render(context);
+
+        var blit = Assert.Single(context.command.blits);
+        Assert.Equal(1, blit.source.nameID);
+        Assert.Equal(2, blit.destination.nameID);
+        Assert.Equal(0.5f, Assert.IsType<PropertySheet>(blit.material).properties.GetFloat("_Blend"));
+    }
 }

@@ -129,6 +129,13 @@ namespace UnityEngine.Rendering
 {
 	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 	public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+	public struct RenderTargetIdentifier { public int nameID; public RenderTargetIdentifier(int nameID) { this.nameID = nameID; } }
+	/// <summary>Runs nothing; keeps the blits recorded on it.</summary>
+	public class CommandBuffer
+	{
+		public string name { get; set; }
+		public readonly List<(RenderTargetIdentifier source, RenderTargetIdentifier destination, object material, int pass)> blits = new List<(RenderTargetIdentifier, RenderTargetIdentifier, object, int)>();
+	}
 }
 
 namespace UnityEngine.Profiling
