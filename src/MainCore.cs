@@ -476,7 +476,7 @@ public class MainCore : MonoBehaviour {
     {
         if (sceneName == null || sceneName == "")
         {
-            sceneName = _FirstPlayableScene.ToString();
+            sceneName = _FirstPlayableScene.name;
         }
         Debug.Log("Scene to load: " + sceneName);
         StartCoroutine(LoadYourAsyncScene(sceneName));

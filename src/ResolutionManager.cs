@@ -206,13 +206,13 @@ public class ResolutionManager : MonoBehaviour
         if (fullscreen)
         {
             int count = FullscreenResolutions.Count;
-            index = Mathf.Clamp(index, 0, count);
+            index = Mathf.Clamp(index, 0, count - 1);
             currFullscreenRes = index;
             res = FullscreenResolutions[currFullscreenRes];
         }
         else
         {
-            index = Mathf.Clamp(index, 0, WindowedResolutions.Count);
+            index = Mathf.Clamp(index, 0, WindowedResolutions.Count - 1);
             currWindowedRes = index;
             res = WindowedResolutions[currWindowedRes];
         }

@@ -66,4 +66,16 @@ public class BootTests : GameTest
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Quarantine && !MainCore.instance.loadingScreen.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void LoadSceneWithNoNameLoadsTheFirstPlayableScene()
+    {
+        Scenes.RegisterAll();
+        SceneManager.LoadScene(Scenes.MainMenu);
+        Assert.True(RunUntil(() => MainCore.instance != null && MainCore.instance.titleScreenMenu.activeSelf));
+
+        MainCore.instance._FirstPlayableScene = new Object { name = Scenes.Quarantine };
+        MainCore.instance.LoadScene("");
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Quarantine));
+    }
 }

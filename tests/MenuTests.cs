@@ -90,6 +90,17 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void ResolutionPastTheListTakesTheLargest()
+    {
+        TitleWithOptions(out var o);
+        ResolutionManager.Instance.SetResolution(99);
+        Assert.Equal(1920, Screen.width);
+        Click(o.gameObject, o.ChangeResolution);
+        Assert.Equal("RESOLUTION: 600x338", o.resolutionText.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Theory]
     [InlineData(true, 0.4f)]
     [InlineData(false, 1.75f)]

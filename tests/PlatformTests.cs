@@ -59,6 +59,18 @@ public class PlatformTests : GameTest
     }
 
     [Fact]
+    public void PlatformsSaveAndDeleteWithoutACompletionCall()
+    {
+        foreach (var platform in new pan.PlatformBase[] { new pan.PlatformBase(), new pan.PlatformNoSave() })
+        {
+            platform.WriteSave("Savegame0.fdpsav", "{}");
+            platform.LoadFile("Savegame0.fdpsav");
+            platform.deleteSave("Savegame0.fdpsav");
+        }
+        Assert.Equal("{}", System.IO.File.ReadAllText(System.IO.Path.Combine(saveDir, "Savegame0.fdpsav")));
+    }
+
+    [Fact]
     public void PhoneValidatorMasksTheDigitsAsTheyAreTyped()
     {
         var validator = ScriptableObject.CreateInstance<TMP_PhoneNumberValidator>();

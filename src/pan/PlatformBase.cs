@@ -194,7 +194,8 @@ namespace pan
                 saveFiles[fileName].FlagAsSavingProblem();
             }
 
-            completeCall.Invoke();
+            if (completeCall != null)
+                completeCall.Invoke();
         }
 
         public virtual bool IsButtonsConfirmAndCancelSwapped()
@@ -323,7 +324,8 @@ namespace pan
         {
             saveFiles[fileName] = new FileData(fileName);
             saveFiles[fileName].FlagAsSaveSuccessful();
-            completeCall.Invoke();
+            if (completeCall != null)
+                completeCall.Invoke();
         }
 
         public static void DeleteSAveEditorVersion(string fileName)

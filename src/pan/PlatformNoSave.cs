@@ -13,20 +13,23 @@ namespace pan
         public override void WriteSave(string fileName, string m_SaveFormat, Action completeCall = null)
         {
             SetupSavingData(fileName, m_SaveFormat);
-            completeCall.Invoke();
+            if (completeCall != null)
+                completeCall.Invoke();
         }
 
         internal override void LoadFile(string fileName, Action completeCall = null)
         {
             SetupLoadingData(fileName);
-            completeCall.Invoke();
+            if (completeCall != null)
+                completeCall.Invoke();
         }
 
         internal override void deleteSave(string fileName, Action completeCall = null)
         {
             Debug.Log("Maybe I should clear the data...");
 
-            completeCall.Invoke();
+            if (completeCall != null)
+                completeCall.Invoke();
         }
 
         public override void LoadAllPlayerData()
