@@ -40,7 +40,7 @@ public class CatHud : MonoBehaviour
         {
             float curHp = MainPlayer.instance.GetHealthRatio();
 
-            instance.animator.SetFloat("HealthRatio", curHp);
+            animator.SetFloat("HealthRatio", curHp);
         }
     }
 }

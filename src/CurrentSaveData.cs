@@ -3,7 +3,8 @@
  * first runs the scene SaveManager's DoUpdateSave, then copies the entries into the array field,
  * serializes the whole helper to JSON with JsonUtility and passes it to PlatformManager.WriteSave
  * under the helper's filename while showing the saving message. SaveCompleteCall then looks up
- * that file's state and either calls Save again or shows the saved message.
+ * that file's state and either calls Save again, at most three times in a row, or shows the saved
+ * message.
  */
 using UnityEngine;
 
@@ -15,6 +16,7 @@ public class CurrentSaveData
 {
 
     public static SaveDataHelper currentData=new SaveDataHelper();
+    static int saveRetries;
     /// <summary>
     /// Only the reference is stored, so later Add calls change the passed object itself.
     /// </summary>
@@ -87,9 +89,13 @@ public class CurrentSaveData
         Debug.Log("save complete. success: "+!savefile.HasSaveProblem());
         if (savefile.HasSaveProblem()){
             // Each retry repeats the whole Save, refreshing items and showing the saving message
-            // again.
-            Save();
+            // again; after the third the saving message is left to time out.
+            if (saveRetries++ < 3)
+                Save();
+            else
+                saveRetries = 0;
         }else{
+            saveRetries = 0;
             PlayerHUD.ShowSavedGameMessage();
         }
         

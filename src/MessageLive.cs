@@ -60,6 +60,11 @@ public class MessageLive : MonoBehaviour
 
             worldPos = transform.position;
 
+            if (Camera.main == null)
+            {
+                return;
+            }
+
             if (messageType == MessageType.liza)
             {
                 worldPos = Camera.main.transform.position + Camera.main.transform.forward * 3 + Camera.main.transform.up * -1.125f;
@@ -74,11 +79,6 @@ public class MessageLive : MonoBehaviour
                     worldPos = BakenekoCurrent.currentBakeneko.transform.position;
             }
 
-
-            if (Camera.main == null)
-            {
-                return;
-            }
 
             Vector2 viewportPoint = Camera.main.WorldToViewportPoint(worldPos);
 
