@@ -23,7 +23,7 @@ public class AutoShotgunAniHelper : AniHelper {
 			// The clone keeps the first slot's parent, so spawned copies share the belt's local
 			// space; the original slots stay hidden and serve only as markers.
 			shell = Instantiate(shellsOnBelt[0].gameObject);
-			meshColorHelper.ChangeGO(shell, shadowsEnabled);
+			if (meshColorHelper) meshColorHelper.ChangeGO(shell, shadowsEnabled);
 			shell.transform.SetParent(shellsOnBelt[0].transform.parent, false);
 			shell.SetActive(false);
 			foreach (Transform t in shellsOnBelt) {

@@ -261,13 +261,6 @@ public class Bullet : Actor
         numUpdates++;
 
         UpdateBulletWalk(Time.deltaTime);
-
-        if (!usesRigidbody && useAltPhysics)
-        {
-            Vector3 currentPos = transform.position;
-            float distancePerFrame = Time.deltaTime * speed;
-            transform.position = currentPos + transform.forward * distancePerFrame;
-        }
     }
 
     internal void SetArcToTargetPos(Vector3 vector3)

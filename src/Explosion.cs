@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Explosion : MonoBehaviour
 {
@@ -37,6 +38,7 @@ public class Explosion : MonoBehaviour
         Vector3 p = transform.position;
         Collider[] col = Physics.OverlapSphere(p, radius,
             LayerData.LayersToIgnoreGeneral());
+        List<Actor> reached = new List<Actor>();
         for (int i = 0; i < col.Length; i++)
         {
             Actor t = null;
@@ -50,6 +52,9 @@ public class Explosion : MonoBehaviour
                 t = col[i].gameObject.GetComponent<Actor>();
             if (t)
             {
+                if (reached.Contains(t))
+                    continue;
+                reached.Add(t);
                 if (skipMainPlayer && t.isMainPlayer)
                     continue;
                 RaycastHit jhfjh;

@@ -24,7 +24,7 @@ public class ExplosionNuke : Explosion
             if (cols[i].attachedRigidbody)
             {
                 r = cols[i].attachedRigidbody;
-                if (!r.isKinematic)
+                if (!r.isKinematic && !rigidbodies.Contains(r))
                 {
                     rigidbodies.Add(r);
                 }
@@ -32,7 +32,8 @@ public class ExplosionNuke : Explosion
             else
             {
                 a = cols[i].gameObject.GetComponent<ActorCCB>();
-                actors.Add(a);
+                if (!actors.Contains(a))
+                    actors.Add(a);
             }
         }
     }

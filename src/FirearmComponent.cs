@@ -122,7 +122,7 @@ public class FirearmComponent : MonoBehaviour
                             {
                                 return;
                             }
-                            currentBulletPerAmmo = bulletsPerAmmo;
+                            currentBulletPerAmmo = bulletsPerAmmo - 1;
                         }
                     }
 

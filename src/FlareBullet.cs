@@ -29,7 +29,7 @@ public class FlareBullet : MonoBehaviour
         {
             p.transform.parent = transform.parent;
             p.Stop();
-            Destroy(p, 5);
+            Destroy(p.gameObject, 5);
         }
     }
 

@@ -19,7 +19,7 @@ public class JellyfishPlasmaWeapon : MonoBehaviour
         bullObj.SetActive(false);
         Bullet blRef = bullObj.GetComponent<Bullet>();
         blRef.SetOwner(owner);
-        Collider[] cls1 = owner.GetColliders();
+        Collider[] cls1 = owner ? owner.GetColliders() : null;
         blRef.IgnoreCollisionsFrom(cls1, null);
 
         blRef.SetDamage(bulletDamage);

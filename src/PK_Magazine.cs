@@ -35,6 +35,7 @@ public class PK_Magazine : PickupBase{
             }
         }
         trigger1IsOn = false;
+        trigger2IsOn = false;
     }
 
     void GoToNextPage(bool v) {

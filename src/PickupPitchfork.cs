@@ -91,8 +91,8 @@ public class PickupPitchfork : PickupRifle
             ib.SetDamage(ib.fixedDamage + ib.fixedDamage * (0 + chargeLevel) * 0.25f);
         }
         else {
-            ib.SetDamage(bulletDamage * 0.3f + (bulletDamage * (0 + chargeLevel) * 0.5f));
-            GameCamera.instance.InitScreenShake(0.5f * chargeLevel);
+            ib.SetDamage(bulletDamage * 0.3f + (bulletDamage * Mathf.Max(0, chargeLevel) * 0.5f));
+            GameCamera.instance.InitScreenShake(0.5f * Mathf.Max(0, chargeLevel));
         }
 
         b.SetActive(true);

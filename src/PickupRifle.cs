@@ -189,7 +189,7 @@ public class PickupRifle : PickupBase {
 				} else {
 					aw = owner as Actor_Walker;
 					canShoot = aw.UseAmmo(ammoType, 1);
-					currentBulletPerAmmo = Mathf.RoundToInt (bulletsPerAmmo);
+					if (canShoot) currentBulletPerAmmo = Mathf.RoundToInt (bulletsPerAmmo) - 1;
 				}
 			} else {
 				aw = owner as Actor_Walker;
@@ -239,6 +239,7 @@ public class PickupRifle : PickupBase {
 		}
 
         bool hasCreated = false;
+        Vector3 aimEuler = tipEuler;
         for (int i = 0; i < numPellets; i++)
         {
 			float prec = precisionDefcit;
@@ -261,7 +262,7 @@ public class PickupRifle : PickupBase {
             {
                 v = UnityEngine.Random.insideUnitSphere * prec;
             }
-            tipEuler += v;
+            tipEuler = aimEuler + v;
 			if (owner && owner.isMainPlayer) {
 				Vector3 truePos = GameCamera.instance.transform.position;
 				Vector3 trueDir = GameCamera.instance.transform.forward;
@@ -368,7 +369,7 @@ public class PickupRifle : PickupBase {
         Bullet b = inst.GetComponent<Bullet>();
         b.SetExtraArmorPiercing(hasArmorPiercing);
         b.SetOwner(owner);
-        cols = owner.GetColliders();
+        if (owner) cols = owner.GetColliders();
         b.IgnoreCollisionsFrom(cols, this);
         b.SetDamage(Mathf.Ceil(bulletDamage / numPellets));
         if (owner == null || !owner.isMainPlayer)

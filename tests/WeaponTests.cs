@@ -46,6 +46,109 @@ public class WeaponTests : GameTest
         Vector3 at = bullet.transform.position;
         Engine.Step();
         Assert.True(Vector3.Distance(at, bullet.transform.position) > 1f);
+        Assert.Equal(bullet.speed * Time.deltaTime, Vector3.Distance(at, bullet.transform.position), 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FirearmsSpendOneAmmoPerTheirBulletsAndSpreadPelletsAroundTheAim()
+    {
+        Start();
+        var rifle = Rig.Weapon<PickupRifle>("Rifle");
+        rifle.bulletsPerAmmo = 2;
+        rifle.isAutomatic = true;
+        rifle.weaponCadence = 0.05f;
+        rifle.bonusAmmo = 0;
+        var fc = Rig.Child(rifle.gameObject, "AltFire").AddComponent<FirearmComponent>();
+        fc.bullet = Rig.BulletPrefab();
+        fc.muzzleTransform = rifle.muzzleTransform;
+        fc.aniHelperOnFire = new AniHelper[0];
+        fc.ammoType = Element.ammoLittle;
+        fc.bulletsPerAmmo = 2;
+        fc.isAutomatic = true;
+        fc.weaponCadence = 0.05f;
+        rifle.firearmComponent = new[] { fc };
+        Hold(rifle);
+        rifle.pickupCategory = PickupBase.PickupCategory.Rifle;
+
+        foreach (var key in new[] { KeyCode.Mouse0, KeyCode.Mouse1 })
+        {
+            player.ResetAmmo();
+            player.GetAmmo(Element.ammoLittle, 1);
+            Input.SetKey(key, true);
+            Run(1f);
+            Input.SetKey(key, false);
+            Engine.Step();
+            Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Length);
+            Run(3.5f);
+        }
+
+        Random.InitState(1);
+        rifle.bulletsPerAmmo = 1;
+        rifle.numPellets = 12;
+        player.GetAmmo(Element.ammoLittle, 10);
+        Press(KeyCode.Mouse0);
+        var pellets = Object.FindObjectsOfType<Bullet>();
+        Vector3 aim = GameCamera.GetTargetPos() - rifle.muzzleTransform[0].position;
+        float cone = rifle.precisionDefcit + (1 - rifle.aimRatio) * 35f;
+        Assert.Equal(12, pellets.Length);
+        Assert.All(pellets, p => Assert.True(Vector3.Angle(p.transform.forward, aim) <= cone + 0.5f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WeaponsWithoutAnOwnerFireBulletsThatHurt()
+    {
+        Start();
+        var plasma = Make<JellyfishPlasmaWeapon>();
+        plasma.bullet = Rig.BulletPrefab();
+        plasma.FireNOW(Vector3.forward * 10);
+        Rig.Weapon<PickupRifle>("Pistol").FireNow();
+        Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Count(b => b.gameObject.activeSelf));
+
+        var fork = Rig.Weapon<PickupPitchfork>("Pitchfork");
+        fork.usesBulletDamage = false;
+        fork.audioSource = fork.gameObject.AddComponent<AudioSource>();
+        Engine.Step();
+        fork.GetCommandFire(0, true);
+        Engine.Step();
+        var bullets = Object.FindObjectsOfType<Bullet>();
+        Assert.Equal(3, bullets.Length);
+        Assert.All(bullets, b => Assert.True(b.fixedDamage > 0));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ShellBeltWithoutAColourHelperHidesItsSlotMarkers()
+    {
+        var g = new GameObject("AutoShotgun");
+        g.SetActive(false);
+        var belt = g.AddComponent<AutoShotgunAniHelper>();
+        belt.shellsOnBelt = new[] { Rig.Child(g, "Slot0").transform, Rig.Child(g, "Slot1").transform };
+        g.SetActive(true);
+
+        Assert.All(belt.shellsOnBelt, s => Assert.False(s.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MagazineTurnsOnePageBackPerPress()
+    {
+        Start();
+        var magazine = Rig.Weapon<PK_Magazine>("Magazine");
+        magazine.animatorPages = Enumerable.Range(0, 3).Select(i => Rig.Child(magazine.gameObject, "Page" + i).AddComponent<Animator>()).ToArray();
+        Hold(magazine);
+        for (int i = 0; i < 3; i++)
+        {
+            Press(KeyCode.Mouse0);
+            Run(0.6f);
+        }
+        player.GetComponent<Controller_Player>().enabled = false;
+
+        magazine.GetCommandFire(1, true);
+        Run(2f);
+        Assert.True(magazine.animatorPages[2].IsTriggerSet("ClosePage"));
+        Assert.False(magazine.animatorPages[1].IsTriggerSet("ClosePage"));
         Assert.Empty(Engine.Exceptions);
     }
 
