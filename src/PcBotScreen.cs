@@ -104,6 +104,9 @@ public class PcBotScreen : ControllerReactionComponent {
         else {
             currentStdAni = standardFaces3;
         }
+        if (ci >= currentStdAni.Length) {
+            ci = 0;
+        }
         renderer.sprite = currentStdAni[ci];
     }
 }

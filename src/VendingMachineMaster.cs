@@ -41,6 +41,10 @@ public class VendingMachineMaster : MonoBehaviour
 		InteractableObject[] array2 = buttons;
 		foreach (InteractableObject interactableObject in array2)
 		{
+			if (list.Count == 0)
+			{
+				break;
+			}
 			int num = zl.Utils.Random(0, list.Count);
 			Debug.Log((object)("r" + num + "ups " + list.Count));
 			UpgradeData upg = list[num];

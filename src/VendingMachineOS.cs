@@ -29,8 +29,8 @@ public class VendingMachineOS : MonoBehaviour
             itemsSelected.Add(i);
         }
 
-        itemsAtSale = new VendingItem[4];
-        for (int n = 0; n < 4; n++)
+        itemsAtSale = new VendingItem[Mathf.Min(4, itemsSelected.Count)];
+        for (int n = 0; n < itemsAtSale.Length; n++)
         {
             int r = zl.Utils.Random(0, itemsSelected.Count);
             var sel = itemsSelected[r];

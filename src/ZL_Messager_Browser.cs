@@ -122,6 +122,10 @@ public class ZL_Messager_Browser : InteractableComponent
             return;
         }
 
+        if (GetSelectedMessage() == null)
+        {
+            return;
+        }
 
         chatWindow.GetChatToShow(GetSelectedMessage());
 

@@ -253,6 +253,26 @@ public class ComputerTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void AMessengerWithNoUnlockedThreadsIgnoresConfirm()
+    {
+        BuildCore();
+        BuildPlayer();
+        BuildHouse(Chat("Locked", "Not yet."));
+        var os = NewComputer();
+        var browser = AddMessenger(os);
+        var trigger = Power(os);
+        Engine.Step();
+
+        trigger.PressIt();
+        PressInWindow(KeyCode.Return);
+        Assert.Equal("Messages", os.addressText.text);
+        Assert.Empty(browser.currentButtons);
+        PressInWindow(KeyCode.Return);
+        Assert.Equal("Messages", os.addressText.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>A registry window: rows cloned from a hidden template into a scroll view's content, beside the data panel and preview spawner.</summary>
     static T AddRegistry<T>(ZL_OS os, string name) where T : ZL_RegistryBrowser
     {
@@ -315,6 +335,28 @@ public class ComputerTests : GameTest
 
         os.GoToTab(1);
         Assert.Equal(new[] { "Pistol", "UNKNOWN" }, weapons.currentButtons.Skip(1).Select(b => b.GetComponent<Text>().text));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void APcBotScreenMovesToAShorterFaceLoopWhenItsHealthDrops()
+    {
+        var g = new GameObject("PcBot");
+        var actor = g.AddComponent<Actor>();
+        var screen = g.AddComponent<PcBotScreen>();
+        screen.actor = actor;
+        screen.renderer = g.AddComponent<SpriteRenderer>();
+        System.Func<int, Sprite[]> faces = n => Enumerable.Range(0, n).Select(i => new Sprite { name = n + "-" + i }).ToArray();
+        screen.standardFaces1 = faces(4);
+        screen.standardFaces2 = faces(2);
+        screen.damageFaces1 = screen.damageFaces2 = screen.damageFaces3 = faces(1);
+        Run(1.2f);
+        Assert.Equal("4-3", screen.renderer.sprite.name);
+
+        actor.health = 50;
+        screen.SetDamaged();
+        Run(0.3f);
+        Assert.StartsWith("2-", screen.renderer.sprite.name);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -273,6 +273,44 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void VendingMachinesWithFewerGoodsThanSlotsFillWhatTheyCanAndHideTheRest()
+    {
+        BuildCore();
+        BuildPlayer();
+        var machine = new GameObject("VendingMachine");
+        machine.SetActive(false);
+        var master = machine.AddComponent<VendingMachineMaster>();
+        master.upgradesAvailable = new[] { new UpgradeData { upgradeType = UpgradeBase.UpgradeType.ArmorBoost, price = 30 } };
+        master.buttons = Enumerable.Range(0, 2).Select(i =>
+        {
+            var slot = Ui("Slot" + i, machine).AddComponent<InteractableObject>();
+            TextOn(slot.gameObject, "Label");
+            slot.icon = Ui("Icon", slot.gameObject).AddComponent<Image>();
+            return slot;
+        }).ToArray();
+        machine.SetActive(true);
+        Engine.Step();
+        Assert.Equal(new[] { "BUY ArmorBoost", "Slot1" }, master.buttons.Select(b => b.name));
+        Assert.Equal(new[] { true, false }, master.buttons.Select(b => b.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+
+        Random.InitState(0);
+        var g = new GameObject("SnackMachine");
+        g.SetActive(false);
+        var vending = g.AddComponent<VendingMachineOS>();
+        vending.itemsAtSale = new[] { "Soda", "Chips" }.Select(n => new VendingItem { obj = Engine.CreateAsset(n) }).ToArray();
+        vending.itemSlots = Enumerable.Range(0, 4).Select(i => Ui("Slot" + i, g).AddComponent<InteractableObject>()).ToArray();
+        foreach (var slot in vending.itemSlots) slot.icon = slot.gameObject.AddComponent<Image>();
+        vending.messageOutOfOrder = Scenes.Child(g, "OutOfOrder");
+        g.SetActive(true);
+        Engine.Step();
+        Assert.False(vending.messageOutOfOrder.activeSelf);
+        Assert.Equal(new[] { "Chips", "Soda" }, vending.itemSlots.Take(2).Select(s => s.name).OrderBy(n => n));
+        Assert.Equal(new[] { true, true, false, false }, vending.itemSlots.Select(s => s.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static NewShopSystem ShopWith(params string[] products)
     {
         var g = new GameObject("Shop");
