@@ -78,13 +78,14 @@ public class EShopProductShowBase : MonoBehaviour
             average += eShopRating.rating;
             count += 1f;
         }
-        average /= count;
-        // Each star is full when its index is below the average and empty when above it. For
-        // example, an average of 3.5 with five stars gives four full stars and one empty one.
+        average /= Mathf.Max(count, 1f);
+        // Each star is full when the average reaches its end, empty when the average is below its
+        // start, and filled by the part it covers in between. For example, an average of 3.5 with
+        // five stars gives three full stars, one half star and one empty one; no ratings, none.
         for (int j = 0; j < ratingStars.Length; j++)
         {
             float fillAmount = 0f;
-            if ((float)j < average)
+            if ((float)j + 1f <= average)
             {
                 fillAmount = 1f;
             }

@@ -36,13 +36,13 @@ public class EshopUserRatingPop : MonoBehaviour
                 ratingStars[i].fillAmount = 0f;
             }
             else
-            if (rat.rating > i)
+            if (rat.rating >= i + 1)
             {
                 ratingStars[i].fillAmount = 1f;
             }
             else
             {
-                ratingStars[i].fillAmount = i - rat.rating;
+                ratingStars[i].fillAmount = rat.rating - i;
             }
         }
         description.text = rat.description;

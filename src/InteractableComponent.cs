@@ -66,6 +66,7 @@ public class InteractableComponent : MonoBehaviour
 
         if (isActive)
         {
+            currentButton = 0;
             SelectButton(0);
         }
 
@@ -178,8 +179,7 @@ public class InteractableComponent : MonoBehaviour
     {
         foreach (var item in buttonSet)
         {
-            // Matching is by name, so any object named like a set member counts.
-            if (item.gameObject.name == EventSystem.current.currentSelectedGameObject.name)
+            if (item.gameObject == EventSystem.current.currentSelectedGameObject)
             {
                 return true;
             }
