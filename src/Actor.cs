@@ -223,7 +223,7 @@ public class Actor : ObjectZL {
 				directionForce *= 0.9f;
 			}
 			if (directionForce.magnitude < inputTolerance) directionForce = Vector3.zero;
-			base.transform.Translate(v * Time.deltaTime);
+			base.transform.Translate(v * Time.deltaTime, Space.World);
         }
 	}
 

@@ -254,6 +254,8 @@ public class ActorHandy : ActorCCB
                                 var store = collectedPickups[i];
                                 collectedPickups[i] = collectedPickups[pickupIndex];
                                 collectedPickups[pickupIndex] = store;
+                                if (collectedPickups[i] != null)
+                                    collectedPickups[i].EnableCurrent(false);
                                 shallEquip = true;
                             }
                             if (shallEquip)

@@ -181,7 +181,7 @@ public class ActorMecha : ActorHandy
         foreach (GameObject spwaned in spawnWhenKilled)
         {
             Transform tHelp = transform;
-            if (handRockets[0] != null)
+            if (handRockets.Length > 0 && handRockets[0] != null)
             {
                 tHelp = handRockets[0].transform;
             }

@@ -204,7 +204,7 @@ public class ActorMechaBoss : ActorHandy
         foreach (GameObject spawned in spawnWhenKilled)
         {
             Transform tHelp = transform;
-            if (handRockets[0] != null)
+            if (handRockets.Length > 0 && handRockets[0] != null)
             {
                 tHelp = handRockets[0].transform;
             }

@@ -44,7 +44,9 @@ public class ActorPcBot : ActorHandy
     }
 
     public override void AimToPosition(Vector3 position) {
-        equippedPickup.SetTargetOverride(position);
+        if (equippedPickup != null) {
+            equippedPickup.SetTargetOverride(position);
+        }
         base.AimToPosition(position);
     }
 

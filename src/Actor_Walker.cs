@@ -354,7 +354,7 @@ public class Actor_Walker : ActorHandy {
 	public override bool IsActiveAttacking() {
 
         if (equippedPickup != null) {
-			equippedPickup.IsActiveAttacking();
+			return equippedPickup.IsActiveAttacking();
 		}
 
         return false;

@@ -42,6 +42,6 @@ public class BaseChar : MonoBehaviour
 
         directionDesired = this.transform.forward * yInput + this.transform.right * xInput;
 
-        rigid.transform.Translate(directionDesired * Time.deltaTime * 100f);
+        rigid.transform.Translate(directionDesired * Time.deltaTime * 100f, Space.World);
     }
 }

@@ -148,6 +148,10 @@ public class IK_BipedHelper : MonoBehaviour
                 skeleton = true;
                 armLeft = 0;
                 legLeft = 0;
+                shoulderLeft = 0;
+                leg1 = null;
+                leg2 = null;
+                shoulderArmor = null;
                 GetComponent<MeshColorHelper>().DisableRenderers();
                 for (int a = 0; a < GeneralPool.instance.skeletonMesh.Length; a++)
                 {

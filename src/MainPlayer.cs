@@ -53,8 +53,8 @@ public class MainPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// The carried amount is added to the bank whatever its sign. Only a positive amount shows the
-    /// deposit text and resets carried money to zero.
+    /// The carried amount is added to the bank whatever its sign, and carried money goes back to
+    /// zero. Only a positive amount shows the deposit text.
     /// </summary>
     internal static void DepositMoneyNow()
     {
@@ -64,8 +64,8 @@ public class MainPlayer : MonoBehaviour
         {
             Debug.Log("BING BING BING! PLay a Sound of depositing Money here!");
             MoneyCounter.ShowExtraText("Deposit made: $"+instance.totalMoney.ToString());
-            instance.totalMoney = 0;
         }
+        instance.totalMoney = 0;
 
     }
 

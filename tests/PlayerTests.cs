@@ -338,6 +338,98 @@ public class PlayerTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void StackSwappedIntoTheHandsHidesTheWeaponItReplacesAndMeleeCountsAsAttacking()
+    {
+        Start();
+        var pistol = Rig.Weapon<PickupRifle>("Pistol");
+        var grenades = new[] { Rig.Weapon<PickupBase>("Grenade"), Rig.Weapon<PickupBase>("Grenade") };
+        foreach (var g in grenades) g.stackCategory = PickupBase.StackCategory.Grenades;
+        player.CollectAndEquipAtOnce(pistol);
+        player.CollectAndEquipAtOnce(grenades[0]);
+        player.EquipPickupByIndex(0);
+        player.CollectAndEquipAtOnce(grenades[1], true);
+        Assert.Same(grenades[1], player.equippedPickup);
+        Assert.Same(pistol, player.GetPickupList()[1].GetCurrentItem());
+        Assert.False(pistol.gameObject.activeSelf);
+
+        var bat = Rig.Weapon<PickupBase>("Bat");
+        player.CollectAndEquipAtOnce(bat);
+        bat.InitMelee();
+        Assert.True(player.IsActiveAttacking());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ActorsTurnedAwayFromTheWorldAxesMoveWhereTheyFace()
+    {
+        Start();
+        var actor = Rig.Target("Walker");
+        actor.fixedUpdateMovement = false;
+        actor.transform.rotation = Quaternion.Euler(0, 90, 0);
+        actor.SetActorByControl(0, 1);
+        Engine.Step();
+        Assert.True(actor.transform.position.x > 0);
+        Assert.Equal(0f, actor.transform.position.z, 3);
+
+        var ch = new GameObject("Char");
+        ch.AddComponent<Rigidbody>();
+        var baseChar = ch.AddComponent<BaseChar>();
+        ch.transform.rotation = Quaternion.Euler(0, 90, 0);
+        baseChar.SetActorByControl(0, 1);
+        Assert.True(ch.transform.position.x > 0);
+        Assert.Equal(0f, ch.transform.position.z, 3);
+    }
+
+    [Fact]
+    public void UnarmedBotAimsAndMechasWithoutHandRocketsDieWhole()
+    {
+        Start();
+        var botGo = new GameObject("PcBot");
+        botGo.SetActive(false);
+        botGo.AddComponent<CharacterController>();
+        var bot = botGo.AddComponent<ActorPcBot>();
+        bot.spiderBotAnimator = botGo.AddComponent<Animator>();
+        botGo.SetActive(true);
+        Engine.Step();
+        bot.AimToPosition(Vector3.forward);
+
+        var mechaGo = new GameObject("Mecha");
+        mechaGo.SetActive(false);
+        mechaGo.AddComponent<CharacterController>();
+        var mecha = mechaGo.AddComponent<ActorMecha>();
+        mecha.animator = mechaGo.AddComponent<Animator>();
+        mecha.mainRockets = new PickupRifle[0];
+        mecha.handRockets = new PickupRifle[0];
+        mecha.spawnWhenKilled = new[] { Rig.Prefab("Scrap") };
+        mecha.explosionRef = Rig.Prefab("Boom");
+        mecha.driverBody = Rig.Child(mechaGo, "Driver", false);
+        mecha.driverBody.AddComponent<IK_BipedHelper>().ragdollParts = new Collider[0];
+        mechaGo.SetActive(true);
+        Engine.Step();
+        mecha.Die();
+        Engine.Step();
+        Assert.NotNull(GameObject.Find("Scrap"));
+        Assert.NotNull(GameObject.Find("Boom(Clone)"));
+        Assert.True(mechaGo == null);
+
+        var bossGo = new GameObject("MechaBoss");
+        bossGo.SetActive(false);
+        bossGo.AddComponent<CharacterController>();
+        var boss = bossGo.AddComponent<ActorMechaBoss>();
+        boss.mainRockets = new PickupRifle[0];
+        boss.handRockets = new PickupRifle[0];
+        boss.spawnWhenKilled = new[] { Rig.Prefab("BossScrap") };
+        boss.explosionRef = Rig.Prefab("BossBoom");
+        boss.driverBody = Rig.Child(bossGo, "Driver", false);
+        boss.driverBody.AddComponent<IK_BipedHelper>().ragdollParts = new Collider[0];
+        bossGo.SetActive(true);
+        boss.Die();
+        Assert.NotNull(GameObject.Find("BossScrap"));
+        Assert.NotNull(GameObject.Find("BossBoom(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>A pickup lying in the level (a box holding its trigger), touched by the player.</summary>
     GameObject TouchPickup(string name, Element type, int quantity)
     {
@@ -465,6 +557,13 @@ public class PlayerTests : GameTest
         Assert.False(box.IsAvailable());
         Assert.False(slot.activeSelf);
         Assert.True(mail.GetComponent<Animator>().IsTriggerSet("SetPlay"));
+
+        // A debt carried to the bank is paid once.
+        MainPlayer.instance.totalMoney = -23;
+        MainPlayer.DepositMoneyNow();
+        MainPlayer.DepositMoneyNow();
+        Assert.Equal(100f, MainPlayer.instance.depositedMoney);
+        Assert.Equal(0f, MainPlayer.instance.totalMoney);
         Assert.Empty(Engine.Exceptions);
     }
 
