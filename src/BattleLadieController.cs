@@ -83,9 +83,8 @@ public class BattleLadieController : Controller_BaseEnemy
             Vector3 myPos = actor.GetCenterPos();
             Vector3 d = target.GetCenterPos() - myPos;
             RaycastHit rt;
-            Physics.Raycast(myPos, d, out rt, 128, (int)LayerData.LayersToIgnoreGeneral());
-
-            if (rt.distance < targetDistance - 2)
+            if (Physics.Raycast(myPos, d, out rt, 128, (int)LayerData.LayersToIgnoreGeneral())
+                && rt.distance < targetDistance - 2)
             {
                 return true;
             }

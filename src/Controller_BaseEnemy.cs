@@ -389,7 +389,7 @@ Vector3.forward
         dumbTimer = Utils.Random(1f, 2.5f);
 
 
-        if (Utils.Random(0, 1f) < 0.05f)
+        if (Utils.Random(0, 1f) < 0.05f && GetSoundBox())
         {
             GetSoundBox().PlayWander();
         }

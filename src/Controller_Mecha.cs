@@ -111,10 +111,9 @@ public class Controller_Mecha : Controller_BaseEnemy
             Vector3 dir = (target.GetCenterPos() - ap);
             RaycastHit rhit;
 
-            Physics.Raycast(ap,
-                dir, out rhit, 128, LayerData.LayersToIgnoreGeneral());
-
-            if (rhit.distance < (targetDistance - 2))
+            if (Physics.Raycast(ap,
+                dir, out rhit, 128, LayerData.LayersToIgnoreGeneral())
+                && rhit.distance < (targetDistance - 2))
             {
                 return true;
             }

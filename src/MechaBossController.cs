@@ -97,6 +97,7 @@ public class MechaBossController : Controller_BaseEnemy
 
     void RollLuckForNewAttack()
     {
+        actor.GetCommandFire(0, false);
         int rand = zl.Utils.Random(0, 3);
         Debug.Log("next " + rand.ToString());
         if (rand == 0)
@@ -283,7 +284,10 @@ public class MechaBossController : Controller_BaseEnemy
 
                     return;
                 }
-                else if (dot2 >= 0.6f)
+
+                actor.GetCommandFire(0, false);
+
+                if (dot2 >= 0.6f)
                 {
                     attackPatternTimer -= Time.deltaTime * 4;
                     return;
@@ -426,8 +430,8 @@ public class MechaBossController : Controller_BaseEnemy
             Vector3 dir = target.GetCenterPos() - firePos;
 
             RaycastHit hit;
-            Physics.Raycast(firePos, dir, out hit, 128, LayerData.LayersToIgnoreGeneral());
-            if (hit.distance < targetDistance - 2)
+            if (Physics.Raycast(firePos, dir, out hit, 128, LayerData.LayersToIgnoreGeneral())
+                && hit.distance < targetDistance - 2)
             {
                 return true;
             }

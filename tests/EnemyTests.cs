@@ -55,19 +55,61 @@ public class EnemyTests : GameTest
         return rifle;
     }
 
-    [Fact]
-    public void EnemyGivenATargetTurnsHostileAndFiresItsRifle()
+    /// <summary>A rifle-armed pc bot driven by the controller T.</summary>
+    static T PcBot<T>() where T : Controller_BaseEnemy
     {
-        var target = Target(new Vector3(0, 0, 10));
         var bot = Inactive<ActorPcBot>("PcBot", out var go);
         go.AddComponent<CharacterController>().isGrounded = true;
         bot.spiderBotAnimator = go.AddComponent<Animator>();
         bot.legs = new GameObject[0];
         bot.moveSpeed = 3f;
-        var enemy = go.AddComponent<Controller_BaseEnemy>();
+        var enemy = go.AddComponent<T>();
         bot.equippedPickup = Rifle(go.transform);
         go.SetActive(true);
         Engine.Step();
+        return enemy;
+    }
+
+    static Controller_Mecha Mecha()
+    {
+        var mecha = Inactive<ActorMecha>("Mecha", out var go);
+        go.AddComponent<CharacterController>().isGrounded = true;
+        mecha.animator = go.AddComponent<Animator>();
+        mecha.mainRockets = new PickupRifle[0];
+        mecha.handRockets = new[] { Rifle(go.transform) };
+        mecha.spawnWhenKilled = new GameObject[0];
+        mecha.moveSpeed = 3f;
+        var controller = go.AddComponent<Controller_Mecha>();
+        controller.animator = mecha.animator;
+        go.SetActive(true);
+        Engine.Step();
+        return controller;
+    }
+
+    static ActorMechaBoss MechaBoss(out MechaBossController controller)
+    {
+        var boss = Inactive<ActorMechaBoss>("MechaBoss", out var go);
+        go.AddComponent<CharacterController>().isGrounded = true;
+        boss.animator = go.AddComponent<Animator>();
+        boss.mainRockets = new[] { Rifle(go.transform) };
+        boss.handRockets = new[] { Rifle(go.transform, "HandRocket") };
+        boss.spawnWhenKilled = new GameObject[0];
+        boss.shield = new GameObject("Shield").AddComponent<MeshColorHelper>();
+        boss.shield.meshToBlink = new Renderer[] { boss.shield.gameObject.AddComponent<MeshRenderer>() };
+        controller = go.AddComponent<MechaBossController>();
+        controller.animator = boss.animator;
+        controller.boundsWid = new Vector3(200, 10, 200);
+        go.SetActive(true);
+        Engine.Step();
+        return boss;
+    }
+
+    [Fact]
+    public void EnemyGivenATargetTurnsHostileAndFiresItsRifle()
+    {
+        var target = Target(new Vector3(0, 0, 10));
+        var enemy = PcBot<Controller_BaseEnemy>();
+        var bot = (ActorPcBot)enemy.actor;
 
         enemy.GetTarget(target);
         Assert.True(enemy.IsOnHostileState());
@@ -131,16 +173,8 @@ public class EnemyTests : GameTest
     public void MechaFarFromItsTargetFiresItsHandRockets()
     {
         var target = Target(new Vector3(0, 0, 30));
-        var mecha = Inactive<ActorMecha>("Mecha", out var go);
-        go.AddComponent<CharacterController>().isGrounded = true;
-        mecha.animator = go.AddComponent<Animator>();
-        mecha.mainRockets = new PickupRifle[0];
-        mecha.handRockets = new[] { Rifle(go.transform) };
-        mecha.spawnWhenKilled = new GameObject[0];
-        var controller = go.AddComponent<Controller_Mecha>();
-        controller.animator = mecha.animator;
-        go.SetActive(true);
-        Engine.Step();
+        var controller = Mecha();
+        var mecha = (ActorMecha)controller.actor;
 
         controller.GetTarget(target);
         Run(1.5f);
@@ -153,19 +187,7 @@ public class EnemyTests : GameTest
     public void MechaBossFarFromItsTargetKeepsTheAttackPatternItRolled()
     {
         var target = Target(new Vector3(0, 0, 60));
-        var boss = Inactive<ActorMechaBoss>("MechaBoss", out var go);
-        go.AddComponent<CharacterController>().isGrounded = true;
-        boss.animator = go.AddComponent<Animator>();
-        boss.mainRockets = new[] { Rifle(go.transform) };
-        boss.handRockets = new[] { Rifle(go.transform, "HandRocket") };
-        boss.spawnWhenKilled = new GameObject[0];
-        boss.shield = new GameObject("Shield").AddComponent<MeshColorHelper>();
-        boss.shield.meshToBlink = new Renderer[] { boss.shield.gameObject.AddComponent<MeshRenderer>() };
-        var controller = go.AddComponent<MechaBossController>();
-        controller.animator = boss.animator;
-        controller.boundsWid = new Vector3(200, 10, 200);
-        go.SetActive(true);
-        Engine.Step();
+        MechaBoss(out var controller);
 
         // The target stays out of range, so the controller's far-target check runs every frame;
         // the rocket pattern, once rolled, must still fire the hand rockets.
@@ -178,6 +200,59 @@ public class EnemyTests : GameTest
         }
         Assert.True(handRocketFired);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MechaAndBattleLadieKeepTheirMainAttackWhenNothingHidesTheTarget()
+    {
+        // The stand-in's rays hit nothing: a clear line, so neither starts its alternate attack.
+        var target = Target(new Vector3(0, 0, 8));
+        var mecha = Mecha();
+        var lady = PcBot<BattleLadieController>();
+        var ladyRifle = (PickupRifle)((ActorPcBot)lady.actor).equippedPickup;
+        mecha.GetTarget(target);
+        lady.GetTarget(target);
+        for (int frame = 0; frame < 120; frame++)
+        {
+            Engine.Step();
+            Assert.False(mecha.animator.GetBool("IsStanding"));
+            Assert.False(ladyRifle.trigger2IsOn);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MechaBossStopsItsRocketsWhenTheTargetLeavesItsAimOrThePatternChanges()
+    {
+        Random.InitState(1); // rolls the artillery pattern first
+        var target = Target(new Vector3(0, 0, 60));
+        var boss = MechaBoss(out var controller);
+        boss.moveSpeed = 1f;
+        controller.boundsWid = new Vector3(20, 10, 20);
+        var main = boss.mainRockets[0];
+        controller.GetTarget(target);
+        for (int frame = 0; frame < 600 && !main.trigger1IsOn; frame++)
+            Engine.Step();
+        Assert.True(main.trigger1IsOn);
+
+        var bossPos = boss.transform.position;
+        target.transform.position = new Vector3(bossPos.x, 0, bossPos.z) - boss.transform.forward * 60;
+        Engine.Step();
+        Assert.False(main.trigger1IsOn);
+
+        // The next pattern, whichever it is, sets one of these triggers on the frame it is rolled.
+        target.transform.position = new Vector3(bossPos.x, 0, bossPos.z) + boss.transform.forward * 60;
+        boss.animator.ResetTrigger("mechaArtillery");
+        bool refired = false;
+        System.Func<bool> rolled = () => boss.animator.IsTriggerSet("mechaArtillery") || boss.animator.IsTriggerSet("mechaRockets");
+        for (int frame = 0; frame < 600 && !rolled(); frame++)
+        {
+            Engine.Step();
+            refired |= main.trigger1IsOn;
+        }
+        Assert.True(refired);
+        Assert.True(rolled());
+        Assert.False(main.trigger1IsOn);
     }
 
     [Fact]
