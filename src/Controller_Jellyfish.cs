@@ -109,6 +109,7 @@ public class Controller_Jellyfish : Controller_BaseEnemy
     {
         base.EndHostileState();
 
+        Boot();
         UpdateAnimation(0);
 
         chargeTime = 3 + Random.Range(0.5f, 3f);

@@ -256,6 +256,25 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void JellyfishWhoseTargetIsOutOfReachCalmsDown()
+    {
+        var target = Target(new Vector3(0, 0, 50));
+        Inactive<Actor>("Jellyfish", out var go);
+        var controller = go.AddComponent<Controller_Jellyfish>();
+        controller.eyesAnimator = go.AddComponent<Animator>();
+        controller._renderer = go.AddComponent<MeshRenderer>();
+        go.SetActive(true);
+        Engine.Step();
+
+        controller.GetTarget(target);
+        Assert.True(controller.eyesAnimator.GetBool("isSpotted"));
+        Engine.Step();
+        Assert.False(controller.IsOnHostileState());
+        Assert.False(controller.eyesAnimator.GetBool("isSpotted"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void DropItemOnDeathDropsUpToNumDrops()
     {
         Core();
