@@ -20,6 +20,25 @@ public class WorldTests : GameTest
         return c;
     }
 
+    /// <summary>A DVD player with a disc holding the program in its tray, wired to the TVs.</summary>
+    static void DvdPlaying(GameObject program, params Set_TV[] tvs)
+    {
+        var disc = Build<PK_DvdDisc>(d =>
+        {
+            d.gameObject.AddComponent<Rigidbody>();
+            d.colliders = new Collider[] { d.gameObject.AddComponent<BoxCollider>() };
+            d.programToInstall = program;
+        });
+        Build<Set_DVD>(d =>
+        {
+            d.dvdtray_refs = new[] { Point("TrayOut", new Vector3(0, 0, 1)), Point("TrayIn", Vector3.zero) };
+            d.dvdTray = Point("Tray", Vector3.zero);
+            d.discPosRef = Point("DiscPos", Vector3.zero);
+            d.tvsConnected = tvs;
+            d.currentDisc = disc;
+        });
+    }
+
     static Transform Point(string name, Vector3 pos, float yaw = 0)
     {
         var t = new GameObject(name).transform;
@@ -101,20 +120,7 @@ public class WorldTests : GameTest
             p.spriteRenderer = g.AddComponent<SpriteRenderer>();
             p.spriteRenderer.sprite = frame;
         });
-        var disc = Build<PK_DvdDisc>(d =>
-        {
-            d.gameObject.AddComponent<Rigidbody>();
-            d.colliders = new Collider[] { d.gameObject.AddComponent<BoxCollider>() };
-            d.programToInstall = program;
-        });
-        Build<Set_DVD>(d =>
-        {
-            d.dvdtray_refs = new[] { Point("TrayOut", new Vector3(0, 0, 1)), Point("TrayIn", Vector3.zero) };
-            d.dvdTray = Point("Tray", Vector3.zero);
-            d.discPosRef = Point("DiscPos", Vector3.zero);
-            d.tvsConnected = new[] { tv };
-            d.currentDisc = disc;
-        });
+        DvdPlaying(program, tv);
 
         Run(2f);
 
@@ -355,20 +361,7 @@ public class WorldTests : GameTest
         var tvs = new[] { Tv("Screen0"), Tv("Screen1"), Tv("Screen2") };
         var program = Engine.CreateAsset("Program", g => g.AddComponent<DvdProgram_AnimatorVideo>().spriteRenderer = g.AddComponent<SpriteRenderer>());
         program.GetComponent<SpriteRenderer>().sprite = frame;
-        var disc = Build<PK_DvdDisc>(d =>
-        {
-            d.gameObject.AddComponent<Rigidbody>();
-            d.colliders = new Collider[] { d.gameObject.AddComponent<BoxCollider>() };
-            d.programToInstall = program;
-        });
-        Build<Set_DVD>(d =>
-        {
-            d.dvdtray_refs = new[] { Point("TrayOut", new Vector3(0, 0, 1)), Point("TrayIn", Vector3.zero) };
-            d.dvdTray = Point("Tray", Vector3.zero);
-            d.discPosRef = Point("DiscPos", Vector3.zero);
-            d.tvsConnected = tvs;
-            d.currentDisc = disc;
-        });
+        DvdPlaying(program, tvs);
 
         Run(2f);
         Assert.All(tvs, tv => Assert.Same(frame, tv.screenSprite.sprite));
