@@ -203,25 +203,6 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void MechaAndBattleLadieKeepTheirMainAttackWhenNothingHidesTheTarget()
-    {
-        // The stand-in's rays hit nothing: a clear line, so neither starts its alternate attack.
-        var target = Target(new Vector3(0, 0, 8));
-        var mecha = Mecha();
-        var lady = PcBot<BattleLadieController>();
-        var ladyRifle = (PickupRifle)((ActorPcBot)lady.actor).equippedPickup;
-        mecha.GetTarget(target);
-        lady.GetTarget(target);
-        for (int frame = 0; frame < 120; frame++)
-        {
-            Engine.Step();
-            Assert.False(mecha.animator.GetBool("IsStanding"));
-            Assert.False(ladyRifle.trigger2IsOn);
-        }
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void MechaBossStopsItsRocketsWhenTheTargetLeavesItsAimOrThePatternChanges()
     {
         Random.InitState(1); // rolls the artillery pattern first

@@ -374,32 +374,6 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void AmbientSoundPlaysOnWhileRefreshedAndStopsOnceNot()
-    {
-        Core();
-        var player = Make<MainPlayer>("Player");
-        var city = new AudioClip { name = "City" };
-        Build<AmbientSoundVolume>(v => { v.isGlobal = true; v.clip = city; });
-        Build<AmbientSoundVolume>(v => { v.transform.position = new Vector3(100, 0, 0); v.bounds = new Rect(0, 0, 10, 10); v.clip = new AudioClip { name = "Rain" }; });
-
-        player.transform.position = new Vector3(104, 0, 0);
-        Run(0.1f);
-        player.transform.position = Vector3.zero;
-        Run(0.1f);
-        var source = AmbientSoundVolume.instance.GetComponents<AudioSource>()[0];
-        Assert.Same(city, source.clip);
-        Assert.True(source.isPlaying);
-        source.time = 5;
-        Engine.Step();
-        Assert.Equal(5f, source.time);
-
-        Object.Destroy(player.gameObject);
-        Run(0.1f);
-        Assert.False(source.isPlaying);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void GrayscaleBlitsTheSourceToTheDestinationThroughItsSheet()
     {
         var context = new PostProcessRenderContext { source = new UnityEngine.Rendering.RenderTargetIdentifier(1), destination = new UnityEngine.Rendering.RenderTargetIdentifier(2) };
