@@ -3,7 +3,7 @@ namespace UnityEngine.Rendering.PostProcessing
 {
     public static class RuntimeUtilities
     {
-        public static void BlitFullscreenTriangle(this CommandBuffer cmd, RenderTargetIdentifier source, RenderTargetIdentifier destination, PropertySheet propertySheet, int pass, bool clear = false, Rect? viewport = null)
+        public static void BlitFullscreenTriangle(this CommandBuffer cmd, RenderTargetIdentifier source, RenderTargetIdentifier destination, PropertySheet propertySheet, int pass)
         {
             cmd.blits.Add((source, destination, propertySheet, pass));
         }

@@ -133,7 +133,6 @@ namespace UnityEngine.Rendering
 	/// <summary>Runs nothing; keeps the blits recorded on it.</summary>
 	public class CommandBuffer
 	{
-		public string name { get; set; }
 		public readonly List<(RenderTargetIdentifier source, RenderTargetIdentifier destination, object material, int pass)> blits = new List<(RenderTargetIdentifier, RenderTargetIdentifier, object, int)>();
 	}
 }
