@@ -50,7 +50,7 @@ public class ActorAmmoHudShow : MonoBehaviour {
             Init();
         }else if (ammoList.Count > 0){
             foreach (KeyValuePair<Element, int> pair in ammoList){
-                FillFing(pair.Key, pair.Value);
+                FillRow(pair.Key, pair.Value);
             }
         }else{
             if (mSlots.Count > 0){
@@ -66,7 +66,7 @@ public class ActorAmmoHudShow : MonoBehaviour {
     /// Returns true when the element already has a row and it was refreshed, and false after
     /// creating a new row.
     /// </summary>
-    private bool FillFing(Element e, int v)
+    private bool FillRow(Element e, int v)
     {
         bool isSetup = false;
         for (int i = 0; i < mSlots.Count; i++){

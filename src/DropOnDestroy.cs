@@ -11,10 +11,10 @@ public class DropOnDestroy : MonoBehaviour
 	void Start()
 	{
 		JustBreakable jb = GetComponent<JustBreakable>();
-		jb.OnDestroyEvent += this.CaralhoPorra;
+		jb.OnDestroyEvent += this.SpawnDrops;
 	}
 
-	void CaralhoPorra()
+	void SpawnDrops()
 	{
 		if (spawned) return;
 		spawned = true;

@@ -57,29 +57,29 @@ public class Explosion : MonoBehaviour
                 reached.Add(t);
                 if (skipMainPlayer && t.isMainPlayer)
                     continue;
-                RaycastHit jhfjh;
+                RaycastHit blockingHit;
                 Vector3 distanceToTarget = t.GetCenterPos() - transform.position;
 
-                if (Physics.Linecast(transform.position, t.GetCenterPos(), out jhfjh,
+                if (Physics.Linecast(transform.position, t.GetCenterPos(), out blockingHit,
                     LayerData.DefaultHitableLayers()))
                 {
-                    if(jhfjh.distance <= distanceToTarget.magnitude-0.1f)
+                    if(blockingHit.distance <= distanceToTarget.magnitude-0.1f)
                     {
                         if(r)
                         {
-                            if (jhfjh.collider.attachedRigidbody != r)
+                            if (blockingHit.collider.attachedRigidbody != r)
                             {
                                 Debug.DrawLine(transform.position, t.GetCenterPos(), Color.blue, 3);
-                                Debug.DrawLine(transform.position + Vector3.up * 0.125f, jhfjh.point, Color.yellow, 3);
+                                Debug.DrawLine(transform.position + Vector3.up * 0.125f, blockingHit.point, Color.yellow, 3);
                                 continue;
                             }
                         }
                         else
                         {
-                            if (jhfjh.collider.gameObject != t.gameObject)
+                            if (blockingHit.collider.gameObject != t.gameObject)
                             {
                                 Debug.DrawLine(transform.position, t.GetCenterPos(), Color.blue, 3);
-                                Debug.DrawLine(transform.position + Vector3.up * 0.125f, jhfjh.point, Color.green, 3);
+                                Debug.DrawLine(transform.position + Vector3.up * 0.125f, blockingHit.point, Color.green, 3);
                                 continue;
                             }
                         }

@@ -16,13 +16,13 @@ public class PK_DinamiteBox : PickupBase
     {
         for (int i = 0; i < quantityToEquip; i++)
         {
-            var newdin = Instantiate(objToEquip,
+            var dynamite = Instantiate(objToEquip,
                 owner.transform.position,
                 owner.transform.rotation,
                 owner.transform);
-            var pikcused = newdin.GetComponent<PickupBase>();
-            newdin.SetActive(false);
-            list.Insert(0, pikcused);
+            var pickup = dynamite.GetComponent<PickupBase>();
+            dynamite.SetActive(false);
+            list.Insert(0, pickup);
         }
     }
 

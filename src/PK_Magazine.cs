@@ -3,7 +3,7 @@ using UnityEngine;
 public class PK_Magazine : PickupBase{
     private bool trigger1IsOn;
     private bool trigger2IsOn;
-    private float killme;
+    private float pageTurnDelay;
 
     public Animator[] animatorPages;
     private int currentPage;
@@ -18,17 +18,17 @@ public class PK_Magazine : PickupBase{
 
     public override void UpdateZL() {
         base.UpdateZL();
-        killme -= Time.deltaTime;
+        pageTurnDelay -= Time.deltaTime;
         IsEquipped();
         if (owner && owner.isMainPlayer) {
-            if (killme < 0) {
+            if (pageTurnDelay < 0) {
                 if (trigger1IsOn) {
-                    killme = 0.5f;
+                    pageTurnDelay = 0.5f;
                     GoToNextPage(true);
                     
                 }
                 else if (trigger2IsOn) {
-                    killme = 0.5f;
+                    pageTurnDelay = 0.5f;
                     GoToNextPage(false);
                     
                 }

@@ -5,13 +5,13 @@ public class PickupDoubleShotgun : PickupRifle
 {
 	public override void FireNow()
 	{
-		Actor_Walker awcar = null;
+		Actor_Walker walker = null;
 		if (owner && owner.usesAmmo)
 		{
-			awcar = owner as Actor_Walker;
-			if (awcar.HasAmmo(ammoType) >= 2)
+			walker = owner as Actor_Walker;
+			if (walker.HasAmmo(ammoType) >= 2)
 			{
-				awcar.UseAmmo(ammoType);
+				walker.UseAmmo(ammoType);
 				base.FireNow();
 			}
 			else

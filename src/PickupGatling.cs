@@ -4,7 +4,7 @@ public class PickupGatling : PickupRifle
 {
     public Transform gatlingPipes;
     private float currentRot;
-    private float speedr;
+    private float spinRatio;
     private float rotToFire = 5.5f;
     private float shootCouter;
     public Animator clothesAnimator;
@@ -14,7 +14,7 @@ public class PickupGatling : PickupRifle
 		
 		base.GotEquipped (owner);
        
-        speedr = 0f;
+        spinRatio = 0f;
 
 	}
     public override void UpdateWeapon()
@@ -26,22 +26,22 @@ public class PickupGatling : PickupRifle
 
         if (trigger1IsOn)
         {
-            speedr += Time.deltaTime * 0.25f;
+            spinRatio += Time.deltaTime * 0.25f;
         }
         else
         {
-            speedr -= Time.deltaTime * 0.25f;
+            spinRatio -= Time.deltaTime * 0.25f;
         }
-        speedr = Mathf.Clamp(speedr, 0f, 1f);
-        shootCouter += speedr * Time.deltaTime * 125f;
+        spinRatio = Mathf.Clamp(spinRatio, 0f, 1f);
+        shootCouter += spinRatio * Time.deltaTime * 125f;
 
         if (old)
         {
-            gatlingPipes.Rotate(0f, speedr * Time.deltaTime * 750f, 0f, Space.Self);
+            gatlingPipes.Rotate(0f, spinRatio * Time.deltaTime * 750f, 0f, Space.Self);
         }
         else
         {
-            gatlingPipes.Rotate(0f, 0f, speedr * Time.deltaTime * 750f, Space.Self);
+            gatlingPipes.Rotate(0f, 0f, spinRatio * Time.deltaTime * 750f, Space.Self);
         }
         if (shootCouter > rotToFire)
         {
@@ -53,15 +53,15 @@ public class PickupGatling : PickupRifle
         } 
         if (clothesAnimator)
         {
-            clothesAnimator.SetBool("isShooting", assfuck > 0f);
+            clothesAnimator.SetBool("isShooting", shootingAnimTimer > 0f);
         }
-        assfuck -= Time.deltaTime;
+        shootingAnimTimer -= Time.deltaTime;
     }
 
     public override Bullet CreateBulletAt(Vector3 bulletSpawnPos, Vector3 euler)
     {
-        assfuck = 0.8f;
+        shootingAnimTimer = 0.8f;
         return base.CreateBulletAt(bulletSpawnPos, euler);
     }
-    private float assfuck;
+    private float shootingAnimTimer;
 }
