@@ -314,35 +314,35 @@ public class Bullet : Actor
         {
             for (int i = 0; i < particleCount; i++)
             {
-                var d= PoolManager.CreateElementalAt(position, PoolManager.ElementType.Concrete,true);
+                PoolManager.CreateElementalAt(position, PoolManager.ElementType.Concrete,true);
             }
         }
         else if (obj.tag == "wood")
         {
             for (int i = 0; i < particleCount; i++)
             {
-                var d = PoolManager.CreateElementalAt(position, PoolManager.ElementType.Wood, true);
+                PoolManager.CreateElementalAt(position, PoolManager.ElementType.Wood, true);
             }
         }
         else if (obj.tag == "steel")
         {
             for (int i = 0; i < particleCount; i++)
             {
-                var d = PoolManager.CreateElementalAt(position, PoolManager.ElementType.Steel, true);
+                PoolManager.CreateElementalAt(position, PoolManager.ElementType.Steel, true);
             }
         }
         else if (obj.tag == "glass")
         {
             for (int i = 0; i < particleCount; i++)
             {
-                var d = PoolManager.CreateElementalAt(position, PoolManager.ElementType.Glass, true);
+                PoolManager.CreateElementalAt(position, PoolManager.ElementType.Glass, true);
             }
         }
         else
         {
             for (int i = 0; i < particleCount; i++)
             {
-                var d = PoolManager.CreateElementalAt(position, PoolManager.ElementType.Concrete, true);
+                PoolManager.CreateElementalAt(position, PoolManager.ElementType.Concrete, true);
             }
         }
     }

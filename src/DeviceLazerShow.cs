@@ -29,12 +29,12 @@ public class DeviceLazerShow : MonoBehaviour
         rays[0] = rayReference;
         // Staggers the start phases evenly; with numRays = 5 the timers start at 0, 0.2, 0.4, 0.6
         // and 0.8.
-        float step = 1f / ((float)numRays + 0f);
+        float step = 1f / numRays;
         for (int i = 1; i < numRays; i++)
         {
             GameObject clone = Object.Instantiate(rayReference, rayReference.transform.position, rayReference.transform.rotation, rayReference.transform.parent);
             rays[i] = clone;
-            timers[i] = (float)i * step;
+            timers[i] = i * step;
         }
     }
 

@@ -20,7 +20,7 @@ public class DropOnDestroy : MonoBehaviour
 		spawned = true;
 		for (int i = 0; i < spawnnables.Length; i++)
 		{
-			GameObject go = Instantiate(spawnnables[i], transform.position + spawnOffset, transform.rotation) as GameObject;
+			Instantiate(spawnnables[i], transform.position + spawnOffset, transform.rotation);
 		}
 	}
 }

@@ -96,7 +96,7 @@ public class Explosion : MonoBehaviour
                 
                 if (t.IsAlive())
                 {
-                    float force = maxDamage*1;
+                    float force = maxDamage;
                     if (r)
                     {
                         t.rigid.AddExplosionForce(force, p + Vector3.down * 3, radius * 4);

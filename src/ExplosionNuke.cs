@@ -88,7 +88,6 @@ public class ExplosionNuke : Explosion
                 continue;
 
             Vector3 _distance = r.transform.position - transform.position;
-            float sqrLen = _distance.magnitude;
             if (r.mass > 250)
             {
                 r.velocity += (_distance.normalized + plusYForce) * str * Time.deltaTime * 4f;

@@ -11,8 +11,8 @@ public class GrenadePickupBehaviour : MonoBehaviour
     private void Awake()
     {
         p = GetComponent<PickupBase>();
-        p.OnDestroyEvent += new PickupBase.GeneralMethod(OnDestroyThis);
-        p.OnThrown += new PickupBase.GeneralMethod(OnThrown);
+        p.OnDestroyEvent += OnDestroyThis;
+        p.OnThrown += OnThrown;
     }
 
     private void OnThrown()

@@ -22,10 +22,10 @@ public class ItemReference : MonoBehaviour {
             if (instance.itemsList[itemIndex].type == e)
             {
                 tar = instance.itemsList[itemIndex].item;
-                return (GameObject)Instantiate(tar, pos, tar.transform.rotation);
+                return Instantiate(tar, pos, tar.transform.rotation);
             }
         }
-        return (GameObject)Instantiate(instance.itemsList[0].item, pos, instance.itemsList[0].item.transform.rotation);
+        return Instantiate(instance.itemsList[0].item, pos, instance.itemsList[0].item.transform.rotation);
     }
 
 

@@ -32,7 +32,7 @@ public class MaureenPortableGame : FirearmComponent
         {
             if (MainPlayer.instance.totalMoney >= price)
             {
-                MainPlayer.TakeMoneyNow(Mathf.RoundToInt(price), "Play session: ");
+                MainPlayer.TakeMoneyNow(price, "Play session: ");
                 InitGame();
             }
 

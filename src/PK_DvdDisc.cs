@@ -56,7 +56,7 @@ public class PK_DvdDisc : PickupBase {
         }
 
         if(found > 0) {
-            ((owner as ActorHandy)).DropCommand((transform.forward + (transform.right * 0.2f)) * 0.125f * 1f);
+            (owner as ActorHandy).DropCommand((transform.forward + (transform.right * 0.2f)) * 0.125f);
             possibleOption.GetDisc(this);
         }
         else {

@@ -79,7 +79,7 @@ public class PK_Dynamite : PickupBase {
     private void UpdateDynamiteTrajectory() {
         Vector3 newPos = this.transform.position - oldPos;
         float mag = newPos.magnitude;
-        RaycastHit[] allRaycast = Physics.RaycastAll(oldPos, newPos.normalized, mag, (int)LayerData.DefaultHitableLayers());
+        RaycastHit[] allRaycast = Physics.RaycastAll(oldPos, newPos.normalized, mag, LayerData.DefaultHitableLayers());
         float smallestDis = mag + mag;
         int matchingDynamite = -1;
         for (int i = 0; i < allRaycast.Length; i++) {

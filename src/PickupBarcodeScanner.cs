@@ -18,7 +18,7 @@ public class PickupBarcodeScanner : PickupRifle
             calculatedDirection = rotationOverride * Vector3.forward;
         }
         Debug.DrawLine(pos, pos + calculatedDirection * 5, Color.red, 1);
-        hits = Physics.RaycastAll(pos, calculatedDirection, 4, (int)LayerData.LayersToIgnoreGeneral());
+        hits = Physics.RaycastAll(pos, calculatedDirection, 4, LayerData.LayersToIgnoreGeneral());
         
         if (audioSource) {
             audioSource.Play();
