@@ -263,10 +263,10 @@ public class Bullet : Actor
         UpdateBulletWalk(Time.deltaTime);
     }
 
-    internal void SetArcToTargetPos(Vector3 vector3)
+    internal void SetArcToTargetPos(Vector3 targetPos)
     {
         //precalculate it
-        var arcyVelocity = calculateBestThrowSpeed(transform.position, vector3, 1.5f);
+        var arcyVelocity = calculateBestThrowSpeed(transform.position, targetPos, 1.5f);
 
         //set it!
         rigid = GetComponent<Rigidbody>();
@@ -414,7 +414,7 @@ public class Bullet : Actor
         }
 
         //a stupid test.
-        bool doesNotHaveRigidbody = false;
+        bool hitDamageable = false;
 
         if (fixedDamage != 0)//bullets hitting stuff.
         {
@@ -443,7 +443,7 @@ public class Bullet : Actor
                         trueDamage = a0.ApplyFixedDamage(fixedDamage, transform.position, owner, damageType, hasArmorPiercing);
                     }
                     //yay, bullet id worth.
-                    doesNotHaveRigidbody = true;
+                    hitDamageable = true;
                     hitActor = true;
                     ShowDamageResult(a0, hitpoint, trueDamage, fixedDamage - trueDamage);
                 }
@@ -472,7 +472,7 @@ public class Bullet : Actor
                     {
                         trueDamage = a1.ApplyFixedDamage(fixedDamage, transform.position, owner, damageType, hasArmorPiercing);
                     }
-                    doesNotHaveRigidbody = true;
+                    hitDamageable = true;
                     hitActor = true;
                     ShowDamageResult(a1, hitpoint, trueDamage, fixedDamage - trueDamage);
                 }
@@ -486,7 +486,7 @@ public class Bullet : Actor
         }
 
         //die
-        if(doesNotHaveRigidbody || !dontDestroyOnDefaultCollisions) {
+        if(hitDamageable || !dontDestroyOnDefaultCollisions) {
             Destroy(this.gameObject);
         }
         OnBulletHit?.Invoke();
@@ -574,18 +574,18 @@ public class Bullet : Actor
         for (int i = 0; i < howManyBloods; i++)
         {
             Vector3 randomNess = new Vector3(Utils.Random(-0.125f, 0.125f), Utils.Random(-0.125f, 0.125f), Utils.Random(-0.125f, 0.125f));
-            var boque = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Blood);
+            var particle = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Blood);
             if (!a.isMeat)
             {
-                boque = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Steel);
+                particle = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Steel);
             }
-            if(!a.IsAlive()) boque.GetComponent<Rigidbody>().velocity += Vector3.up * Utils.Random(0.25f, 2);
+            if(!a.IsAlive()) particle.GetComponent<Rigidbody>().velocity += Vector3.up * Utils.Random(0.25f, 2);
         }
         for (int i = 0; i < howManyMetals; i++)
         {
             Vector3 randomNess = new Vector3(Utils.Random(-0.125f, 0.125f), Utils.Random(-0.125f, 0.125f), Utils.Random(-0.125f, 0.125f));
-            var boque = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Steel);
-            if (!a.IsAlive()) boque.GetComponent<Rigidbody>().velocity += Vector3.up * Utils.Random(0.25f, 2);
+            var particle = PoolManager.CreateElementalAt(hitPoint - transform.forward * 0.5f + randomNess, PoolManager.ElementType.Steel);
+            if (!a.IsAlive()) particle.GetComponent<Rigidbody>().velocity += Vector3.up * Utils.Random(0.25f, 2);
         }
     }
 

@@ -66,7 +66,7 @@ public class FirearmComponent : MonoBehaviour
         this.aimRatio = aimRatio;
     }
 
-    float R(float min, float max)
+    float RandomRange(float min, float max)
     {
         return Random.Range(min, max);
     }
@@ -154,7 +154,7 @@ public class FirearmComponent : MonoBehaviour
 
         finalPrecision += (1f - aimRatio) * 35f;
 
-        euler += new Vector3(R(-finalPrecision, finalPrecision), R(-finalPrecision, finalPrecision), R(-finalPrecision, finalPrecision));
+        euler += new Vector3(RandomRange(-finalPrecision, finalPrecision), RandomRange(-finalPrecision, finalPrecision), RandomRange(-finalPrecision, finalPrecision));
 
         if (audioSource)
         {
@@ -194,7 +194,7 @@ public class FirearmComponent : MonoBehaviour
         {
             spawnPos = spawnPos + -transform.forward * raycastVector.magnitude;
             euler = muzzleTransform[muzzleIndex].transform.eulerAngles;
-            euler += new Vector3(R(-finalPrecision, finalPrecision), R(-finalPrecision, finalPrecision), R(-finalPrecision, finalPrecision));
+            euler += new Vector3(RandomRange(-finalPrecision, finalPrecision), RandomRange(-finalPrecision, finalPrecision), RandomRange(-finalPrecision, finalPrecision));
         }
 
         //FIDAPUTA, TESTE, É PARA MANDAR O BUTRALHO NO LUGAR CERTO !!!!!
@@ -205,12 +205,12 @@ public class FirearmComponent : MonoBehaviour
             euler = rotationOverride.eulerAngles;
         }
 
-        var b1 = Object.Instantiate<GameObject>(bullet, spawnPos, Quaternion.Euler(euler));
+        var bulletObject = Object.Instantiate<GameObject>(bullet, spawnPos, Quaternion.Euler(euler));
 
-        var bullettest = b1.GetComponent<Bullet>();
-        bullettest.SetOwner(owner);
-        bullettest.IgnoreCollisionsFrom(cols, null);
-        bullettest.SetDamage(bulletDamage);
+        var firedBullet = bulletObject.GetComponent<Bullet>();
+        firedBullet.SetOwner(owner);
+        firedBullet.IgnoreCollisionsFrom(cols, null);
+        firedBullet.SetDamage(bulletDamage);
 
         if (owner && owner.isMainPlayer)
         {
@@ -218,13 +218,13 @@ public class FirearmComponent : MonoBehaviour
             Vector3 dir = GameCamera.instance.transform.forward;
 
             Debug.Log("caralholo");
-            bullettest.SetTruePhysics(pos, dir);
+            firedBullet.SetTruePhysics(pos, dir);
         }
 
-        if (owner) owner.GetBulletFiredJustBecause(bullettest);
+        if (owner) owner.GetBulletFiredJustBecause(firedBullet);
 
         if (owner) cols = owner.GetColliders();
-        bullettest.IgnoreCollisionsFrom(cols, null);
+        firedBullet.IgnoreCollisionsFrom(cols, null);
 
         SoundSpaceSim.RegisterSound(transform.position, 16);
 
@@ -241,7 +241,7 @@ public class FirearmComponent : MonoBehaviour
         }
 
 
-        b1.SetActive(true);
+        bulletObject.SetActive(true);
         muzzleIndex++;
         if (muzzleIndex >= muzzleTransform.Length)
         {

@@ -83,7 +83,7 @@ public class PickupMacSMG : PickupRifle
             euler = muzzleTransform[0].transform.eulerAngles;
             float p = precisionDefcit;
             p += (1 - aimRatio) * 35;
-            euler += new Vector3(R(-p, p), R(-p, p), R(-p, p));
+            euler += new Vector3(RandomRange(-p, p), RandomRange(-p, p), RandomRange(-p, p));
             b = Instantiate(maxChargeBullet, bulletSpawnPos, Quaternion.Euler(euler));
         }
 

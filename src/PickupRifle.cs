@@ -157,7 +157,7 @@ public class PickupRifle : PickupBase {
         }
 	}
 
-    public float R(float min, float max)
+    public float RandomRange(float min, float max)
     {
         return UnityEngine.Random.Range(min, max);
     }
@@ -244,16 +244,16 @@ public class PickupRifle : PickupBase {
         {
 			float prec = precisionDefcit;
 			prec += (1f - aimRatio) * 35f;
-			Vector3 v = new Vector3(R(-prec, prec), R(-prec, prec), R(-prec, prec));
+			Vector3 v = new Vector3(RandomRange(-prec, prec), RandomRange(-prec, prec), RandomRange(-prec, prec));
             if (!owner || !owner.isMainPlayer)
             {
-                float div = Utils.Random(0f, 1f);
-                if (!hasCreated && div < 0.05f)
+                float roll = Utils.Random(0f, 1f);
+                if (!hasCreated && roll < 0.05f)
                 {
                     prec = 0f;
                     hasCreated = true;
                 }
-                else if (div < 0.2f)
+                else if (roll < 0.2f)
                 {
                     prec = precisionDefcit;
                 }
@@ -271,25 +271,25 @@ public class PickupRifle : PickupBase {
 
 				CreateBulletAsMainPlayer(tipPosition, tipEuler, truePos, trueDir.normalized);
 			} else {
-                bool raycasting = false;
-                Vector3 rayDamn = Vector3.zero;
+                bool muzzleBlocked = false;
+                Vector3 muzzleOffset = Vector3.zero;
                 if (owner)
                 {
-                    Vector3 hor = owner.GetCenterPos();
-                    rayDamn = muzzleTransform[muzzleIndex].transform.position - hor;
-                    RaycastHit[] rays = Physics.RaycastAll(hor, rayDamn, rayDamn.magnitude, LayerData.LayersToIgnoreGeneral());
-                    for (int hey = 0; hey < rays.Length; hey++)
+                    Vector3 ownerCenter = owner.GetCenterPos();
+                    muzzleOffset = muzzleTransform[muzzleIndex].transform.position - ownerCenter;
+                    RaycastHit[] rays = Physics.RaycastAll(ownerCenter, muzzleOffset, muzzleOffset.magnitude, LayerData.LayersToIgnoreGeneral());
+                    for (int j = 0; j < rays.Length; j++)
                     {
 
-                        if (!raycasting)
+                        if (!muzzleBlocked)
                         {
-                            if (rays[hey].rigidbody && rays[hey].rigidbody == owner.rigid)
+                            if (rays[j].rigidbody && rays[j].rigidbody == owner.rigid)
                             {
                             }
                             else
                             {
-                                raycasting = true;
-                                Debug.Log("inside case with " + rays[hey].transform.gameObject.name);
+                                muzzleBlocked = true;
+                                Debug.Log("inside case with " + rays[j].transform.gameObject.name);
                                 differenceCancel = true;
                             }
                         }
@@ -304,7 +304,7 @@ public class PickupRifle : PickupBase {
 					rotationOverride = Quaternion.LookRotation(difference);
 
 					tipEuler = rotationOverride.eulerAngles;
-					tipEuler += new Vector3(R(-prec, prec), R(-prec, prec), R(-prec, prec));
+					tipEuler += new Vector3(RandomRange(-prec, prec), RandomRange(-prec, prec), RandomRange(-prec, prec));
 					
 				} 
 
