@@ -53,7 +53,7 @@ public class PickupBase : Actor
 
     internal int targetFramesLifetime;
     internal Quaternion rotationOverride;
-    CollisionDetectionMode cdm;
+    CollisionDetectionMode originalCollisionMode;
     private bool collisionDecSet;
     public bool hasArmorPiercing;
     public override float ApplyDamage(float damage, bool isArmorPiercing = false)
@@ -106,7 +106,7 @@ public class PickupBase : Actor
         aimRatio = 1f;
         equipped = true;
         if (rigid && !collisionDecSet) {
-			cdm = rigid.collisionDetectionMode;
+			originalCollisionMode = rigid.collisionDetectionMode;
 			collisionDecSet = true;
 		}
 		if (rigid) {
@@ -155,7 +155,7 @@ public class PickupBase : Actor
         if (rigid)
         {
             rigid.isKinematic = false;
-            rigid.collisionDetectionMode = cdm;
+            rigid.collisionDetectionMode = originalCollisionMode;
         }
 		SetNewLayer (LayerData.DEFAULT);
     }
@@ -216,17 +216,17 @@ public class PickupBase : Actor
         if (onMeleeAttack && owner)
         {
             RaycastHit hit;
-            Vector3 r = transform.position;
+            Vector3 origin = transform.position;
             if (owner && owner.HasView() != null)
             {
-                r = owner.HasView().position;
-                r.x = owner.GetCenterPos().x;
-                r.z = owner.GetCenterPos().z;
+                origin = owner.HasView().position;
+                origin.x = owner.GetCenterPos().x;
+                origin.z = owner.GetCenterPos().z;
 
             }
 
 
-            Vector3 dir = meleeColliders[0].transform.position - r;
+            Vector3 dir = meleeColliders[0].transform.position - origin;
             float meleeDistance = dir.magnitude * 3f;
             meleeDistance *= meleeDistanceRatio;
             if (owner != null)
@@ -236,8 +236,8 @@ public class PickupBase : Actor
                     meleeDistance *= 2f;
                 }
             }
-            Debug.DrawLine(r, r + dir * meleeDistance, Color.cyan, 5f);
-            var raycasting = Physics.Raycast(r, dir, out hit, meleeDistance, LayerData.LayersToIgnoreGeneral());
+            Debug.DrawLine(origin, origin + dir * meleeDistance, Color.cyan, 5f);
+            var raycasting = Physics.Raycast(origin, dir, out hit, meleeDistance, LayerData.LayersToIgnoreGeneral());
             if (raycasting)
             {
                 ProcessCollision(hit.collider);
@@ -319,17 +319,17 @@ public class PickupBase : Actor
             }
         }
 
-		float d = meleeDamage;
+		float damage = meleeDamage;
         chargeTime = Mathf.Clamp01(chargeTime);
-        d += d * chargeTime * 0.3f;
-        a.ApplyDamage(d, transform.position, owner, meleeDamageType);
+        damage += damage * chargeTime * 0.3f;
+        a.ApplyDamage(damage, transform.position, owner, meleeDamageType);
         if (a.isMeat) {
             if (!a.IsAlive())
             {
-                d = meleeDamage * 2.5f;
+                damage = meleeDamage * 2.5f;
             }
-            int max = Mathf.RoundToInt(d * 0.1f);
-            int rand = 1 + Utils.Random(0, max);
+            int max = Mathf.RoundToInt(damage * 0.1f);
+            int bloodCount = 1 + Utils.Random(0, max);
             Vector3 myOriginPos = meleeColliders[0].transform.position;
             if (owner)
             {
@@ -338,7 +338,7 @@ public class PickupBase : Actor
                 myOriginPos += dist;
             }
             float range = 0.25f;
-            for (int i = 0; i < rand; i++)
+            for (int i = 0; i < bloodCount; i++)
             {
                 var elemental = PoolManager.CreateElementalAt(new Vector3(Utils.Random(-range, range), Utils.Random(-range, range), Utils.Random(-range, range)) + myOriginPos, PoolManager.ElementType.Blood, false);
                 if (!a.IsAlive())
