@@ -16,54 +16,54 @@ public class EquipmentPool : MonoBehaviour
     public List<PickupBase> GetFullHardware(float credits)
     {
         List<PickupBase> list = new List<PickupBase>();
-        PickupBase l = GetHardware(credits, weapons, true);
-        if(l == null)
+        PickupBase weapon = GetHardware(credits, weapons, true);
+        if(weapon == null)
         {
             Debug.LogError("No CreDITS TO BUY STUFF MAN! EVEN the WEAPON!!!" + credits + " - wep list: " + weapons);
             Debug.Log("-----list count: " + weapons.Length);
             return null;
         }
-        credits -= l.value;
+        credits -= weapon.value;
         credits *= 0.9f;
-        GameObject lc = Instantiate(l.gameObject);
-        lc.name = l.gameObject.name;
-        list.Add(lc.GetComponent<PickupBase>());
+        GameObject weaponCopy = Instantiate(weapon.gameObject);
+        weaponCopy.name = weapon.gameObject.name;
+        list.Add(weaponCopy.GetComponent<PickupBase>());
 
-        PickupBase[][] gui = new PickupBase[10][];
-        gui[0]=armorUnder;
-        gui[1]=armorHead;
-        gui[2]=armorShoulder;
-        gui[3]=armorArm;
-        gui[4]=armorChest;
-        gui[5]=armorGroin;
-        gui[6]=armorLeg;
-        gui[7]=armorShoulder;
-        gui[8]=armorArm;
-        gui[9]=armorLeg;
+        PickupBase[][] armorSlots = new PickupBase[10][];
+        armorSlots[0]=armorUnder;
+        armorSlots[1]=armorHead;
+        armorSlots[2]=armorShoulder;
+        armorSlots[3]=armorArm;
+        armorSlots[4]=armorChest;
+        armorSlots[5]=armorGroin;
+        armorSlots[6]=armorLeg;
+        armorSlots[7]=armorShoulder;
+        armorSlots[8]=armorArm;
+        armorSlots[9]=armorLeg;
 
-        List<int> pos = new List<int>();
-        List<int> prop = new List<int>();
+        List<int> slotsLeft = new List<int>();
+        List<int> slotOrder = new List<int>();
 
-        for (int i = 0; i < gui.Length; i++)
+        for (int i = 0; i < armorSlots.Length; i++)
         {
-            pos.Add(i);
+            slotsLeft.Add(i);
         }
 
-        for (int i = 0; i < gui.Length; i++)
+        for (int i = 0; i < armorSlots.Length; i++)
         {
-            int l2 = zl.Utils.Random(0, pos.Count);
-            prop.Add(pos[l2]);
-            pos.RemoveAt(l2);
+            int pick = zl.Utils.Random(0, slotsLeft.Count);
+            slotOrder.Add(slotsLeft[pick]);
+            slotsLeft.RemoveAt(pick);
         }
 
-        for (int i = 0; i < prop.Count; i++)
+        for (int i = 0; i < slotOrder.Count; i++)
         {
-            PickupBase fh = GetHardware(credits, gui[prop[i]]);
-            if (fh!=null)
+            PickupBase armor = GetHardware(credits, armorSlots[slotOrder[i]]);
+            if (armor!=null)
             {
-                credits -= fh.value;
-                GameObject u = Instantiate(fh.gameObject);
-                list.Add(u.GetComponent<PickupBase>());
+                credits -= armor.value;
+                GameObject armorCopy = Instantiate(armor.gameObject);
+                list.Add(armorCopy.GetComponent<PickupBase>());
             }
 
             if(credits<=0)
