@@ -6,7 +6,7 @@ public class BulletShotgun : Bullet
     public int pellets=8;
     public float wideR = 0.5f;
     public GameObject bullet;
-    Bullet b;
+    Bullet pelletTemplate;
 
 
     public bool initialized;
@@ -15,7 +15,7 @@ public class BulletShotgun : Bullet
         base.StartZL();
 
         //set own and it wont collide with you.
-        b.GetComponent<Bullet>().SetOwner(owner);
+        pelletTemplate.GetComponent<Bullet>().SetOwner(owner);
         
         for (int i = 0; i < pellets; i++)
         {
@@ -35,17 +35,17 @@ public class BulletShotgun : Bullet
         bullet.SetActive(false);
         GameObject bullGame = Instantiate(bullet.gameObject, transform.position, transform.rotation,this.transform);///for the love of GOD please make sure the object stays in the weapon, it would FUCKING CRASH so good.
         colsToIgnore = cols;
-        b = bullGame.GetComponent<Bullet>();
+        pelletTemplate = bullGame.GetComponent<Bullet>();
 
 
         //just ONE line to destroy mods for this damn bullet.
         
         if (speedDefcit)
         {
-            b.SetEnemyDeficities();
+            pelletTemplate.SetEnemyDeficities();
         }
 
-        b.IgnoreCollisionsFrom(cols, weapon);
+        pelletTemplate.IgnoreCollisionsFrom(cols, weapon);
 
         bullet = bullGame;
         initialized = true;
@@ -57,7 +57,7 @@ public class BulletShotgun : Bullet
 
     public override void DebugTest()
     {
-        Debug.Log("b dbg: " +km+ " bull obj: " +  b + ". Activated: "+initialized);
+        Debug.Log("b dbg: " +km+ " bull obj: " +  pelletTemplate + ". Activated: "+initialized);
     }
 
     public override void SetDamage(float newDamageValue)

@@ -13,13 +13,13 @@ public class ThreewayFireballs : Bullet
     public float wideR = 0.5f;
     public float eulerRange = 60;
     public Vector3 wideRanges = new Vector3(1, 0, 0);
-    private Bullet b;
+    private Bullet fireballTemplate;
     public bool initialized;
 
     public override void StartZL()
     {
         base.StartZL();
-        b.SetOwner(owner);
+        fireballTemplate.SetOwner(owner);
         // Pellets sit eulerRange/pellets apart, starting at -eulerRange/2. With 60 and 9 the step
         // is about 6.67, giving offsets from -30 to about +23.3.
         float eulerRepeatEach = eulerRange / pellets;
@@ -31,9 +31,9 @@ public class ThreewayFireballs : Bullet
                 + transform.right * zl.Utils.Random(-wideRanges.x, wideRanges.x)));
 
             GameObject fireball1 = GameObject.Instantiate(bullet.gameObject, transform.position, transform.rotation);
-            var eula = transform.rotation.eulerAngles;
-            eula.y += -halfRange + (eulerRepeatEach * i);
-            fireball1.transform.rotation = Quaternion.Euler(eula);
+            var euler = transform.rotation.eulerAngles;
+            euler.y += -halfRange + (eulerRepeatEach * i);
+            fireball1.transform.rotation = Quaternion.Euler(euler);
             // Copies of the hidden template start inactive and have no parent, so they must be
             // switched on here, and they outlive the destroyed object.
             fireball1.SetActive(true);
@@ -50,12 +50,12 @@ public class ThreewayFireballs : Bullet
         bullet.SetActive(false);
         GameObject fireball1 = GameObject.Instantiate(bullet.gameObject, this.transform.position, this.transform.rotation, this.transform);
         this.colsToIgnore = cols;
-        b = fireball1.GetComponent<Bullet>();
+        fireballTemplate = fireball1.GetComponent<Bullet>();
         if (this.speedDefcit)
         {
-            b.SetEnemyDeficities();
+            fireballTemplate.SetEnemyDeficities();
         }
-        b.IgnoreCollisionsFrom(cols, weapon);
+        fireballTemplate.IgnoreCollisionsFrom(cols, weapon);
         this.bullet = fireball1;
         this.initialized = true;
         name += " live";
@@ -64,7 +64,7 @@ public class ThreewayFireballs : Bullet
 
     public override void DebugTest()
     {
-        Debug.Log("b dbg: " + (km + " bull obj: " + b + ". Activated: " + initialized));
+        Debug.Log("b dbg: " + (km + " bull obj: " + fireballTemplate + ". Activated: " + initialized));
     }
 
     public override void SetDamage(float newDamageValue)
