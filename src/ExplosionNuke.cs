@@ -104,17 +104,17 @@ public class ExplosionNuke : Explosion
                 continue;
 
             Vector3 _distance = a.transform.position - transform.position;
-            float sqrLen = _distance.magnitude;
+            float dist = _distance.magnitude;
             if (state == 2)
             {
                 var damageToApply = finalBlastDamage;
 
-                if(sqrLen > radius)
+                if(dist > radius)
                 {
-                    sqrLen = radius;
+                    dist = radius;
                 }
 
-                float shootRatio = 1f - sqrLen / radius;
+                float shootRatio = 1f - dist / radius;
                 damageToApply = damageToApply * shootRatio;
 
                 if(a.isMainPlayer)

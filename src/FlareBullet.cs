@@ -10,7 +10,7 @@ public class FlareBullet : MonoBehaviour
 
     Actor hitActor;
     public float fireDamage = 10f;
-    float di;
+    float damageTimer;
 
     // Use this for initialization
     void Awake()
@@ -49,11 +49,11 @@ public class FlareBullet : MonoBehaviour
     {
         if (hitActor && hitActor.IsAlive())
         {
-            di -= Time.deltaTime;
-            if(di < 0f)
+            damageTimer -= Time.deltaTime;
+            if(damageTimer < 0f)
             {
                 hitActor.ApplyFixedDamage(fireDamage, transform.position, null, Actor.DamageType.Fire, false);
-                di++;
+                damageTimer++;
             }
         }
     }

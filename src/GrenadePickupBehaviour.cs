@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GrenadePickupBehaviour : MonoBehaviour
 {
-    PickupBase p;
+    PickupBase pickup;
     public GameObject g;
     public float ticksToExplode = 3;
     bool pinIsOn = true;
@@ -10,9 +10,9 @@ public class GrenadePickupBehaviour : MonoBehaviour
     public bool IgniteOnThrow = true;
     private void Awake()
     {
-        p = GetComponent<PickupBase>();
-        p.OnDestroyEvent += OnDestroyThis;
-        p.OnThrown += OnThrown;
+        pickup = GetComponent<PickupBase>();
+        pickup.OnDestroyEvent += OnDestroyThis;
+        pickup.OnThrown += OnThrown;
     }
 
     private void OnThrown()
@@ -30,7 +30,7 @@ public class GrenadePickupBehaviour : MonoBehaviour
             ticksToExplode -= Time.deltaTime;
             if (ticksToExplode <= 0)
             {
-                p.ApplyDamage(p.health + 1, false);
+                pickup.ApplyDamage(pickup.health + 1, false);
             }
         }
     }
@@ -41,8 +41,8 @@ public class GrenadePickupBehaviour : MonoBehaviour
         Explosion explosion = spawned.GetComponent<Explosion>();
         if(explosion)
         {
-            explosion.owner = p.lastOwner;
-            if (p.touchedByPlayer)
+            explosion.owner = pickup.lastOwner;
+            if (pickup.touchedByPlayer)
                 explosion.SetAsTouchedByPlayer();
         }
         Destroy(this.gameObject);

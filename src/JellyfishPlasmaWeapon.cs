@@ -19,8 +19,8 @@ public class JellyfishPlasmaWeapon : MonoBehaviour
         bullObj.SetActive(false);
         Bullet blRef = bullObj.GetComponent<Bullet>();
         blRef.SetOwner(owner);
-        Collider[] cls1 = owner ? owner.GetColliders() : null;
-        blRef.IgnoreCollisionsFrom(cls1, null);
+        Collider[] ownerColliders = owner ? owner.GetColliders() : null;
+        blRef.IgnoreCollisionsFrom(ownerColliders, null);
 
         blRef.SetDamage(bulletDamage);
 

@@ -77,24 +77,24 @@ public class PK_Dynamite : PickupBase {
 
     
     private void UpdateDynamiteTrajectory() {
-        Vector3 newPos = this.transform.position - oldPos;
-        float mag = newPos.magnitude;
-        RaycastHit[] allRaycast = Physics.RaycastAll(oldPos, newPos.normalized, mag, LayerData.DefaultHitableLayers());
+        Vector3 movement = this.transform.position - oldPos;
+        float mag = movement.magnitude;
+        RaycastHit[] allRaycast = Physics.RaycastAll(oldPos, movement.normalized, mag, LayerData.DefaultHitableLayers());
         float smallestDis = mag + mag;
-        int matchingDynamite = -1;
+        int closestHit = -1;
         for (int i = 0; i < allRaycast.Length; i++) {
             if(!owner ||  allRaycast[i].collider.gameObject != owner.gameObject) {
                 if (!oldOwner || allRaycast[i].collider.gameObject != oldOwner.gameObject) {
                     if (allRaycast[i].distance < smallestDis) {
                         smallestDis = allRaycast[i].distance;
-                        matchingDynamite = i;
+                        closestHit = i;
                     }
                 }
             }
 
         }
-        if(matchingDynamite >= 0) {
-            RaycastHit hitInfo = allRaycast[matchingDynamite];
+        if(closestHit >= 0) {
+            RaycastHit hitInfo = allRaycast[closestHit];
             this.transform.position = hitInfo.point;
             if (IsAlive()) {
                 Die();
@@ -140,15 +140,15 @@ public class PK_Dynamite : PickupBase {
         }
 
 
-        var testOwner = (owner as ActorHandy);
+        var thrower = (owner as ActorHandy);
 
-        if (testOwner.isMainPlayer) {
+        if (thrower.isMainPlayer) {
             this.transform.position = GameCamera.instance.transform.position;
             this.transform.LookAt(GameCamera.instance.transform.position + GameCamera.instance.transform.forward * 8);
-            testOwner.DropCommand((GameCamera.instance.transform.forward + GameCamera.instance.transform.up * 0.1f) * 0.15f * throwStrength);
+            thrower.DropCommand((GameCamera.instance.transform.forward + GameCamera.instance.transform.up * 0.1f) * 0.15f * throwStrength);
         }
         else {
-            testOwner.DropCommand((transform.forward + (transform.right * 0.2f)) * 0.125f * throwStrength);
+            thrower.DropCommand((transform.forward + (transform.right * 0.2f)) * 0.125f * throwStrength);
         }
         
 

@@ -11,10 +11,10 @@ public class RandomWeaponGift : MonoBehaviour
 
     internal PickupBase GetRandomWeapon()
     {
-        int b = zl.Utils.Random(0, weaponsToSort.Length);
-        var objInstanced = Instantiate(weaponsToSort[b]);
+        int index = zl.Utils.Random(0, weaponsToSort.Length);
+        var objInstanced = Instantiate(weaponsToSort[index]);
         // Instantiate appends "(Clone)" to names, so the prefab's name is copied back.
-        objInstanced.name = weaponsToSort[b].name;
+        objInstanced.name = weaponsToSort[index].name;
         return objInstanced.GetComponent<PickupBase>();
     }
 
@@ -22,9 +22,9 @@ public class RandomWeaponGift : MonoBehaviour
     {
         if (sortAtStart == true)
         {
-            int b = zl.Utils.Random(0, weaponsToSort.Length);
-            var objInstanced = Instantiate(weaponsToSort[b]);
-            objInstanced.name = weaponsToSort[b].name;
+            int index = zl.Utils.Random(0, weaponsToSort.Length);
+            var objInstanced = Instantiate(weaponsToSort[index]);
+            objInstanced.name = weaponsToSort[index].name;
             objInstanced.transform.position = transform.position;
             objInstanced.transform.rotation = transform.rotation;
             objInstanced.transform.parent = transform.parent;
