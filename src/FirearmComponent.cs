@@ -54,10 +54,10 @@ public class FirearmComponent : MonoBehaviour
 
     public void SetTargetOverride(Vector3 targetPos)
     {
-        var dirr = targetPos - muzzleTransform[muzzleIndex].transform.position;
+        var dir = targetPos - muzzleTransform[muzzleIndex].transform.position;
 
         targetFramesLifetime = 3;
-        rotationOverride = Quaternion.LookRotation(dirr);
+        rotationOverride = Quaternion.LookRotation(dir);
     }
 
     internal void SetAimRatio(float aimRatio)

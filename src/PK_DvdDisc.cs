@@ -45,11 +45,11 @@ public class PK_DvdDisc : PickupBase {
             Set_DVD set = dvdFound[i];
             if(set != null && zl.Utils.LazyDistanceCheck(transform.position, set.transform.position, minDis)) {
                 if(zl.Utils.Dis2d(transform.position, set.transform.position) < minDis) {
-                    float num = GameCamera.instance.GetScreenPos(set.transform.position);
-                    if(num < rating) {
+                    float offCenter = GameCamera.instance.GetScreenPos(set.transform.position);
+                    if(offCenter < rating) {
                         possibleOption = set;
                         found++;
-                        rating = num;
+                        rating = offCenter;
                     }
                 }
             }
@@ -79,18 +79,18 @@ public class PK_DvdDisc : PickupBase {
             Destroy(installedProgram.gameObject);
         }
 
-        GameObject ip;
+        GameObject program;
         if(MainCore.GetRating() != MainCore.Rating.Mature && programToInstallAltToMature) {
-            ip = Instantiate(programToInstallAltToMature);
+            program = Instantiate(programToInstallAltToMature);
         }
         else {
-            ip = Instantiate(programToInstall);
+            program = Instantiate(programToInstall);
         }
 
-        ip.transform.position = connectedTvSet.transform.position;
-        ip.transform.parent = transform;
-        ip.GetComponent<DvdProgram_AnimatorVideo>().AddTv(connectedTvSet);
-        installedProgram = ip;
+        program.transform.position = connectedTvSet.transform.position;
+        program.transform.parent = transform;
+        program.GetComponent<DvdProgram_AnimatorVideo>().AddTv(connectedTvSet);
+        installedProgram = program;
     }
 
     internal void ExitProgram() {

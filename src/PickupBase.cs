@@ -79,9 +79,9 @@ public class PickupBase : Actor
     public virtual void SetTargetOverride(Vector3 targetPos)
     {
         
-        Vector3 r = targetPos - transform.position;
+        Vector3 dir = targetPos - transform.position;
         targetFramesLifetime = 3;
-        rotationOverride = Quaternion.LookRotation(r);
+        rotationOverride = Quaternion.LookRotation(dir);
     }
 
     public override void AwakeZL()

@@ -238,7 +238,7 @@ public class PickupRifle : PickupBase {
 			}
 		}
 
-        bool hasCreated = false;
+        bool exactShotGiven = false;
         Vector3 aimEuler = tipEuler;
         for (int i = 0; i < numPellets; i++)
         {
@@ -248,10 +248,10 @@ public class PickupRifle : PickupBase {
             if (!owner || !owner.isMainPlayer)
             {
                 float roll = Utils.Random(0f, 1f);
-                if (!hasCreated && roll < 0.05f)
+                if (!exactShotGiven && roll < 0.05f)
                 {
                     prec = 0f;
-                    hasCreated = true;
+                    exactShotGiven = true;
                 }
                 else if (roll < 0.2f)
                 {
