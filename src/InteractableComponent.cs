@@ -80,14 +80,14 @@ public class InteractableComponent : MonoBehaviour
     {
     }
 
-    internal void SelectButton(int v)
+    internal void SelectButton(int step)
     {
         if (currentButtons.Count <= 0)
         {
             return;
         }
 
-        currentButton += v;
+        currentButton += step;
         // There is no wrap: with 4 buttons, index 3 plus one stays 3, and SelectButton(0)
         // reselects the current one.
         currentButton = Mathf.Clamp(currentButton, 0, currentButtons.Count - 1);
@@ -113,7 +113,7 @@ public class InteractableComponent : MonoBehaviour
 
         if (playerData == null)
         {
-            playerData = playerData = PlayerSystem.GetDefaultPlayer();
+            playerData = PlayerSystem.GetDefaultPlayer();
         }
 
         if (linearButtonSelection)

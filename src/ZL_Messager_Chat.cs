@@ -24,7 +24,7 @@ public class ZL_Messager_Chat : InteractableComponent
     /// <summary>
     /// Seconds left after completion before auto-advance; PlayMessage resets it to 1.5.
     /// </summary>
-    private float fuk;
+    private float autoAdvanceTimer;
     private void Awake()
     {
         merdaRef.SetActive(false);
@@ -72,8 +72,8 @@ public class ZL_Messager_Chat : InteractableComponent
         }
         else if (currentMess.MessageComplete())
         {
-            fuk -= Time.unscaledDeltaTime;
-            if (fuk < 0)
+            autoAdvanceTimer -= Time.unscaledDeltaTime;
+            if (autoAdvanceTimer < 0)
             {
                 pleaseSkip = true;
             }
@@ -99,10 +99,10 @@ public class ZL_Messager_Chat : InteractableComponent
 
     void UpdateContentRect()
     {
-        Vector2 awota = contentRect.sizeDelta;
+        Vector2 size = contentRect.sizeDelta;
 
-        awota.y = chatList[currentChat].GetNextMessageYPos() - 10f;
-        contentRect.sizeDelta = awota;
+        size.y = chatList[currentChat].GetNextMessageYPos() - 10f;
+        contentRect.sizeDelta = size;
     }
 
     internal void GetChatToShow(ChatData selectedMessage)
@@ -131,13 +131,13 @@ public class ZL_Messager_Chat : InteractableComponent
 
     void PlayMessage()
     {
-        fuk = 1.5f;
+        autoAdvanceTimer = 1.5f;
 
-        GameObject ooall = Instantiate<GameObject>(merdaRef, merdaRef.transform.position, merdaRef.transform.rotation, merdaRef.transform.parent);
+        GameObject bubbleObject = Instantiate<GameObject>(merdaRef, merdaRef.transform.position, merdaRef.transform.rotation, merdaRef.transform.parent);
 
 
 
-        ZL_ChatMessage newChat = ooall.GetComponent<ZL_ChatMessage>();
+        ZL_ChatMessage newChat = bubbleObject.GetComponent<ZL_ChatMessage>();
 
         newChat.GetData(selectedMessage.messages[currentChat]);
 
@@ -153,22 +153,22 @@ public class ZL_Messager_Chat : InteractableComponent
             selectedMessage.lastReadIndex = currentChat;
         }
 
-        RectTransform merd = ooall.GetComponent<RectTransform>();
+        RectTransform bubbleRect = bubbleObject.GetComponent<RectTransform>();
 
-        Vector2 aPoint = merd.anchoredPosition;
+        Vector2 aPoint = bubbleRect.anchoredPosition;
         if (currentChat != 0)
         {
             aPoint.y = chatList[currentChat - 1].GetNextMessageYPos();
         }
 
-        merd.anchoredPosition = aPoint;
+        bubbleRect.anchoredPosition = aPoint;
 
         currentMess = newChat;
 
 
         chatList.Add(newChat);
 
-        ooall.SetActive(true);
+        bubbleObject.SetActive(true);
 
 
         forceDown = 0.5f;

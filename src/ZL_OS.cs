@@ -43,9 +43,9 @@ public class ZL_OS : InteractableComponent
     public void ShowNewMessageWarning()
     {
         // The marker shows only for a count above zero.
-        bool awdawd = CogBase.IsThereNewMessages() > 0;
+        bool hasNewMessages = CogBase.IsThereNewMessages() > 0;
 
-        newMessageWarning.SetActive(awdawd);
+        newMessageWarning.SetActive(hasNewMessages);
 
 
     }
@@ -65,7 +65,7 @@ public class ZL_OS : InteractableComponent
         {
             if(playerData == null)
             {
-                playerData = playerData = PlayerSystem.GetDefaultPlayer();
+                playerData = PlayerSystem.GetDefaultPlayer();
                 
             }
 
@@ -85,9 +85,9 @@ public class ZL_OS : InteractableComponent
     }
 
 
-    private void SelectNextTab(bool v)
+    private void SelectNextTab(bool next)
     {
-        if (v)
+        if (next)
         {
             currentTabIndex++;
         }
@@ -139,10 +139,10 @@ public class ZL_OS : InteractableComponent
         if (currentWindow)
         {
             currentWindow.SetActive(false);
-            InteractableComponent rancom = currentWindow.GetComponent<InteractableComponent>();
-            if (rancom)
+            InteractableComponent oldWindow = currentWindow.GetComponent<InteractableComponent>();
+            if (oldWindow)
             {
-                rancom.InitInteraction(false);
+                oldWindow.InitInteraction(false);
             }
 
         }
@@ -151,11 +151,11 @@ public class ZL_OS : InteractableComponent
 
         currentWindow.SetActive(true);
 
-        InteractableComponent wawa = currentWindow.GetComponent<InteractableComponent>();
+        InteractableComponent newWindow = currentWindow.GetComponent<InteractableComponent>();
 
-        if (wawa)
+        if (newWindow)
         {
-            wawa.InitInteraction(true);
+            newWindow.InitInteraction(true);
         }
 
 
@@ -194,10 +194,10 @@ public class ZL_OS : InteractableComponent
         if (currentWindow)
         {
             currentWindow.SetActive(false);
-            InteractableComponent rancom = currentWindow.GetComponent<InteractableComponent>();
-            if (rancom)
+            InteractableComponent oldWindow = currentWindow.GetComponent<InteractableComponent>();
+            if (oldWindow)
             {
-                rancom.InitInteraction(false);
+                oldWindow.InitInteraction(false);
             }
 
         }
