@@ -25,15 +25,15 @@ public class ZL_RegistryBrowser : InteractableComponent
 
 	public virtual string GetButtonExtraText()
 	{
-		int num = 0;
+		int killedCount = 0;
 		for (int i = 0; i < registry.Length; i++)
 		{
 			if (CurrentSaveData.GetInt("KILLED_" + registry[i].reference.GetComponent<Actor>().GetID(), 0) > 0)
 			{
-				num++;
+				killedCount++;
 			}
 		}
-		return num + "/" + registry.Length;
+		return killedCount + "/" + registry.Length;
 	}
 
 	internal void CleanSpawner()
@@ -49,15 +49,15 @@ public class ZL_RegistryBrowser : InteractableComponent
 	{
 		ShowEmptyData();
 		messageThumbRef.gameObject.SetActive(value: false);
-		foreach (GameObject currentButton in currentButtons)
+		foreach (GameObject oldButton in currentButtons)
 		{
-			if (currentButton != backButton)
+			if (oldButton != backButton)
 			{
-				Object.Destroy(currentButton);
+				Object.Destroy(oldButton);
 			}
 		}
 		currentButtons.Clear();
-		if ((bool)backButton)
+		if (backButton)
 		{
 			currentButtons.Add(backButton);
 		}
@@ -71,30 +71,30 @@ public class ZL_RegistryBrowser : InteractableComponent
 		CleanSpawner();
 		for (int i = 0; i < registry.Length; i++)
 		{
-			GameObject gameObject = Object.Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.transform.rotation, messageThumbRef.transform.parent);
-			RectTransform component = gameObject.GetComponent<RectTransform>();
-			Vector2 anchoredPosition = component.anchoredPosition;
-			anchoredPosition.y += component.sizeDelta.y * (float)(-i) * component.transform.localScale.y;
-			component.anchoredPosition = anchoredPosition;
-			FillButton(gameObject, registry[i].reference.GetComponent<Actor>());
-			gameObject.SetActive(value: true);
-			currentButtons.Add(gameObject);
+			GameObject newButton = Object.Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.transform.rotation, messageThumbRef.transform.parent);
+			RectTransform rect = newButton.GetComponent<RectTransform>();
+			Vector2 anchoredPosition = rect.anchoredPosition;
+			anchoredPosition.y += rect.sizeDelta.y * -i * rect.transform.localScale.y;
+			rect.anchoredPosition = anchoredPosition;
+			FillButton(newButton, registry[i].reference.GetComponent<Actor>());
+			newButton.SetActive(value: true);
+			currentButtons.Add(newButton);
 		}
 		FixContentRectSize(registry.Length);
 	}
 
 	internal void FixContentRectSize(int totalItems)
 	{
-		float y = backButton.GetComponent<RectTransform>().sizeDelta.y;
-		float num = 0f;
-		float num2 = y * (float)totalItems + num * (float)totalItems;
-		RectTransform component = backButton.transform.parent.GetComponent<RectTransform>();
-		component.sizeDelta = new Vector2(component.sizeDelta.x, num2 * 0.5f);
+		float itemHeight = backButton.GetComponent<RectTransform>().sizeDelta.y;
+		float spacing = 0f;
+		float contentHeight = itemHeight * totalItems + spacing * totalItems;
+		RectTransform contentRect = backButton.transform.parent.GetComponent<RectTransform>();
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentHeight * 0.5f);
 	}
 
 	private void OnDisable()
 	{
-		if ((bool)objSpawner)
+		if (objSpawner)
 		{
 			CleanSpawner();
 			camera.gameObject.SetActive(value: false);
@@ -104,8 +104,6 @@ public class ZL_RegistryBrowser : InteractableComponent
 	public virtual void ShowSelectedButtonData(GameObject button)
 	{
 		CleanSpawner();
-		button.GetComponent<RectTransform>();
-		button.transform.parent.GetComponent<RectTransform>();
 		int index = -1;
 		for (int i = 0; i < currentButtons.Count; i++)
 		{
@@ -127,7 +125,7 @@ public class ZL_RegistryBrowser : InteractableComponent
 			text = text + "\nCasualties: " + CurrentSaveData.GetInt("KILLED_" + registryData.reference.GetComponent<Actor>().GetID(), 0);
 			dataExtra.text = text;
 			dataDescription.text = registryData.description;
-			if ((bool)registryData.sprite)
+			if (registryData.sprite)
 			{
 				dataThumb.enabled = true;
 				dataThumb.sprite = registryData.sprite;
@@ -136,11 +134,11 @@ public class ZL_RegistryBrowser : InteractableComponent
 			{
 				dataThumb.enabled = false;
 			}
-			GameObject gameObject = Object.Instantiate(registryData.reference.gameObject, objSpawner.transform);
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.GetComponent<Actor>().enabled = false;
-			gameObject.GetComponent<Controller>().enabled = false;
-			gameObject.GetComponent<Rigidbody>().isKinematic = true;
+			GameObject preview = Object.Instantiate(registryData.reference.gameObject, objSpawner.transform);
+			preview.transform.localPosition = Vector3.zero;
+			preview.GetComponent<Actor>().enabled = false;
+			preview.GetComponent<Controller>().enabled = false;
+			preview.GetComponent<Rigidbody>().isKinematic = true;
 		}
 		else
 		{
@@ -150,26 +148,26 @@ public class ZL_RegistryBrowser : InteractableComponent
 
 	internal void FixRectScroll(GameObject button)
 	{
-		RectTransform component = button.GetComponent<RectTransform>();
-		RectTransform component2 = button.transform.parent.GetComponent<RectTransform>();
-		RectTransform component3 = button.transform.parent.parent.parent.GetComponent<RectTransform>();
-		float num = 0f - component.anchoredPosition.y;
-		float num2 = component3.sizeDelta.y - num;
-		if (num2 < 0f)
+		RectTransform buttonRect = button.GetComponent<RectTransform>();
+		RectTransform contentRect = button.transform.parent.GetComponent<RectTransform>();
+		RectTransform viewRect = button.transform.parent.parent.parent.GetComponent<RectTransform>();
+		float buttonDepth = -buttonRect.anchoredPosition.y;
+		float spaceBelow = viewRect.sizeDelta.y - buttonDepth;
+		if (spaceBelow < 0f)
 		{
-			Vector2 anchoredPosition = component2.anchoredPosition;
-			anchoredPosition.y = 0f - (num2 - component.sizeDelta.y);
-			component2.anchoredPosition = anchoredPosition;
+			Vector2 contentPos = contentRect.anchoredPosition;
+			contentPos.y = -(spaceBelow - buttonRect.sizeDelta.y);
+			contentRect.anchoredPosition = contentPos;
 		}
-		else if (num < component2.anchoredPosition.y + component.sizeDelta.y)
+		else if (buttonDepth < contentRect.anchoredPosition.y + buttonRect.sizeDelta.y)
 		{
-			Vector2 anchoredPosition2 = component2.anchoredPosition;
-			anchoredPosition2.y = num - component.sizeDelta.y;
-			if (anchoredPosition2.y < 0f)
+			Vector2 contentPos = contentRect.anchoredPosition;
+			contentPos.y = buttonDepth - buttonRect.sizeDelta.y;
+			if (contentPos.y < 0f)
 			{
-				anchoredPosition2.y = 0f;
+				contentPos.y = 0f;
 			}
-			component2.anchoredPosition = anchoredPosition2;
+			contentRect.anchoredPosition = contentPos;
 		}
 	}
 

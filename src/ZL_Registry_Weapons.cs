@@ -15,8 +15,8 @@ public class ZL_Registry_Weapons : ZL_RegistryBrowser
 
     public override void FillButton(GameObject g, Actor actor) {
         string cId = actor.GetID();
-        int checkerKills = CurrentSaveData.GetInt("EQUIPPED_" + cId);
-        if (checkerKills > 0) {
+        int timesEquipped = CurrentSaveData.GetInt("EQUIPPED_" + cId);
+        if (timesEquipped > 0) {
             g.GetComponentInChildren<Text>().text = StringMap.getText(cId);
         }
         else {
@@ -26,18 +26,18 @@ public class ZL_Registry_Weapons : ZL_RegistryBrowser
 
     internal override void FillButtons() {
         CleanSpawner();
-        var allActors = HouseMasterSystem.GetEquipmentList();
-        for (int i = 0; i < allActors.Length; i++) {
-            var jammer = Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.rotation, messageThumbRef.transform.parent);
-            RectTransform rect = jammer.GetComponent<RectTransform>();
+        var allEquipment = HouseMasterSystem.GetEquipmentList();
+        for (int i = 0; i < allEquipment.Length; i++) {
+            var newButton = Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.rotation, messageThumbRef.transform.parent);
+            RectTransform rect = newButton.GetComponent<RectTransform>();
             var ap = rect.anchoredPosition;
             ap.y += rect.sizeDelta.y * -i * rect.localScale.y;
             rect.anchoredPosition = ap;
-            FillButton(jammer, allActors[i].GetComponent<Actor>());
-            jammer.SetActive(true);
-            currentButtons.Add(jammer);
+            FillButton(newButton, allEquipment[i].GetComponent<Actor>());
+            newButton.SetActive(true);
+            currentButtons.Add(newButton);
         }
-        FixContentRectSize(allActors.Length);
+        FixContentRectSize(allEquipment.Length);
     }
 
     public override void ShowSelectedButtonData(GameObject button) {
@@ -50,14 +50,14 @@ public class ZL_Registry_Weapons : ZL_RegistryBrowser
         }
         FixRectScroll(button);
         if (index < 0) return;
-        var allEnemies = HouseMasterSystem.GetEquipmentList();
-        string cId = allEnemies[index].GetID();
-        int checker = CurrentSaveData.GetInt("EQUIPPED_" + cId);
-        if (checker > 0) {
+        var allEquipment = HouseMasterSystem.GetEquipmentList();
+        string cId = allEquipment[index].GetID();
+        int timesEquipped = CurrentSaveData.GetInt("EQUIPPED_" + cId);
+        if (timesEquipped > 0) {
             dataTitle.text = StringMap.getText(cId);
             dataDescription.text = StringMap.getText(cId + "_DESCRIPTION");
             dataThumb.enabled = false;
-            GameObject preview = Instantiate(allEnemies[index].gameObject, objSpawner.transform);
+            GameObject preview = Instantiate(allEquipment[index].gameObject, objSpawner.transform);
             preview.transform.localPosition = Vector3.zero;
             preview.GetComponent<Actor>().enabled = false;
             preview.GetComponent<Rigidbody>().isKinematic = true;
