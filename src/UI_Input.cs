@@ -29,7 +29,7 @@ public class UI_Input : BaseWindowUI
 
 	public override void OnEnable()
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		ClearButts();
 		RefreshScreen();
 	}
@@ -74,35 +74,35 @@ public class UI_Input : BaseWindowUI
 			Object.Destroy(inputField);
 		}
 		inputFields.Clear();
-		numObjsY = Mathf.CeilToInt((float)PlayerSystem.player.customizablePlayerActions.Count / 2f);
+		numObjsY = Mathf.CeilToInt(PlayerSystem.player.customizablePlayerActions.Count / 2f);
 		buttonSet = new Selectable[PlayerSystem.player.customizablePlayerActions.Count + 2];
 		for (int i = 0; i < PlayerSystem.player.customizablePlayerActions.Count; i++)
 		{
-			GameObject gameObject = Object.Instantiate(inputUIObject);
-			gameObject.transform.SetParent(inputUIObject.transform.parent, worldPositionStays: false);
-			RectTransform component = gameObject.GetComponent<RectTransform>();
-			float x = component.anchoredPosition.x;
-			float y = component.anchoredPosition.y;
-			int num = i;
+			GameObject newField = Object.Instantiate(inputUIObject);
+			newField.transform.SetParent(inputUIObject.transform.parent, worldPositionStays: false);
+			RectTransform rect = newField.GetComponent<RectTransform>();
+			float x = rect.anchoredPosition.x;
+			float y = rect.anchoredPosition.y;
+			int row = i;
 			if (i >= numObjsY)
 			{
-				num -= numObjsY;
-				x += component.sizeDelta.x * component.transform.localScale.x;
+				row -= numObjsY;
+				x += rect.sizeDelta.x * rect.transform.localScale.x;
 			}
-			y -= component.sizeDelta.y * (float)num * component.transform.localScale.x;
-			component.anchoredPosition = new Vector2(x, y);
-			gameObject.SetActive(value: true);
-			inputFields.Add(gameObject);
-			Selectable component2 = gameObject.GetComponent<Selectable>();
-			buttonSet[i] = component2;
-			gameObject.name = PlayerSystem.player.customizablePlayerActions[i].Name;
+			y -= rect.sizeDelta.y * row * rect.transform.localScale.x;
+			rect.anchoredPosition = new Vector2(x, y);
+			newField.SetActive(value: true);
+			inputFields.Add(newField);
+			Selectable selectable = newField.GetComponent<Selectable>();
+			buttonSet[i] = selectable;
+			newField.name = PlayerSystem.player.customizablePlayerActions[i].Name;
 			string text = PlayerSystem.player.customizablePlayerActions[i].Name + ": ";
 			foreach (BindingSource binding in PlayerSystem.player.customizablePlayerActions[i].Bindings)
 			{
 				text = text + binding.Name + ", ";
 			}
-			gameObject.GetComponent<TextMeshProUGUI>().text = text.ToUpper();
-			butts.Add(gameObject);
+			newField.GetComponent<TextMeshProUGUI>().text = text.ToUpper();
+			butts.Add(newField);
 		}
 		buttonSet[buttonSet.Length - 2] = defaultsButton;
 		buttonSet[buttonSet.Length - 1] = exitButton;
@@ -135,7 +135,7 @@ public class UI_Input : BaseWindowUI
 			if (go == inputFields[i])
 			{
 				PlayerAction playerAction = PlayerSystem.player.customizablePlayerActions[i];
-				Debug.Log((object)("playerAction: " + playerAction));
+				Debug.Log("playerAction: " + playerAction);
 				ClickedToChangeKey(playerAction);
 			}
 		}
@@ -143,67 +143,67 @@ public class UI_Input : BaseWindowUI
 
 	private void StartListeningForKey(PlayerAction clickedPlayerAction)
 	{
-		Debug.Log((object)("act: " + clickedPlayerAction.ListenOptions));
+		Debug.Log("act: " + clickedPlayerAction.ListenOptions);
 		clickedPlayerAction.ListenOptions.OnBindingFound = OnBindingFound;
 		clickedPlayerAction.ListenOptions.OnBindingAdded = OnBindingAdded;
 		clickedPlayerAction.ListenOptions.IncludeModifiersAsFirstClassKeys = true;
 		clickedPlayerAction.ListenOptions.IncludeMouseButtons = true;
 		clickedPlayerAction.ListenForBinding();
-		Debug.Log((object)"start listening!");
+		Debug.Log("start listening!");
 	}
 
 	private void OnBindingAdded(PlayerAction action, BindingSource binding)
 	{
 		for (int i = 0; i < action.Bindings.Count; i++)
 		{
-			Debug.Log((object)("Corte minha garganta: " + i + " - " + action.Bindings[i].Name));
+			Debug.Log("Corte minha garganta: " + i + " - " + action.Bindings[i].Name);
 		}
 	}
 
 	private bool OnBindingFound(PlayerAction action, BindingSource binding)
 	{
-		Debug.Log((object)(string.Concat("pressed binding: ", binding.DeviceClass, " - ", binding.DeviceStyle, " - ", binding.Name, " - ", binding.BindingSourceType)));
-		int num = 0;
+		Debug.Log(string.Concat("pressed binding: ", binding.DeviceClass, " - ", binding.DeviceStyle, " - ", binding.Name, " - ", binding.BindingSourceType));
+		int slot = 0;
 		if (binding.DeviceClass == InputDeviceClass.Controller || binding.DeviceClass == InputDeviceClass.Remote)
 		{
-			num = 1;
+			slot = 1;
 		}
 		else
 		{
-			num = 0;
+			slot = 0;
 		}
-		int num2 = -1;
+		int conflictIndex = -1;
 		for (int i = 0; i < PlayerSystem.player.customizablePlayerActions.Count; i++)
 		{
-			if (PlayerSystem.player.customizablePlayerActions[i].Bindings[num] == binding)
+			if (PlayerSystem.player.customizablePlayerActions[i].Bindings[slot] == binding)
 			{
-				num2 = i;
+				conflictIndex = i;
 			}
 		}
 		if (binding == new KeyBindingSource(Key.Escape) || PlayerSystem.player.BindIsCancel(binding) || BindIsNotAvailable(binding))
 		{
-			Debug.Log((object)"pressed cancel on binding!");
+			Debug.Log("pressed cancel on binding!");
 			action.StopListeningForBinding();
 			pressAnyKeyText.transform.parent.gameObject.SetActive(value: false);
 			return false;
 		}
-		if (num2 >= 0 && action.Bindings[num] != binding)
+		if (conflictIndex >= 0 && action.Bindings[slot] != binding)
 		{
-			BindingSource bindingSource = action.Bindings[num];
-			action.RemoveBindingAt(num);
-			PlayerAction obj = PlayerSystem.player.customizablePlayerActions[num2];
-			obj.RemoveBindingAt(num);
-			obj.InsertBindingAt(num, bindingSource);
-			action.InsertBindingAt(num, binding);
+			BindingSource bindingSource = action.Bindings[slot];
+			action.RemoveBindingAt(slot);
+			PlayerAction conflictAction = PlayerSystem.player.customizablePlayerActions[conflictIndex];
+			conflictAction.RemoveBindingAt(slot);
+			conflictAction.InsertBindingAt(slot, bindingSource);
+			action.InsertBindingAt(slot, binding);
 		}
-		else if (action.Bindings[num] != binding)
+		else if (action.Bindings[slot] != binding)
 		{
-			action.RemoveBindingAt(num);
-			action.InsertBindingAt(num, binding);
+			action.RemoveBindingAt(slot);
+			action.InsertBindingAt(slot, binding);
 		}
 		else
 		{
-			Debug.Log((object)"FUCK teying to bind repeated action");
+			Debug.Log("FUCK teying to bind repeated action");
 		}
 		pressAnyKeyText.transform.parent.gameObject.SetActive(value: false);
 		action.StopListeningForBinding();
