@@ -94,11 +94,11 @@ public class BaseWindowUI : MonoBehaviour {
 
     internal void CheckCurrentButtonsList(UnityEngine.UI.Selectable[] buttList)
     {
-        foreach (UnityEngine.UI.Selectable good in buttList){
-            if (good == null){
+        foreach (UnityEngine.UI.Selectable selectable in buttList){
+            if (selectable == null){
                 continue;
             }
-            BaseButton btn = good.GetComponent<BaseButton>();
+            BaseButton btn = selectable.GetComponent<BaseButton>();
             if (btn){
                 btn.GeneralSetup(this);
             }
@@ -156,19 +156,19 @@ public class BaseWindowUI : MonoBehaviour {
 
     bool CurrentSelectButtonIsFromThisSet()
     {
-        foreach (UnityEngine.UI.Selectable bott in buttonSet){
+        foreach (UnityEngine.UI.Selectable button in buttonSet){
             // Buttons are matched by GameObject name, not by reference. A match also moves the
             // extra selector markers onto that button.
-            if (bott != null && bott.gameObject.name == EventSystem.current.currentSelectedGameObject.name){
+            if (button != null && button.gameObject.name == EventSystem.current.currentSelectedGameObject.name){
                 if (selectExtraObj){
                     InitializeExtraIcons();
-                    RectTransform avatarRect = bott.GetComponent<RectTransform>();
+                    RectTransform buttonRect = button.GetComponent<RectTransform>();
                     for (int i = 0; i < extraSelectors.Length; i++){
-                        Vector2 avatarV2 = avatarRect.anchoredPosition;
+                        Vector2 markerPos = buttonRect.anchoredPosition;
                         // For a button at x=100 with width 40, the markers go to x=80 (i=0) and
                         // x=120 (i=1).
-                        avatarV2.x += -(avatarRect.sizeDelta.x * 0.5f) + (avatarRect.sizeDelta.x * i);
-                        extraSelectors[i].anchoredPosition = avatarV2;
+                        markerPos.x += -(buttonRect.sizeDelta.x * 0.5f) + (buttonRect.sizeDelta.x * i);
+                        extraSelectors[i].anchoredPosition = markerPos;
                     }
                 }
                 return true;
@@ -182,9 +182,9 @@ public class BaseWindowUI : MonoBehaviour {
         // Clones are made once, under the template's parent. The template itself is then hidden.
         if (!selectorsInitialized && selectExtraObj){
             for (int i = 0; i < extraSelectors.Length; i++){
-                GameObject newTootfross = GameObject.Instantiate(selectExtraObj);
-                newTootfross.transform.SetParent(selectExtraObj.transform.parent, false);
-                extraSelectors[i] = newTootfross.GetComponent<RectTransform>();
+                GameObject newSelector = GameObject.Instantiate(selectExtraObj);
+                newSelector.transform.SetParent(selectExtraObj.transform.parent, false);
+                extraSelectors[i] = newSelector.GetComponent<RectTransform>();
             }
             selectorsInitialized = true;
             selectExtraObj.SetActive(false);
