@@ -13,13 +13,13 @@ public class BubbleBg : MonoBehaviour
 
         for (int i = 0; i < 64; i++)
         {
-            RectTransform rln = Instantiate(bubbleRef, bubbleRef.transform.position, bubbleRef.transform.rotation, bubbleRef.transform.parent).GetComponent<RectTransform>();
-            bubs.Add(rln);
+            RectTransform bubble = Instantiate(bubbleRef, bubbleRef.transform.position, bubbleRef.transform.rotation, bubbleRef.transform.parent).GetComponent<RectTransform>();
+            bubs.Add(bubble);
 
-            Vector2 p = rln.anchoredPosition;
+            Vector2 p = bubble.anchoredPosition;
             p.x = zl.Utils.Random(0, rt.sizeDelta.x) - (rt.sizeDelta.x * 0.5f);
             p.y = zl.Utils.Random(0, rt.sizeDelta.y) - (rt.sizeDelta.y * 0.5f);
-            rln.anchoredPosition = p;
+            bubble.anchoredPosition = p;
         }
 
         bubbleRef.SetActive(false);
@@ -27,15 +27,15 @@ public class BubbleBg : MonoBehaviour
 
     void Update()
     {
-        foreach (RectTransform rln in bubs)
+        foreach (RectTransform bubble in bubs)
         {
-            Vector2 p = rln.anchoredPosition;
+            Vector2 p = bubble.anchoredPosition;
             p.y -= Time.deltaTime * 50;
 
             if (p.y < rt.sizeDelta.y * -0.5f)
                 p.y += rt.sizeDelta.y;
 
-            rln.anchoredPosition = p;
+            bubble.anchoredPosition = p;
         }
     }
 }

@@ -4,7 +4,7 @@ public class DamageScreenIndicator : MonoBehaviour
 {
     public RectTransform rect;
 
-    float stsc = 1;
+    float scale = 1;
 
     // Start is called before the first frame update
     void Start()
@@ -14,15 +14,15 @@ public class DamageScreenIndicator : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        stsc -= Time.deltaTime * 1.125f;
-        stsc = Mathf.Clamp(stsc, 0, stsc);
+        scale -= Time.deltaTime * 1.125f;
+        scale = Mathf.Clamp(scale, 0, scale);
 
-        rect.localScale = Vector3.one * stsc;
+        rect.localScale = Vector3.one * scale;
     }
 
     public void SetAngle(float angle)
     {
-        stsc = rect.localScale.x;
+        scale = rect.localScale.x;
         rect.rotation = Quaternion.Euler(0, 0, angle);
         Destroy(gameObject, 0.25f);
     }

@@ -15,7 +15,7 @@ public class HudLocation : MonoBehaviour
 
     int currIndex = 0;
 
-    float bi;
+    float blinkTimer;
     void Awake()
     {
         canvasgroupo.alpha = 0;
@@ -57,10 +57,10 @@ public class HudLocation : MonoBehaviour
                 effect = 1+interval;
                             }
 
-            bi -= Time.deltaTime;
-            if(bi < 0)
+            blinkTimer -= Time.deltaTime;
+            if(blinkTimer < 0)
             {
-                bi += 0.2f;
+                blinkTimer += 0.2f;
                 dots[currIndex].enabled = !dots[currIndex].enabled;
                 
             }

@@ -25,7 +25,6 @@ public class ScreenDamageIndicator : MonoBehaviour
 		targetToShow.y = 0;
 		targetToShow.Normalize ();
 
-		Vector3 pyrLocalDir = player.transform.InverseTransformPoint(targetToShow);
 		
 		float f_angle = -Vector3.Dot (player_forward , targetToShow);
 		float f_rightDirVal = Vector3.Dot(player.transform.right, targetToShow);
@@ -33,16 +32,16 @@ public class ScreenDamageIndicator : MonoBehaviour
 		// Turns the flattened hit direction into an angle using two dot products. A hit from the
 		// right gives 0, from behind 90 and from ahead -90; a hit from the left gives 180 through
 		// the branch below.
-		float f_ang1 = f_angle * 90f;
+		float indicatorAngle = f_angle * 90f;
 		
 		if(f_rightDirVal < 0)
-			f_ang1 = (f_angle*-90)+180;
+			indicatorAngle = (f_angle*-90)+180;
 
-		GameObject g1 = GameObject.Instantiate(instance.indicatorRef);
+		GameObject indicator = GameObject.Instantiate(instance.indicatorRef);
 		
-		g1.transform.SetParent(instance.indicatorRef.transform.parent, false);
-        g1.GetComponent<DamageScreenIndicator>().SetAngle(f_ang1);
-		g1.SetActive(true);
+		indicator.transform.SetParent(instance.indicatorRef.transform.parent, false);
+        indicator.GetComponent<DamageScreenIndicator>().SetAngle(indicatorAngle);
+		indicator.SetActive(true);
 		
 		CatHud.FlagDamage();
     }

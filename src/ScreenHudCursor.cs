@@ -16,7 +16,7 @@ public class ScreenHudCursor : MonoBehaviour
     /// <summary>
     /// Holds the eased, displayed radius, while currentAimRadius is the goal.
     /// </summary>
-    float targetAimRadius = 12;
+    float shownAimRadius = 12;
     public Sprite crosshairThin;
     public Sprite crosshairFat;
 
@@ -44,11 +44,11 @@ public class ScreenHudCursor : MonoBehaviour
     void Update()
     {
         // Moves about 5 × deltaTime of the remaining distance each frame.
-        targetAimRadius = Mathf.Lerp(targetAimRadius, currentAimRadius, Time.deltaTime * 5);
+        shownAimRadius = Mathf.Lerp(shownAimRadius, currentAimRadius, Time.deltaTime * 5);
 
         for (int i = 0; i < hairs.Length; i++)
         {
-            hairs[i].anchoredPosition = offsetList[i] * targetAimRadius;
+            hairs[i].anchoredPosition = offsetList[i] * shownAimRadius;
         }
     }
 

@@ -21,15 +21,15 @@ public class ShowHealthNumber : MonoBehaviour
 
 	private void Update()
 	{
-		float num = 0f;
-		if ((bool)targetActor)
+		float health = 0f;
+		if (targetActor)
 		{
-			num = targetActor.health;
-			if (num < 0f)
+			health = targetActor.health;
+			if (health < 0f)
 			{
-				num = 0f;
+				health = 0f;
 			}
 		}
-		text.text = num.ToString() ?? "";
+		text.text = health.ToString();
 	}
 }
