@@ -14,7 +14,7 @@ public class DeathScreen : MonoBehaviour
 
     float interval;
 
-    float in2;
+    float holdTimer;
     int changeMoneyCurrent;
     int depositedCurrent;
     int profitCurrent;
@@ -24,47 +24,47 @@ public class DeathScreen : MonoBehaviour
     public TextMeshProUGUI moneyEnd;
     public float timeAfterCalcComplete = 0.5f;
     int finalChange;
-    int st;
+    int stage;
     void Update()
     {
         interval += Time.deltaTime;
         string l = "";
-        if(st==0)
+        if(stage==0)
         {
             changeMoneyCurrent += Mathf.CeilToInt((10 + zl.Utils.Random(0, 50))*increaseRatio);
             increaseRatio += Time.deltaTime;
             if (changeMoneyCurrent >= finalChange)
             {
-                in2 += Time.deltaTime;
+                holdTimer += Time.deltaTime;
                 changeMoneyCurrent = finalChange;
-                if (in2 > timeAfterCalcComplete)
+                if (holdTimer > timeAfterCalcComplete)
                 {
-                    st = 1;
-                    in2 = 0;
+                    stage = 1;
+                    holdTimer = 0;
                     increaseRatio = 1;
                 }
             }
             l += "CHANGE MONEY: " + changeMoneyCurrent.ToString();
         }
-        else if(st==1)
+        else if(stage==1)
         {
             l += "CHANGE MONEY: " + (finalChange).ToString();
             depositedCurrent += Mathf.CeilToInt((10 + zl.Utils.Random(0, 50))*increaseRatio);
             increaseRatio += Time.deltaTime;
             if (depositedCurrent >= finalDeposited)
             {
-                in2 += Time.deltaTime;
+                holdTimer += Time.deltaTime;
                 depositedCurrent = finalDeposited;
-                if (in2 > timeAfterCalcComplete)
+                if (holdTimer > timeAfterCalcComplete)
                 {
-                    st = 2;
-                    in2 = 0;
+                    stage = 2;
+                    holdTimer = 0;
                     increaseRatio = 1;
                 }
             }
             l += "\nDEPOSITED ON MAILBOXES: " + (depositedCurrent).ToString();
         }
-        else if(st==2)
+        else if(stage==2)
         {
             l += "CHANGE MONEY: " + (finalChange).ToString();
             l += "\nDEPOSITED ON MAILBOXES: " + finalDeposited.ToString();
@@ -72,11 +72,11 @@ public class DeathScreen : MonoBehaviour
             increaseRatio += Time.deltaTime;
             if (profitCurrent >= finalDeposited+finalChange)
             {
-                in2 += Time.deltaTime;
+                holdTimer += Time.deltaTime;
                 profitCurrent = finalDeposited+finalChange;
-                if(in2>timeAfterCalcComplete)
+                if(holdTimer>timeAfterCalcComplete)
                 {
-                    in2 = 0;
+                    holdTimer = 0;
                 }
             }
             moneyEnd.text = "PROFIT: " + profitCurrent.ToString();
@@ -89,7 +89,7 @@ public class DeathScreen : MonoBehaviour
     public void CallVictoryScreen(string title, string subText, string description)
     {
         finalChange = Mathf.RoundToInt(MainPlayer.instance.totalMoney);
-        in2 = 0;
+        holdTimer = 0;
 
         finalDeposited = MainPlayer.GetDepositedMoney();
         increaseRatio = 1;
@@ -105,7 +105,7 @@ public class DeathScreen : MonoBehaviour
         moneyDescription.text = "";
         moneyEnd.text = "";
         interval = 0;
-        st = 0;
+        stage = 0;
         MainPlayer.ResetMoney();
     }
 
@@ -116,7 +116,7 @@ public class DeathScreen : MonoBehaviour
             finalChange = MainPlayer.GetDeathChangeMoney();
             finalDeposited = MainPlayer.GetDepositedMoney();
         }
-        in2 = 0;
+        holdTimer = 0;
         increaseRatio = 1;
         changeMoneyCurrent = 0;
         depositedCurrent = 0;
@@ -130,7 +130,7 @@ public class DeathScreen : MonoBehaviour
         moneyDescription.text = "";
         moneyEnd.text = "";
         interval = 0;
-        st = 0;
+        stage = 0;
     }
     public void CloseDeathScreen()
     {

@@ -21,8 +21,8 @@ public class PcBotScreen : ControllerReactionComponent {
 
     public float faceTimer;
 
-    private float ft;
-    private int ci;
+    private float frameTimer;
+    private int frameIndex;
 
     void Start() {
         if (dvdSet) {
@@ -58,14 +58,14 @@ public class PcBotScreen : ControllerReactionComponent {
         if (currentStdAni == null) {
             SetSprite();
         }
-        ft -= Time.deltaTime;
-        if (ft < 0) {
-            ft += 0.5f;
-            ci++;
-            if (ci >= currentStdAni.Length) {
-                ci = 0;
+        frameTimer -= Time.deltaTime;
+        if (frameTimer < 0) {
+            frameTimer += 0.5f;
+            frameIndex++;
+            if (frameIndex >= currentStdAni.Length) {
+                frameIndex = 0;
             }
-            renderer.sprite = currentStdAni[ci];
+            renderer.sprite = currentStdAni[frameIndex];
         }
     }
 
@@ -104,9 +104,9 @@ public class PcBotScreen : ControllerReactionComponent {
         else {
             currentStdAni = standardFaces3;
         }
-        if (ci >= currentStdAni.Length) {
-            ci = 0;
+        if (frameIndex >= currentStdAni.Length) {
+            frameIndex = 0;
         }
-        renderer.sprite = currentStdAni[ci];
+        renderer.sprite = currentStdAni[frameIndex];
     }
 }
