@@ -71,7 +71,6 @@ public class BW_GameFileScreen : BaseWindowUI
 
             RectTransform tslot = newButt.GetComponent<RectTransform>();
             Selectable slot = newButt.GetComponent<Selectable>();
-            Text texta = newButt.GetComponent<Text>();
 
             PlayerGameSlotButton gameSlot = newButt.GetComponent<PlayerGameSlotButton>();
 
@@ -116,18 +115,18 @@ public class BW_GameFileScreen : BaseWindowUI
     // SetSaveFile
     public static SaveDataHelper SetSaveFile(string s)
     {
-        SDF_Parent get = JsonUtility.FromJson<SDF_Parent>(s);
+        SDF_Parent saveFile = JsonUtility.FromJson<SDF_Parent>(s);
         SaveDataHelper sdh = new SaveDataHelper();
 
-        if (get == null)
+        if (saveFile == null)
         {
             Debug.Log("loaded null file");
             return sdh;
         }
 
-        sdh.items = get.items;
-        sdh.m_ConfigItemsToSave = get.m_ConfigItemsToSave;
-        sdh.filename = get.filename;
+        sdh.items = saveFile.items;
+        sdh.m_ConfigItemsToSave = saveFile.m_ConfigItemsToSave;
+        sdh.filename = saveFile.filename;
         sdh.LoadFromArray();
 
         return sdh;

@@ -69,15 +69,14 @@ public class BW_LoadGameScreen : BaseWindowUI
             indexFix = -1;
             var butt = Instantiate(thumbuttRef, thumbuttRef.transform.position, thumbuttRef.transform.rotation, thumbuttRef.transform.parent);
             var tr = butt.GetComponent<RectTransform>();
-            var bit = butt.GetComponent<Selectable>();
-            var tex = butt.GetComponent<Text>();
+            var slot = butt.GetComponent<Selectable>();
             butt.GetComponent<PlayerGameSlotButton>().SetAsBlankFile();
             Vector2 pos = tr.anchoredPosition;
             pos.y = pos.y - tr.sizeDelta.y * butts.Count * tr.localScale.y;
             tr.anchoredPosition = pos;
             butts.Add(butt);
             butt.SetActive(true);
-            buttonSet[index] = bit;
+            buttonSet[index] = slot;
             index++;
         }
         else
@@ -89,8 +88,7 @@ public class BW_LoadGameScreen : BaseWindowUI
         {
             var butt = Instantiate(thumbuttRef, thumbuttRef.transform.position, thumbuttRef.transform.rotation, thumbuttRef.transform.parent);
             var tr = butt.GetComponent<RectTransform>();
-            var bit = butt.GetComponent<Selectable>();
-            var tex = butt.GetComponent<Text>();
+            var slot = butt.GetComponent<Selectable>();
             var ps = butt.GetComponent<PlayerGameSlotButton>();
             string nameFile = item.filename;
             if (item.filename.IndexOf(".") > 0)
@@ -104,7 +102,7 @@ public class BW_LoadGameScreen : BaseWindowUI
             tr.anchoredPosition = pos;
             butts.Add(butt);
             butt.SetActive(true);
-            buttonSet[index] = bit;
+            buttonSet[index] = slot;
             index++;
         }
         buttonSet[buttonSet.Length - 1] = exitButton;
