@@ -10,8 +10,8 @@ public class DifficultyIcons : MonoBehaviour
 
     public Sprite[] icons;
 
-    public void SetIcon(int ic)
+    public void SetIcon(int index)
     {
-        icon.sprite = icons[ic];
+        icon.sprite = icons[index];
     }
 }

@@ -13,10 +13,10 @@ public class GeneralHud : MonoBehaviour
     }
 
     public LoadStageScreen loadStageScreen;
-    public void ShowLoading(bool showIt, float v = 1)
+    public void ShowLoading(bool showIt, float progress = 1)
     {
         loadStageScreen.gameObject.SetActive(showIt);
-        loadStageScreen.ShowLoading(v);
+        loadStageScreen.ShowLoading(progress);
     }
 
     public static void CallDeathScreen(string title, string subtitle, string description, bool overrideMoneyValyes = true)

@@ -161,7 +161,7 @@ public class MainMenu : MonoBehaviour {
 
     }
 
-    private void SelectNext(bool v)
+    private void SelectNext(bool down)
     {
         // Finds the highlighted entry by reference. If nothing matches, the index stays -1, so
         // Down gives 0 and Up gives -2, which wraps to the last entry.
@@ -174,7 +174,7 @@ public class MainMenu : MonoBehaviour {
             }
         }
 
-        if (v)
+        if (down)
         {
             selectedIndex++;
         }else

@@ -110,13 +110,13 @@ public class StringMap : MonoBehaviour
 		jsonData = JSON.Parse(jsonString.Trim());
 	}
 
-	internal List<string> GetLookupListFor(string v)
+	internal List<string> GetLookupListFor(string prefix)
 	{
 		List<string> result = new List<string>();
 
-		for(int i = 0; instance.textDataDic.ContainsKey(v + i.ToString()); i++)
+		for(int i = 0; instance.textDataDic.ContainsKey(prefix + i.ToString()); i++)
 		{
-			result.Add(v + i.ToString());
+			result.Add(prefix + i.ToString());
 		}
 
 		return result;
@@ -181,7 +181,7 @@ public class StringMap : MonoBehaviour
 			Console.WriteLine(String.Format(" {0}", i));
 		}
 
-		language = (Language)(Enum.GetValues(typeof(Language)) as Language[])[langIndex];
+		language = (Enum.GetValues(typeof(Language)) as Language[])[langIndex];
 	}
 
 	void UpdateLanguage(Language lang)

@@ -114,9 +114,9 @@ public class ZL_ChatMessage : MonoBehaviour
         return GetComponent<RectTransform>().anchoredPosition.y - 10f - text.rectTransform.sizeDelta.y + text.rectTransform.anchoredPosition.y;
     }
 
-    internal void ShowFullMessage(bool v)
+    internal void ShowFullMessage(bool show)
     {
-        if (v)
+        if (show)
         {
             text.text = messageToShow;
             currentLett = messageToShow.Length;
