@@ -24,11 +24,11 @@ public class DesktopButton_Messages : MonoBehaviour
 
     void Inite()
     {
-        List<ChatData> lis = HouseMasterSystem.GetUnlockedChat();
+        List<ChatData> chats = HouseMasterSystem.GetUnlockedChat();
         int newMessages = 0;
-        for (int i = 0; i < lis.Count; i++)
+        for (int i = 0; i < chats.Count; i++)
         {
-            if(lis[i].IsNew())
+            if(chats[i].IsNew())
             {
                 newMessages++;
             }

@@ -35,9 +35,9 @@ public class HealthDisplayer : MonoBehaviour
 
         slizaBar.gameObject.SetActive(actor.IsSLizaPossible());
         slizaBar.fillAmount = actor.currentSLizaChargeValue();
-        bool flag = actor.IsSLizaTransformationAvailable() && actor.currentSLizaChargeValue() >= 1;
+        bool showSlizaKey = actor.IsSLizaTransformationAvailable() && actor.currentSLizaChargeValue() >= 1;
 
-        slizaKeyInstruction.SetActive(flag);
+        slizaKeyInstruction.SetActive(showSlizaKey);
 
         float actualHealth = Mathf.Clamp(actor.health, 0, actor.health);        
         healthText.text = actualHealth.ToString();

@@ -45,13 +45,13 @@ public class MessageLiveSystem : MonoBehaviour
     {
         chatWorldData.enabled = true;
 
-        MessageLive.MessageType messG = MessageLive.MessageType.liza;
+        MessageLive.MessageType messageType = MessageLive.MessageType.liza;
         if (chatWorldData.mood == "Bakeneko" || chatWorldData.mood == "bakeneko")
         {
-            messG = MessageLive.MessageType.bakeneko;
+            messageType = MessageLive.MessageType.bakeneko;
         }
 
-        messageForMS.BootUp(chatWorldData.text, messG);
+        messageForMS.BootUp(chatWorldData.text, messageType);
         ShowMessage(messageForMS);
     }
 

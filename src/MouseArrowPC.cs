@@ -6,8 +6,8 @@ public class MouseArrowPC : MonoBehaviour
     public float moveSpeed = 5.0f;
     void Update()
     {
-        Vector2 mps = Input.mousePosition;
-        mps = camera.ScreenToWorldPoint(mps);
-        transform.position = mps;
+        Vector2 mousePos = Input.mousePosition;
+        mousePos = camera.ScreenToWorldPoint(mousePos);
+        transform.position = mousePos;
     }
 }

@@ -22,7 +22,7 @@ public class MusicPlayerIngame : MonoBehaviour
         instance.state = 1;
     }
 
-    float musicVolume2 = 1f;
+    float fadeVolume = 1f;
 
     public static void PlayBossMusic(int index = 0)
     {
@@ -77,7 +77,7 @@ public class MusicPlayerIngame : MonoBehaviour
     private void PlayTrack(AudioClip track, float seekpos = 0f)
     {
         instance.state = 0;
-        musicVolume2 = 1f;
+        fadeVolume = 1f;
         ass.Stop();
         ass.clip = track;
         timePlaying = 0;
@@ -90,14 +90,14 @@ public class MusicPlayerIngame : MonoBehaviour
 
     private void Update()
     {
-        ass.volume = MainCore.instance.volumeMusic * musicVolume2;
+        ass.volume = MainCore.instance.volumeMusic * fadeVolume;
         if (state == 1)
         {
-            musicVolume2 -= (Time.deltaTime * 0.4f);
+            fadeVolume -= (Time.deltaTime * 0.4f);
 
-            if (musicVolume2 < 0)
+            if (fadeVolume < 0)
             {
-                musicVolume2 = 0;
+                fadeVolume = 0;
             }
         }
 
