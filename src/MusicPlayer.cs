@@ -30,8 +30,7 @@ public class MusicPlayer : MonoBehaviour
         }
 
         Debug.Log("Play music!: " + musicFile.Name);
-        string f = musicFile.FullName.ToString();
-        string filePath = string.Format("file://{0}", f);
+        string filePath = string.Format("file://{0}", musicFile.FullName);
         using (WWW www = new WWW(filePath))
         {
             yield return www;
