@@ -17,11 +17,11 @@ public class Controller_BaseEnemy : Controller
     public bool flagAmbush;
     private int ST_AMBUSH = 69;
     private SoundBox soundBox;
-    private bool bossta;
+    private bool soundBoxCached;
 
     private SoundBox GetSoundBox()
     {
-        if (!bossta)
+        if (!soundBoxCached)
         {
             soundBox = GetComponent<SoundBox>();
             if (!soundBox)
@@ -325,56 +325,56 @@ Vector3.forward
         float walkDis = 4f;
         freeDirs = 0;
 
-        Vector3[] dId = dirsClock;
+        Vector3[] dirs = dirsClock;
 
         if (Utils.headOrTails())
         {
-            dId[0] = transform.forward;
-            dId[1] = transform.forward + transform.right;
-            dId[2] = transform.right;
-            dId[3] = -transform.forward + transform.right;
-            dId[4] = -transform.forward;
-            dId[5] = -transform.forward - transform.right;
-            dId[6] = -transform.right;
-            dId[7] = transform.forward - transform.right;
+            dirs[0] = transform.forward;
+            dirs[1] = transform.forward + transform.right;
+            dirs[2] = transform.right;
+            dirs[3] = -transform.forward + transform.right;
+            dirs[4] = -transform.forward;
+            dirs[5] = -transform.forward - transform.right;
+            dirs[6] = -transform.right;
+            dirs[7] = transform.forward - transform.right;
         }
         else
         {
-            dId[0] = transform.forward;
-            dId[1] = transform.forward - transform.right;
-            dId[2] = -transform.right;
-            dId[3] = -transform.forward - transform.right;
-            dId[4] = -transform.forward;
-            dId[5] = -transform.forward + transform.right;
-            dId[6] = transform.right;
-            dId[7] = transform.forward + transform.right;
+            dirs[0] = transform.forward;
+            dirs[1] = transform.forward - transform.right;
+            dirs[2] = -transform.right;
+            dirs[3] = -transform.forward - transform.right;
+            dirs[4] = -transform.forward;
+            dirs[5] = -transform.forward + transform.right;
+            dirs[6] = transform.right;
+            dirs[7] = transform.forward + transform.right;
         }
 
         wanderTargetPos = transform.forward;
         Vector3 fartherPos = wanderTargetPos;
-        float f = 0f;
-        for (int i = 0; i < dId.Length; i++)
+        float fartherDis = 0f;
+        for (int i = 0; i < dirs.Length; i++)
         {
-            wanderTargetPos = dId[i];
+            wanderTargetPos = dirs[i];
             RaycastHit rh;
-            if (!Physics.Raycast(actor.GetCenterPos(), dId[i], out rh, walkDis, 1 << LayerData.DEFAULT))
+            if (!Physics.Raycast(actor.GetCenterPos(), dirs[i], out rh, walkDis, 1 << LayerData.DEFAULT))
             {
-                openDirs[freeDirs] = dId[i];
+                openDirs[freeDirs] = dirs[i];
                 freeDirs++;
             }
             else
             {
-                if (rh.distance > f)
+                if (rh.distance > fartherDis)
                 {
-                    f = rh.distance;
-                    fartherPos = dId[i];
+                    fartherDis = rh.distance;
+                    fartherPos = dirs[i];
                 }
             }
         }
         if (freeDirs <= 0)
         {
             wanderTargetPos = fartherPos;
-            walkDis = f;
+            walkDis = fartherDis;
         }
         else
         {
@@ -450,7 +450,6 @@ Vector3.forward
         hstileState = HSTL_SEEK;
         moveTime = Utils.Random(0.25f, 1);
         moveDir = target.transform.position - transform.position;
-        Vector3 tPos = target.transform.position;
         float d = moveDir.magnitude;
         moveDir.Normalize();
 
@@ -545,14 +544,13 @@ Vector3.forward
             return;
         }
 
-        var orgDis = targetDistance;
         actor.SetPrecisionRatioBasedOnTargetDistance(targetDistance);
         if (hstileState == HSTL_ATTACK)
         {
             UpdateAttackTurn();
             return;
         }
-        if (aiMode == AI_Mode.Sniper && orgDis > 6)
+        if (aiMode == AI_Mode.Sniper && targetDistance > 6)
         {
             InitAttackTurn();
             return;
@@ -618,7 +616,7 @@ Vector3.forward
         UpdateAvoidObstacles();
     }
 
-    private float tmerr;
+    private float avoidCheckTimer;
     private float avoidFrameTime;
 
 
@@ -627,11 +625,11 @@ Vector3.forward
         avoidFrameTime -= Time.deltaTime;
         if (avoidFrameTime > 0) { return; }
         avoidFrameTime += 0.04f;
-        tmerr -= Time.deltaTime * 10;
+        avoidCheckTimer -= Time.deltaTime * 10;
 
-        if (tmerr < 0f)
+        if (avoidCheckTimer < 0f)
         {
-            tmerr = 1f / 10;
+            avoidCheckTimer = 1f / 10;
 
 
             RaycastHit rh;
@@ -680,8 +678,7 @@ Vector3.forward
         if (TargetIsNotAvailable())
             return false;
 
-        float d = targetDistance;
-        return d <= attackRange;
+        return targetDistance <= attackRange;
     }
 
     public void SetAttackRange(float newRange)
