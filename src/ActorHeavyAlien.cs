@@ -12,10 +12,10 @@ public class ActorHeavyAlien : ActorMecha
         Vector3 vector = transform.position;
         float xx = Mathf.Abs(xInput);
         float yy = Mathf.Abs(yInput);
-        float zz = xx + yy;
+        float speed = xx + yy;
         base.SetActorByControl(xx, yy);
         vector.x += xInput;
         vector.z += yInput;
-        moveTreadsUV.moveVector.y = zz * -4f;
+        moveTreadsUV.moveVector.y = speed * -4f;
     }
 }

@@ -92,13 +92,13 @@ public class ActorJellyfish : ActorCCB
         if (onGrabState)
             return;
         Actor target = controllerJelly.target;
-        bool shouldPreferAttack = false;
+        bool grabbed = false;
         if (target != null && target.health > 0f && TargetIsGrabAble(target))
         {
-            shouldPreferAttack = true;
+            grabbed = true;
             GrabEnemy(target);
         }
-        if (shouldPreferAttack)
+        if (grabbed)
             return;
         attackCharge = true;
         onAttackState = true;

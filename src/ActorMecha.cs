@@ -23,7 +23,7 @@ public class ActorMecha : ActorHandy
     private bool usingShield = true;
     private float shieldHealth = 60f;
     private float shieldOff;
-    private Color cd;
+    private Color defaultShieldColor;
 
     public override void AwakeZL()
     {
@@ -62,17 +62,16 @@ public class ActorMecha : ActorHandy
         Vector3 vector = transform.position;
         float xx = Mathf.Abs(xInput);
         float yy = Mathf.Abs(yInput);
-        float zz = xx + yy;
+        float speed = xx + yy;
         base.SetActorByControl(xx, yy);
         vector.x += xInput;
         vector.z += yInput;
-        animator.SetFloat("moveX", zz);
+        animator.SetFloat("moveX", speed);
     }
 
     public override void UpdateActor()
     {
         base.UpdateActor();
-        bool isAlive = IsAlive();
     }
 
     public override void GetCommandFire(int v, bool c)
@@ -145,8 +144,8 @@ public class ActorMecha : ActorHandy
             usingShield = shield != null;
             if (usingShield)
             {
-                cd = shield.GetCurrentColor(0);
-                shield.SetDefaultColor(cd);
+                defaultShieldColor = shield.GetCurrentColor(0);
+                shield.SetDefaultColor(defaultShieldColor);
             }
             boot = true;
         }
@@ -180,12 +179,12 @@ public class ActorMecha : ActorHandy
     {
         foreach (GameObject spwaned in spawnWhenKilled)
         {
-            Transform tHelp = transform;
+            Transform spawnPoint = transform;
             if (handRockets.Length > 0 && handRockets[0] != null)
             {
-                tHelp = handRockets[0].transform;
+                spawnPoint = handRockets[0].transform;
             }
-            GameObject parts = Instantiate(spwaned, tHelp.position, tHelp.rotation);
+            GameObject parts = Instantiate(spwaned, spawnPoint.position, spawnPoint.rotation);
             parts.name = spwaned.name;
         }
         base.Die();
@@ -211,7 +210,7 @@ public class ActorMecha : ActorHandy
         if (ffbi)
             ffbi.enabled = false;
         driverBody.GetComponent<IK_BipedHelper>().EnableRagdoll(true, default);
-        GameObject explosion = Instantiate(explosionRef, transform.position, transform.rotation);
+        Instantiate(explosionRef, transform.position, transform.rotation);
         Destroy(gameObject);
     }
 }

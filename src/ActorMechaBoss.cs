@@ -24,12 +24,11 @@ public class ActorMechaBoss : ActorHandy
     private bool usingShield = true;
     private float shieldHealth = 60f;
     private float shieldOff;
-    private Color cd;
+    private Color defaultShieldColor;
 
     public override void AwakeZL()
     {
         base.AwakeZL();
-        lastY = transform.position.y;
         lastY = transform.position.y;
         underGravity = false;
     }
@@ -169,8 +168,8 @@ public class ActorMechaBoss : ActorHandy
     {
         if (!boot)
         {
-            cd = shield.GetCurrentColor(0);
-            shield.SetDefaultColor(cd);
+            defaultShieldColor = shield.GetCurrentColor(0);
+            shield.SetDefaultColor(defaultShieldColor);
             boot = true;
         }
     }
@@ -203,12 +202,12 @@ public class ActorMechaBoss : ActorHandy
     {
         foreach (GameObject spawned in spawnWhenKilled)
         {
-            Transform tHelp = transform;
+            Transform spawnPoint = transform;
             if (handRockets.Length > 0 && handRockets[0] != null)
             {
-                tHelp = handRockets[0].transform;
+                spawnPoint = handRockets[0].transform;
             }
-            GameObject parts = Instantiate(spawned, tHelp.position, tHelp.rotation);
+            GameObject parts = Instantiate(spawned, spawnPoint.position, spawnPoint.rotation);
             parts.name = spawned.name;
         }
         base.Die();
@@ -224,7 +223,7 @@ public class ActorMechaBoss : ActorHandy
         if (ffbi)
             ffbi.enabled = false;
         driverBody.GetComponent<IK_BipedHelper>().EnableRagdoll(true, default);
-        GameObject explosion = Instantiate(explosionRef, transform.position, transform.rotation);
+        Instantiate(explosionRef, transform.position, transform.rotation);
         Destroy(gameObject);
     }
 }

@@ -23,8 +23,8 @@ public class ActorPcBot : ActorHandy
             equippedPickup.Unequip();
             equippedPickup = null;
         }
-        foreach (var i in legs) {
-            i.SetActive(false);
+        foreach (var leg in legs) {
+            leg.SetActive(false);
         }
         GetComponent<Collider>().enabled = false;
         Destroy(this.gameObject);

@@ -35,15 +35,15 @@ public class ActorRat : ActorCCB
 
         Vector3 localDesired = transform.position;
 
-        float moveLetters = Mathf.Abs(xInput);
-        float moveNumbers = Mathf.Abs(yInput);
-        float t = moveLetters + moveNumbers;
+        float xAbs = Mathf.Abs(xInput);
+        float yAbs = Mathf.Abs(yInput);
+        float speed = xAbs + yAbs;
 
-        base.SetActorByControl(moveLetters, moveNumbers);
+        base.SetActorByControl(xAbs, yAbs);
         localDesired.x += xInput;
         localDesired.z += yInput;
 
-        SetAnimatorFloat("moveSpeed", t);
+        SetAnimatorFloat("moveSpeed", speed);
     }
    
     public override void UpdateZL()
