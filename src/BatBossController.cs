@@ -16,7 +16,7 @@ public class BatBossController : Controller_BaseEnemy
     int batsToCreateLeft;
     int attackState = 0;
 
-    ActorHandy ah;
+    ActorHandy handyActor;
 
     float altAttackTime;
     float raycastTimer = 0f;
@@ -25,7 +25,7 @@ public class BatBossController : Controller_BaseEnemy
     float lastY = 0f;
     float lastYCheckInterval=0f;
 
-    float batCI = 0f;
+    float batCreateTimer = 0f;
 
     float batsAngleStart = 0f;
 
@@ -76,7 +76,7 @@ public class BatBossController : Controller_BaseEnemy
 
     public override void UpdateHostileState()
     {
-        if (!ah) ah = actor as ActorHandy;
+        if (!handyActor) handyActor = actor as ActorHandy;
 
         attackRange = 32;
 
@@ -87,7 +87,7 @@ public class BatBossController : Controller_BaseEnemy
         else if (attackType == 1)
         {
             AimWeaponToTarget();
-            ah.equippedPickup.SetTargetOverride(target.GetCenterPos());
+            handyActor.equippedPickup.SetTargetOverride(target.GetCenterPos());
             actor.AimToPosition(target.GetCenterPos() + new Vector3(0f,16f,0f));
             actor.GetCommandFire(0, false);
             altAttackTime -= Time.deltaTime;
@@ -151,7 +151,7 @@ public class BatBossController : Controller_BaseEnemy
             Vector3 myPos = actor.GetCenterPos();
             Vector3 d = target.GetCenterPos() - myPos;
             RaycastHit rt;
-            if (Physics.Raycast(myPos, d, out rt, 128, (int)LayerData.LayersToIgnoreGeneral())
+            if (Physics.Raycast(myPos, d, out rt, 128, LayerData.LayersToIgnoreGeneral())
                 && rt.distance < targetDistance - 2)
             {
                 return true;
@@ -174,7 +174,7 @@ public class BatBossController : Controller_BaseEnemy
             if (lastYCheckInterval < 0)
             {
                 RaycastHit rt;
-                if (Physics.Raycast(transform.position, Vector3.down, out rt, 12f,(int)LayerData.LayersToIgnoreGeneral()  )  )
+                if (Physics.Raycast(transform.position, Vector3.down, out rt, 12f,LayerData.LayersToIgnoreGeneral()  )  )
                 {
                     lastY = rt.point.y + 2.35f;
                 }
@@ -197,12 +197,12 @@ public class BatBossController : Controller_BaseEnemy
 
         if (stateBat == BAT_CREATING)
         {
-            batCI -= Time.deltaTime;
+            batCreateTimer -= Time.deltaTime;
 
-            if (batCI < 0)
+            if (batCreateTimer < 0)
             {
                 CreateNewBat();
-                batCI = 0.5f;
+                batCreateTimer = 0.5f;
                 batsToCreateLeft--;
                 if (batsToCreateLeft <= 0)
                 {
@@ -243,7 +243,7 @@ public class BatBossController : Controller_BaseEnemy
         {
             // let's ROTATE!
             // let's arrange the bats around
-            int batAdd = 30;
+            int batAngleStep = 30;
 
             int removeBatNext = 0;
 
@@ -256,7 +256,7 @@ public class BatBossController : Controller_BaseEnemy
                 {
 
                     Vector3 pos = transform.position + Vector3.up * 2f;
-                    float ang = batsAngleStart + batAdd * i;
+                    float ang = batsAngleStart + batAngleStep * i;
                     Quaternion q = Quaternion.Euler(0f, ang, 0f);
                     Vector3 d = q * Vector3.forward;
 

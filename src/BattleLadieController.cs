@@ -83,7 +83,7 @@ public class BattleLadieController : Controller_BaseEnemy
             Vector3 myPos = actor.GetCenterPos();
             Vector3 d = target.GetCenterPos() - myPos;
             RaycastHit rt;
-            if (Physics.Raycast(myPos, d, out rt, 128, (int)LayerData.LayersToIgnoreGeneral())
+            if (Physics.Raycast(myPos, d, out rt, 128, LayerData.LayersToIgnoreGeneral())
                 && rt.distance < targetDistance - 2)
             {
                 return true;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BossBarCaller : MonoBehaviour
 {
     Actor actor;
-    float di;
+    float checkTimer;
 
     public int bossMusicIndex;
 
@@ -14,11 +14,11 @@ public class BossBarCaller : MonoBehaviour
 
     void Update()
     {
-        di -= Time.deltaTime;
+        checkTimer -= Time.deltaTime;
 
-        if (di < 0)
+        if (checkTimer < 0)
         {
-            di = 1;
+            checkTimer = 1;
 
             if (actor.health > 0 && Vector3.Distance(actor.transform.position, MainPlayer.instance.transform.position) < 32)
             {

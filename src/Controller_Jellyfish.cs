@@ -50,7 +50,7 @@ public class Controller_Jellyfish : Controller_BaseEnemy
 
             if (this.weapon.gameObject.activeSelf)
             {
-                if (chargeTime < 1.0f)
+                if (chargeTime < chargeBallTime)
                 {
                     float speedGain = 1 - chargeTime / chargeBallTime;
 
@@ -69,7 +69,7 @@ public class Controller_Jellyfish : Controller_BaseEnemy
                     }
                 }
 
-                if (chargeTime < 1.0f)
+                if (chargeTime < chargeBallTime)
                 {
                     chargeTime = Mathf.Clamp01(chargeTime);
                     actor.moveSpeed = baseSpeed * chargeTime;

@@ -15,7 +15,7 @@ public class MechaBossController : Controller_BaseEnemy
 
     Vector3 targetPos;
     int at1state;
-    float timerda;
+    float hostileTime;
 
     float outsideTimer;
 
@@ -26,7 +26,7 @@ public class MechaBossController : Controller_BaseEnemy
 
     public Transform minionSpawnRef;
 
-    float mint;
+    float minionSpawnTimer;
 
     Vector3 lastFirePos = Vector3.zero;
 
@@ -154,7 +154,7 @@ public class MechaBossController : Controller_BaseEnemy
     {
         BootUp();
 
-        timerda += Time.deltaTime;
+        hostileTime += Time.deltaTime;
 
         if (TargetIsNotAvailable())
         {
@@ -340,19 +340,19 @@ public class MechaBossController : Controller_BaseEnemy
 
     void CreateNewBat()
     {
-        if (mint <= 0)
+        if (minionSpawnTimer <= 0)
         {
-            mint = 1;
+            minionSpawnTimer = 1;
         }
         else
         {
-            mint -= Time.deltaTime;
+            minionSpawnTimer -= Time.deltaTime;
             return;
         }
 
         GameObject batObj = Instantiate(batRef);
-        ActorBat actor = batObj.GetComponent<ActorBat>();
-        actor.EnableFollowerMode(true);
+        ActorBat bat = batObj.GetComponent<ActorBat>();
+        bat.EnableFollowerMode(true);
 
 
         Controller_BaseEnemy controller = batObj.GetComponent<Controller_BaseEnemy>();
@@ -362,10 +362,10 @@ public class MechaBossController : Controller_BaseEnemy
         batObj.transform.parent = transform.parent;
         batObj.name = batRef.name;
 
-        controller = actor.GetComponent<Controller_BaseEnemy>();
+        controller = bat.GetComponent<Controller_BaseEnemy>();
         controller.enabled = true;
 
-        actor.EnableFollowerMode(false);
+        bat.EnableFollowerMode(false);
         controller.viewDistance = 666;
         controller.GetTarget(target);
     }
