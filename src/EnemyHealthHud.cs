@@ -28,9 +28,9 @@ public class EnemyHealthHud : MonoBehaviour
 
     public static EnemyHealthHud instance;
 
-    internal void GetThisBoss(Actor a)
+    internal void GetThisBoss(Actor boss)
     {
-        currentBoss = a;
+        currentBoss = boss;
     }
 
     private void Awake()

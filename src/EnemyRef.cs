@@ -40,7 +40,7 @@ public class EnemyRef : MonoBehaviour
     /// </summary>
     private bool released = false;
 
-    private GameObject g;
+    private GameObject spawnedEnemy;
 
     private void OnDrawGizmos()
     {
@@ -70,7 +70,7 @@ public class EnemyRef : MonoBehaviour
         // 200, that happens past z 136.
         if (!released && StageMotherSystem.GetCurrentCenter().z > base.transform.position.z - 64f)
         {
-            g.SetActive(value: true);
+            spawnedEnemy.SetActive(value: true);
             released = true;
         }
     }
@@ -78,15 +78,15 @@ public class EnemyRef : MonoBehaviour
     private void Awake()
     {
         GameObject enemy = GameSetupData.GetEnemy(enemyType, enemyTeam);
-        if ((bool)enemy)
+        if (enemy)
         {
-            g = Object.Instantiate(enemy, base.transform.position, base.transform.rotation, base.transform.parent);
+            spawnedEnemy = Object.Instantiate(enemy, base.transform.position, base.transform.rotation, base.transform.parent);
             // Copies the prefab's name so that the clone has no "(Clone)" suffix.
-            g.name = enemy.name;
+            spawnedEnemy.name = enemy.name;
             if (StageMotherSystem.instance != null)
             {
                 // Kept hidden until Update releases it.
-                g.SetActive(value: false);
+                spawnedEnemy.SetActive(value: false);
             }
             else
             {

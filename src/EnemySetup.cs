@@ -21,15 +21,12 @@ public class EnemySetup : MonoBehaviour
 
     internal GameObject GetEnemy(EnemyRef.EnemyType enemyType, EnemyRef.EnemyTeam enemyTeam)
     {
-        EnemyRooster enemyRooster;
         // Only MainForce uses the main list; AltForce and Hellforce both use the alternate list.
         if (enemyTeam == EnemyRef.EnemyTeam.MainForce)
         {
-            enemyRooster = enemyMain;
-            return enemyRooster.GetEnemy(enemyType);
+            return enemyMain.GetEnemy(enemyType);
         }
-        enemyRooster = enemyAlt;
-        return enemyRooster.GetEnemy(enemyType);
+        return enemyAlt.GetEnemy(enemyType);
     }
 
     internal EnemyTribePack GetStreetTribePack()

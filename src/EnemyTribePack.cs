@@ -13,9 +13,9 @@ public class EnemyTribePack : MonoBehaviour
         if (availables.Count <= 0) return list;
         while (money>0 && list.Count<4)
         { 
-            Actor t = GetSoldierAroundThisValue(oneV, availables);
-            money -= t.value;
-            list.Add(Instantiate(t.gameObject));
+            Actor soldier = GetSoldierAroundThisValue(oneV, availables);
+            money -= soldier.value;
+            list.Add(Instantiate(soldier.gameObject));
             if (money <= 0 || list.Count>9)
             {
                 return list;
@@ -24,12 +24,12 @@ public class EnemyTribePack : MonoBehaviour
         return list;
     }
 
-    List<Actor> FillAvailables(float oneV)
+    List<Actor> FillAvailables(float money)
     {
         List<Actor> list = new List<Actor>();
         foreach (Actor item in pool)
         {
-            if(item.value<=oneV)
+            if(item.value<=money)
             {
                 list.Add(item);
             }
@@ -39,7 +39,7 @@ public class EnemyTribePack : MonoBehaviour
 
     Actor GetSoldierAroundThisValue(float oneV, List<Actor> availables)
     {
-        int u = zl.Utils.Random(0, availables.Count);
-        return availables[u];
+        int index = zl.Utils.Random(0, availables.Count);
+        return availables[index];
     }
 }

@@ -10,7 +10,7 @@ public class InfiniteEnemyCreator : MonoBehaviour
     Vector3[] positions;
     int maxEnemies;
 
-    float tico;
+    float checkTimer;
 
     // Use this for initialization
     void Start()
@@ -26,8 +26,8 @@ public class InfiniteEnemyCreator : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        tico -= Time.deltaTime;
-        if (tico < 0)
+        checkTimer -= Time.deltaTime;
+        if (checkTimer < 0)
         {
             for (int i = currentEnemies.Count-1 ; i >= 0; i--)
             {
