@@ -132,27 +132,27 @@ public class EShopMain : ZL_RegistryBrowser
             // string under that key.
             if (itensOnSale[i].unlockCommand == "" || CurrentSaveData.GetString(itensOnSale[i].unlockCommand, "") != "")
             {
-                GameObject gameObject = Object.Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.transform.rotation, messageThumbRef.transform.parent);
-                rectTransform = gameObject.GetComponent<RectTransform>();
+                GameObject clone = Object.Instantiate(messageThumbRef.gameObject, messageThumbRef.transform.position, messageThumbRef.transform.rotation, messageThumbRef.transform.parent);
+                rectTransform = clone.GetComponent<RectTransform>();
                 Vector2 anchoredPosition = rectTransform.anchoredPosition;
                 // Each clone is offset from the template by its cell size. With numX = 2 and
                 // 200×100 cells, items land at offsets (0,0), (200,0) and then (0,-100).
-                anchoredPosition.x += rectTransform.sizeDelta.x * (float)column;
-                anchoredPosition.y -= rectTransform.sizeDelta.y * (float)row;
+                anchoredPosition.x += rectTransform.sizeDelta.x * column;
+                anchoredPosition.y -= rectTransform.sizeDelta.y * row;
                 rectTransform.anchoredPosition = anchoredPosition;
-                gameObject.GetComponent<EshopItem>().GetData(itensOnSale[i].eshopData);
+                clone.GetComponent<EshopItem>().GetData(itensOnSale[i].eshopData);
                 column++;
                 if (column >= numX)
                 {
                     column = 0;
                     row++;
                 }
-                gameObject.SetActive(value: true);
-                AddButtonToSet(gameObject);
+                clone.SetActive(value: true);
+                AddButtonToSet(clone);
             }
         }
         // No visible item means no layout change, so the page keeps its previous height.
-        if (!(rectTransform != null))
+        if (rectTransform == null)
         {
             return;
         }

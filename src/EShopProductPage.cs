@@ -42,11 +42,11 @@ public class EShopProductPage : EShopProductShowBase
         {
             for (int i = 0; i < adThumbRefs.Length; i++)
             {
-                GameObject gameObject = adThumbRefs[i];
-                GameObject gameObject2 = Object.Instantiate(adThumbRefs[0], gameObject.transform.position, gameObject.transform.rotation, gameObject.transform.parent);
-                Object.Destroy(gameObject);
-                adThumbRefs[i] = gameObject2;
-                gameObject2.SetActive(value: false);
+                GameObject oldSlot = adThumbRefs[i];
+                GameObject clone = Object.Instantiate(adThumbRefs[0], oldSlot.transform.position, oldSlot.transform.rotation, oldSlot.transform.parent);
+                Object.Destroy(oldSlot);
+                adThumbRefs[i] = clone;
+                clone.SetActive(value: false);
             }
             firstTime = false;
         }
@@ -90,7 +90,7 @@ public class EShopProductPage : EShopProductShowBase
         // does nothing.
         if (!e.IsOwned() && !(NewShopSystem.instance.GetPriceFor(e.price) > MainPlayer.instance.GetFundsValue()))
         {
-            if ((bool)labradorIcon)
+            if (labradorIcon)
             {
                 labradorIcon.ForcePlayZero();
             }

@@ -26,11 +26,11 @@ public class EShopProductShowBase : MonoBehaviour
     internal virtual void GetData(EshopData edata)
     {
         e = edata;
-        if ((bool)productTitle)
+        if (productTitle)
         {
             productTitle.text = StringMap.getText(e.productObject.name);
         }
-        if ((bool)productPrice)
+        if (productPrice)
         {
             if (edata.IsOwned())
             {
@@ -42,12 +42,12 @@ public class EShopProductShowBase : MonoBehaviour
                 // separate discount label.
                 productPrice.text = GetPriceText(e.price, productDiscountRate == null);
             }
-            if ((bool)productDiscountRate)
+            if (productDiscountRate)
             {
                 productDiscountRate.text = "-" + NewShopSystem.instance.GetDiscountRate() + "%";
             }
         }
-        if ((bool)productImage)
+        if (productImage)
         {
             PickupBase pickup = e.productObject.GetComponent<PickupBase>();
             // Without an explicit icon, the image falls back to the icon of the product's
@@ -61,11 +61,11 @@ public class EShopProductShowBase : MonoBehaviour
                 productImage.sprite = e.icon;
             }
         }
-        if ((bool)productDescription)
+        if (productDescription)
         {
             string text = StringMap.getText(e.productObject.name + "_DESCRIPTION");
             PickupRifle rifle = e.productObject.GetComponent<PickupRifle>();
-            if ((bool)rifle)
+            if (rifle)
             {
                 text = text + "\nDamage: " + rifle.bulletDamage;
             }
@@ -85,18 +85,17 @@ public class EShopProductShowBase : MonoBehaviour
         for (int j = 0; j < ratingStars.Length; j++)
         {
             float fillAmount = 0f;
-            if ((float)j + 1f <= average)
+            if (j + 1f <= average)
             {
                 fillAmount = 1f;
             }
-            else if ((float)j > average)
+            else if (j > average)
             {
                 fillAmount = 0f;
             }
             else
             {
-                float partial = average - (float)j;
-                fillAmount = partial;
+                fillAmount = average - j;
             }
             ratingStars[j].fillAmount = fillAmount;
         }

@@ -14,9 +14,9 @@ public class EShopPurchasePopup : EShopProductShowBase
 
     public Text fundsAfterPurchase;
 
-    internal override void GetData(EshopData eShopSaleDataComponent)
+    internal override void GetData(EshopData edata)
     {
-        base.GetData(eShopSaleDataComponent);
+        base.GetData(edata);
         buyTitle.text = "Buy " + StringMap.getText(e.productObject.name) + "?";
         float fundsValue = MainPlayer.instance.GetFundsValue();
         float priceFor = NewShopSystem.instance.GetPriceFor(e.price);

@@ -3,9 +3,9 @@ using UnityEngine;
 public class EshopItem : EShopProductShowBase
 {
     internal GameObject openedWindow;
-    override internal void GetData(EshopData eShopSaleDataComponent)
+    override internal void GetData(EshopData edata)
     {
-        base.GetData(eShopSaleDataComponent);
+        base.GetData(edata);
         openedWindow = null;
     }
 }

@@ -184,13 +184,13 @@ public class NewShopSystem : MonoBehaviour
     {
         for (int i = 0; i < adThumbRefs.Length; i++)
         {
-            GameObject newadbutton = adThumbRefs[i];
+            GameObject oldButton = adThumbRefs[i];
             GameObject newitem = Instantiate(adThumbRefs[0],
-                newadbutton.transform.position,
-                newadbutton.transform.rotation,
-                newadbutton.transform.parent);
+                oldButton.transform.position,
+                oldButton.transform.rotation,
+                oldButton.transform.parent);
 
-            Destroy(newadbutton);
+            Destroy(oldButton);
             adThumbRefs[i] = newitem;
             CreateAdFor(newitem);
         }
@@ -222,7 +222,7 @@ public class NewShopSystem : MonoBehaviour
     {
         float roundMaxDiscount = 50;
         float roundsSteps = 10;
-        float ratio = Mathf.Round(( (1-((float)numPurchased+0f) / ((float)numProducts + 0f))) * roundsSteps);
+        float ratio = Mathf.Round((1 - (float)numPurchased / numProducts) * roundsSteps);
         float ratioPercent = roundMaxDiscount / roundsSteps;
         float retDiscount = Mathf.Round(ratio * ratioPercent);
         return retDiscount;
