@@ -42,7 +42,7 @@ public class EnableByPlayerData : MonoBehaviour
     {
         if (MainCore.AllCheat())
             return;
-        bool l = CurrentSaveData.GetString(Key, "") != "";
-        transform.GetChild(0).gameObject.SetActive(l);
+        bool unlocked = CurrentSaveData.GetString(Key, "") != "";
+        transform.GetChild(0).gameObject.SetActive(unlocked);
     }
 }

@@ -14,13 +14,13 @@ public class PlayerGameSlotButton : MonoBehaviour
     public Image difficultyIcon;
 
     /// <summary>
-    /// For example, v1 = 1500 and v2 = 3 show "$ 1500" and "CHAPTER 3".
+    /// For example, money = 1500 and chapter = 3 show "$ 1500" and "CHAPTER 3".
     /// </summary>
-    internal void GetData(string filename, int v1, int v2, Sprite difficulty)
+    internal void GetData(string filename, int money, int chapter, Sprite difficulty)
     {
         title.text = filename;
-        textMoney.text = "$ " + v1;
-        textChapter.text = "CHAPTER " + v2;
+        textMoney.text = "$ " + money;
+        textChapter.text = "CHAPTER " + chapter;
         difficultyIcon.enabled = true;
         difficultyIcon.sprite = difficulty;
     }

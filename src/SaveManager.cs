@@ -69,23 +69,17 @@ public class SaveManager : MonoBehaviour {
 	// return standardValue: falls das Attribut nicht gefunden werden konnte wird die Standardvalue als 
 	// Returnwert gesendet. 
 	public int GetInt(string attribute, int standardValue){
-		int toReturn = 0;
-		toReturn = (int)currentSave.GetInt(attribute, standardValue);
-		return toReturn;
+		return currentSave.GetInt(attribute, standardValue);
 	}
 
 	public bool GetBoolean(string attribute, bool standardValue)
 	{
-		bool toReturn = false;
-		toReturn = (bool)currentSave.GetBoolean(attribute, standardValue);
-		return toReturn;
+		return currentSave.GetBoolean(attribute, standardValue);
 	}
 
 	public string GetString(string attribute, string standardValue)
 	{
-		string toReturn = "";
-		toReturn = (string)currentSave.GetString(attribute, standardValue);
-		return toReturn;
+		return currentSave.GetString(attribute, standardValue);
 	}
 
 

@@ -40,14 +40,14 @@ public class SwapByPlayerData : EnableByPlayerData
             return;
         }
 
-        bool shouldGet1 = CurrentSaveData.GetString(unlockKey, "") != "" ;
+        bool unlocked = CurrentSaveData.GetString(unlockKey, "") != "" ;
         foreach (var item in enableIt)
         {
-            item.SetActive(shouldGet1);
+            item.SetActive(unlocked);
         }
         foreach (var item in disableIt)
         {
-            item.SetActive(!shouldGet1);
+            item.SetActive(!unlocked);
         }
     }
 }

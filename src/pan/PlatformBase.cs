@@ -184,8 +184,7 @@ namespace pan
             string destination = Path.Combine(Application.persistentDataPath, fileName);
             try
             {
-                string data1 = m_SaveFormat;
-                File.WriteAllText(destination, data1);
+                File.WriteAllText(destination, m_SaveFormat);
 
                 SaveFileSetAsSuccesful(saveFiles[fileName]);
             }
