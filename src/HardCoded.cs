@@ -14,41 +14,39 @@ public class BlueprintHardCoded : Blueprint
         float tileSize = StageMotherSystem.tileSize;
 
         // The width comes from the first line, so every other line must be at least that long.
-        int zlenght = lines[0].line.Length;
-        int max = lines.Length;
+        int width = lines[0].line.Length;
+        int depth = lines.Length;
 
-        StageData[] result = new StageData[zlenght * max];
+        StageData[] result = new StageData[width * depth];
 
         // Integer division comes first: width 3 gives 3/2 = 1, so startX = -tileSize.
-        float startX = zlenght / 2 * -tileSize;
+        float startX = width / 2 * -tileSize;
         float startY = 0;
         float startZ = 0;
 
-        for (int z = 0; z < max; z++)
+        for (int z = 0; z < depth; z++)
         {
-            for (int x = 0; x < zlenght; x++)
+            for (int x = 0; x < width; x++)
             {
-                var gg = lines[z].line[x];
+                var entry = lines[z].line[x];
 
-                result[zlenght * z + x] = new StageData();
-                result[zlenght * z + x].father = StageMotherSystem.mainStageData;
-                result[zlenght * z + x].CopyFrom(gg);
+                result[width * z + x] = new StageData();
+                result[width * z + x].father = StageMotherSystem.mainStageData;
+                result[width * z + x].CopyFrom(entry);
 
-                if (result[zlenght * z + x].prefabLink != null)
+                if (result[width * z + x].prefabLink != null)
                 {
-                    var ssc = result[zlenght * z + x].prefabLink.GetComponent<SelfCleaningStageData>();
+                    var ssc = result[width * z + x].prefabLink.GetComponent<SelfCleaningStageData>();
 
                     if (ssc)
-                        ssc.AddItsSpawnPosses(result[zlenght * z + x]);
+                        ssc.AddItsSpawnPosses(result[width * z + x]);
                 }
 
-                int typeId = 0;
-
-                result[zlenght * z + x].typeID = typeId;
-                result[zlenght * z + x].GetCoords(x, z);
+                result[width * z + x].typeID = 0;
+                result[width * z + x].GetCoords(x, z);
                 // Only column 0 is flagged isRight.
-                result[zlenght * z + x].isRight = (x == 0);
-                result[zlenght * z + x].SetInitialPos(new Vector3(startX + (x * tileSize), startY, startZ + (z * tileSize)));
+                result[width * z + x].isRight = (x == 0);
+                result[width * z + x].SetInitialPos(new Vector3(startX + (x * tileSize), startY, startZ + (z * tileSize)));
             }
         }
 
