@@ -145,9 +145,9 @@ public class MainCore : MonoBehaviour {
         return showDamageNumbers;
     }
 
-    internal void SetDamageNumbersEnabled(bool newt)
+    internal void SetDamageNumbersEnabled(bool show)
     {
-        showDamageNumbers = newt;
+        showDamageNumbers = show;
         SavePlayerPrefs();
     }
 
@@ -236,7 +236,7 @@ public class MainCore : MonoBehaviour {
         pan.PlatformManager.LoadAllSaveDataFiles();
         pan.PlayerPrefs.LoadData();
 
-        cState = 1;
+        cState = ST_LOAD_DATA;
     }
 
     void InitInGameProcedures()
@@ -340,7 +340,7 @@ public class MainCore : MonoBehaviour {
         pan.PlayerPrefs.SaveData();
     }
 
-    public static IEnumerator FuckStatic(GameObject nextEpisode, GameObject playerObj)
+    public static IEnumerator TravelToEpisode(GameObject nextEpisode, GameObject playerObj)
     {
         CityPortal.instance.SaveNextEpisodeIndex(nextEpisode);
 
@@ -366,7 +366,7 @@ public class MainCore : MonoBehaviour {
 
     internal static void InitPlayerTravelToThisWorld(GameObject nextEpisode, GameObject playerObj)
     {
-        instance.StartCoroutine(FuckStatic(nextEpisode, playerObj));
+        instance.StartCoroutine(TravelToEpisode(nextEpisode, playerObj));
     }
 
     void CreateEmptyPlayerData()
@@ -625,7 +625,7 @@ public class MainCore : MonoBehaviour {
                 return;
             }
 
-            GameObject display = GeneralPool.CreateObj("DamageNumber") as GameObject;
+            GameObject display = GeneralPool.CreateObj("DamageNumber");
             display.transform.position = point;
             display.GetComponent<DamageNumber>().ShowDamage(damage);
         }

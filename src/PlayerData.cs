@@ -232,9 +232,7 @@ public class PlayerData
             customizablePlayerActions[i].ListenOptions = new BindingListenOptions();
             customizablePlayerActions[i].ListenOptions.AllowDuplicateBindingsPerSet = true;
             customizablePlayerActions[i].ListenOptions.UnsetDuplicateBindingsOnSet = true;
-            uint UnBindCounter = 0;
-            UnBindCounter += uint.Parse(customizablePlayerActions[i].Bindings.Count.ToString());
-            customizablePlayerActions[i].ListenOptions.MaxAllowedBindingsPerType = UnBindCounter ;
+            customizablePlayerActions[i].ListenOptions.MaxAllowedBindingsPerType = (uint)customizablePlayerActions[i].Bindings.Count;
         }
     }
 
