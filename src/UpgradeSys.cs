@@ -40,7 +40,7 @@ public class UpgradeSys : MonoBehaviour
 			MainPlayer.instance.actor.ShowMessage("GOT EXTRA HEALTH", true);
 			break;
 		case UpgradeBase.UpgradeType.BatWings:
-			((Component)MainPlayer.instance.actor).GetComponent<Controller_Player>().hiMobilityEnabled = true;
+			MainPlayer.instance.actor.GetComponent<Controller_Player>().hiMobilityEnabled = true;
 			MainPlayer.instance.actor.ShowMessage("GOT BAT WINGS", true);
 			break;
 		case UpgradeBase.UpgradeType.HealthRefill:

@@ -11,16 +11,15 @@ public class VendingMachineMaster : MonoBehaviour
 
 	private void Start()
 	{
-		InteractableObject[] array = buttons;
-		foreach (InteractableObject interactableObject in array)
+		foreach (InteractableObject button in buttons)
 		{
-			((Component)interactableObject).gameObject.SetActive(false);
+			button.gameObject.SetActive(false);
 		}
 	}
 
 	private void Update()
 	{
-		if (isLocked && (bool)MainPlayer.instance && zl.Utils.LazyDistanceCheck(((Component)MainPlayer.instance).transform.position, base.transform.position, 6f))
+		if (isLocked && MainPlayer.instance && zl.Utils.LazyDistanceCheck(MainPlayer.instance.transform.position, transform.position, 6f))
 		{
 			UnlockThis();
 		}
@@ -29,28 +28,26 @@ public class VendingMachineMaster : MonoBehaviour
 	private void UnlockThis()
 	{
 		isLocked = false;
-		List<UpgradeData> list = new List<UpgradeData>();
-		UpgradeData[] array = upgradesAvailable;
-		foreach (UpgradeData upgradeData in array)
+		List<UpgradeData> available = new List<UpgradeData>();
+		foreach (UpgradeData upgradeData in upgradesAvailable)
 		{
 			if (UpgradeBase.IsAvailable(upgradeData.upgradeType))
 			{
-				list.Add(upgradeData);
+				available.Add(upgradeData);
 			}
 		}
-		InteractableObject[] array2 = buttons;
-		foreach (InteractableObject interactableObject in array2)
+		foreach (InteractableObject button in buttons)
 		{
-			if (list.Count == 0)
+			if (available.Count == 0)
 			{
 				break;
 			}
-			int num = zl.Utils.Random(0, list.Count);
-			Debug.Log((object)("r" + num + "ups " + list.Count));
-			UpgradeData upg = list[num];
-			list.RemoveAt(num);
-			interactableObject.GetUpgradeFeed(upg);
-			((Component)interactableObject).gameObject.SetActive(true);
+			int index = zl.Utils.Random(0, available.Count);
+			Debug.Log("r" + index + "ups " + available.Count);
+			UpgradeData upg = available[index];
+			available.RemoveAt(index);
+			button.GetUpgradeFeed(upg);
+			button.gameObject.SetActive(true);
 		}
 	}
 
@@ -61,13 +58,12 @@ public class VendingMachineMaster : MonoBehaviour
 
 	public void Purchase(string upgradeName)
 	{
-		UpgradeData[] array = upgradesAvailable;
-		foreach (UpgradeData upgradeData in array)
+		foreach (UpgradeData upgradeData in upgradesAvailable)
 		{
-			if (!(upgradeName != upgradeData.upgradeType.ToString()))
+			if (upgradeName == upgradeData.upgradeType.ToString())
 			{
 				float totalMoney = MainPlayer.instance.totalMoney;
-				if ((float)upgradeData.price <= (float)totalMoney && UpgradeBase.IsApplicable(upgradeData.upgradeType, showReason: true))
+				if (upgradeData.price <= totalMoney && UpgradeBase.IsApplicable(upgradeData.upgradeType, showReason: true))
 				{
 					MainPlayer.TakeMoneyNow(upgradeData.price, "Purchased Upgrade");
 					UpgradeSys.instance.ApplyUpgrade(upgradeData.upgradeType);
