@@ -141,9 +141,9 @@ namespace pan
             currentPlatform.RequestLogin();
         }
 
-        internal static void UnlockAchievement(string v, float progress)
+        internal static void UnlockAchievement(string achievementID, float progress)
         {
-            currentPlatform.SetAchievement(v, progress);
+            currentPlatform.SetAchievement(achievementID, progress);
         }
 
         internal static void SetAchievementStat(string achievementID, int valueToAdd)
@@ -170,14 +170,14 @@ namespace pan
             }
         }
 
-        internal static void SetAchievement(string v1, float v2)
+        internal static void SetAchievement(string achievementID, float progress)
         {
-            currentPlatform.SetAchievement(v1 ?? "", v2);
+            currentPlatform.SetAchievement(achievementID ?? "", progress);
         }
 
-        internal void SetResolutionByIndex(int v)
+        internal void SetResolutionByIndex(int index)
         {
-            ResolutionManager.Instance.SetResolution(v);
+            ResolutionManager.Instance.SetResolution(index);
 
             Debug.LogError("salve isso no config tb por favor, caralho");
         }
@@ -612,9 +612,9 @@ namespace pan
             Init();
         }
 
-        internal bool EqualsTo(PM_Order n)
+        internal bool EqualsTo(PM_Order other)
         {
-            return orderType == n.orderType && paramString == n.paramString && paramObject == n.paramObject && completeCall == n.completeCall;
+            return orderType == other.orderType && paramString == other.paramString && paramObject == other.paramObject && completeCall == other.completeCall;
         }
     }
 }

@@ -16,9 +16,9 @@ namespace pan
             UpdateStat(1);
         }
 
-        public void UpdateStat(int q)
+        public void UpdateStat(int amount)
         {
-            currentQuantity += q;
+            currentQuantity += amount;
             if (currentQuantity >= quantityToUnlock)
             {
                 PlatformManager.UnlockAchievement(steamAchievementID, 100);

@@ -65,15 +65,15 @@ namespace zl
         {
         }
 
-        internal static Vector3 RandomVec3(float v1, float v2, float v3)
+        internal static Vector3 RandomVec3(float rangeX, float rangeY, float rangeZ)
         {
-            // Each axis is drawn independently from -v to v.
-            return new Vector3(Random(-v1, v1), Random(-v2, v2), Random(-v3, v3));
+            // Each axis is drawn independently from -range to range.
+            return new Vector3(Random(-rangeX, rangeX), Random(-rangeY, rangeY), Random(-rangeZ, rangeZ));
         }
 
-        internal static Vector3 RandomVec3(float v1)
+        internal static Vector3 RandomVec3(float range)
         {
-            return new Vector3(Random(-v1, v1), Random(-v1, v1), Random(-v1, v1));
+            return new Vector3(Random(-range, range), Random(-range, range), Random(-range, range));
         }
 
         internal static void DrawX(Vector3 dp, Color c, float time)
