@@ -31,11 +31,11 @@ public class PreloadScene : MonoBehaviour
     IEnumerator LoadYourAsyncScene(string sceneName)
     {
         yield return null;
-        float f = 0.01f;
+        float wait = 0.01f;
 
-        while (f > 0)
+        while (wait > 0)
         {
-            f -= Time.unscaledDeltaTime;
+            wait -= Time.unscaledDeltaTime;
             yield return null;
         }
 
