@@ -30,24 +30,24 @@ public class AmbientSoundVolume : MonoBehaviour {
     /// Channel count shared by the per-volume arrays; only the manager's copies are used.
     /// </summary>
     private static int numChannels = 8;
-    private AmbientSoundVolume[] vus = new AmbientSoundVolume[numChannels];
-    private float[] vusValue = new float[numChannels];
+    private AmbientSoundVolume[] slotVolumes = new AmbientSoundVolume[numChannels];
+    private float[] slotLevels = new float[numChannels];
     private AudioSource[] audioSources = new AudioSource[numChannels];
 
-    private int lui = 0;
+    private int usedSlots = 0;
     private bool usesAudioSource = false;
     private AudioSource currentAudioSource;
-    private int cunt;
+    private int keepAlive;
 
     private void Update() {
         if (isManager) {
             if (MainPlayer.instance) {
-                lui = 0;
+                usedSlots = 0;
                 Vector3 pos = MainPlayer.instance.transform.position;
                 float highestVUV = 0;
 
                 for (int i = 0; i < volumes.Count; i++) {
-                    if (lui >= vus.Length) {
+                    if (usedSlots >= slotVolumes.Length) {
                         break;
                     }
 
@@ -63,38 +63,38 @@ public class AmbientSoundVolume : MonoBehaviour {
                             if (output > highestVUV) {
                                 highestVUV = output;
                             }
-                            vus[lui] = volumes[i];
-                            vusValue[lui] = output;
-                            lui++;
+                            slotVolumes[usedSlots] = volumes[i];
+                            slotLevels[usedSlots] = output;
+                            usedSlots++;
                         }
                     }
                 }
 
                 for (int i = 0; i < volumes.Count; i++) {
-                    if (lui >= vus.Length) {
+                    if (usedSlots >= slotVolumes.Length) {
                         break;
                     }
 
                     if (volumes[i].isGlobal) {
-                        vus[lui] = volumes[i];
+                        slotVolumes[usedSlots] = volumes[i];
                         // Global volumes play at 1 - highestVUV: full volume when no local volume
                         // holds the player, and silent while one does.
-                        vusValue[lui] = 1 - highestVUV;
-                        lui++;
+                        slotLevels[usedSlots] = 1 - highestVUV;
+                        usedSlots++;
                     }
                 }
 
                 // Slots beyond this frame's count may still hold volumes from earlier frames, so
                 // those are stopped and cleared here.
-                for (int i = lui; i < vus.Length; i++) {
-                    if (vus[i] != null) {
-                        vus[i].DisableIt();
-                        vus[i] = null;
+                for (int i = usedSlots; i < slotVolumes.Length; i++) {
+                    if (slotVolumes[i] != null) {
+                        slotVolumes[i].DisableIt();
+                        slotVolumes[i] = null;
                     }
                 }
 
-                for (int i = 0; i < vus.Length; i++) {
-                    if (i < lui) {
+                for (int i = 0; i < slotVolumes.Length; i++) {
+                    if (i < usedSlots) {
                         if (!audioSources[i]) {
                             // Sources are created on the manager object the first time a slot is
                             // used and are kept, one per slot.
@@ -102,7 +102,7 @@ public class AmbientSoundVolume : MonoBehaviour {
                         }
 
                         AudioSource targetAS = audioSources[i];
-                        vus[i].UpdateForNextRound(vusValue[i], targetAS, clipSecondary);
+                        slotVolumes[i].UpdateForNextRound(slotLevels[i], targetAS, clipSecondary);
                     } else if (audioSources[i]) {
                         audioSources[i].Stop();
                     }
@@ -112,10 +112,10 @@ public class AmbientSoundVolume : MonoBehaviour {
     }
     private void LateUpdate() {
         if (usesAudioSource) {
-            // Keep-alive: the manager sets cunt to 1 each Update and this LateUpdate takes it to
+            // Keep-alive: the manager sets keepAlive to 1 each Update and this LateUpdate takes it to
             // 0; only a frame without a refresh takes it to -1 and stops the sound.
-            cunt--;
-            if (cunt < 0) {
+            keepAlive--;
+            if (keepAlive < 0) {
                 DisableIt();
             }
         }
@@ -142,36 +142,36 @@ public class AmbientSoundVolume : MonoBehaviour {
         usesAudioSource = false;
     }
 
-    private void UpdateForNextRound(float v, AudioSource ass, AudioClip secondary) {
-        cunt = 1;
+    private void UpdateForNextRound(float level, AudioSource source, AudioClip secondary) {
+        keepAlive = 1;
 
         // If this volume played on another slot's source last frame, that source is stopped before
         // switching.
-        if (usesAudioSource && currentAudioSource != ass) {
+        if (usesAudioSource && currentAudioSource != source) {
             currentAudioSource.Stop();
         }
 
-        currentAudioSource = ass;
+        currentAudioSource = source;
         usesAudioSource = true;
 
         if (clip == null) {
-            ass.clip = secondary;
+            source.clip = secondary;
         } else {
-            ass.clip = clip;
+            source.clip = clip;
         }
 
-        ass.volume = v * MainCore.instance.volumeAmbient;
-        ass.loop = true;
+        source.volume = level * MainCore.instance.volumeAmbient;
+        source.loop = true;
         // Plays only when stopped, so a continuing loop is not restarted every frame.
-        if (!ass.isPlaying) {
-            ass.Play();
+        if (!source.isPlaying) {
+            source.Play();
         }
     }
 
     internal bool IsInside(Vector3 p) {
-        lui = 0;
+        usedSlots = 0;
         for (int i = 0; i < volumes.Count; i++) {
-            if (lui >= vus.Length) {
+            if (usedSlots >= slotVolumes.Length) {
                 break;
             }
 
@@ -189,13 +189,13 @@ public class AmbientSoundVolume : MonoBehaviour {
     private float HitTest(Vector3 p, AmbientSoundVolume asv) {
         float output = 0;
 
-        Vector3 r = asv.transform.position;
+        Vector3 volumePos = asv.transform.position;
         // Uses half extents plus fadeArea on each side, so a 10 by 10 volume with fadeArea 5
         // reaches 10 units from its centre in X and Z.
         this.r.width = asv.bounds.width * 0.5f + asv.fadeArea;
         this.r.height = asv.bounds.height * 0.5f + asv.fadeArea;
-        this.r.x = r.x + asv.bounds.x;
-        this.r.y = r.z + asv.bounds.y;
+        this.r.x = volumePos.x + asv.bounds.x;
+        this.r.y = volumePos.z + asv.bounds.y;
         if (p.x > this.r.x - this.r.width && p.x < this.r.x + this.r.width && p.z > this.r.y - this.r.height && p.z < this.r.y + this.r.height) {
             output = 1;
         }
