@@ -13,7 +13,7 @@ public class AnimatedImage : MonoBehaviour
 
     private float timer;
 
-    private int fri;
+    private int frameIndex;
 
     public bool useUnscaledDeltaTime;
 
@@ -66,7 +66,7 @@ public class AnimatedImage : MonoBehaviour
     public void ForcePlayZero()
     {
         Init();
-        fri = -1;
+        frameIndex = -1;
         timer = frameTime;
         NextFrame();
     }
@@ -79,7 +79,7 @@ public class AnimatedImage : MonoBehaviour
 
     private void NextFrame()
     {
-        if (!looping && fri >= frames.Length - 1)
+        if (!looping && frameIndex >= frames.Length - 1)
         {
             if (disableOnFinish)
             {
@@ -87,11 +87,11 @@ public class AnimatedImage : MonoBehaviour
             }
             return;
         }
-        fri++;
-        if (fri >= frames.Length)
+        frameIndex++;
+        if (frameIndex >= frames.Length)
         {
-            fri = 0;
+            frameIndex = 0;
         }
-        image.sprite = frames[fri];
+        image.sprite = frames[frameIndex];
     }
 }

@@ -7,7 +7,7 @@ public class ChangeTexture : MonoBehaviour
 
     Renderer m_Renderer;
     int frame;
-    float frametim;
+    float frameTimer;
 
     // Start is called before the first frame update.
     void Start()
@@ -19,11 +19,11 @@ public class ChangeTexture : MonoBehaviour
     // Update is called once per frame.
     void Update()
     {
-        frametim -= Time.unscaledDeltaTime;
+        frameTimer -= Time.unscaledDeltaTime;
 
-        if (frametim < 0)
+        if (frameTimer < 0)
         {
-            frametim = frameTime;
+            frameTimer = frameTime;
 
             frame++;
 

@@ -8,7 +8,7 @@ public class DisableAfterTime : MonoBehaviour
     public float timeToDisappear = 2;
     public float timeLeft = 1;
     public Renderer renderer;
-    float gfukbck;
+    float weaponLayerTimer;
 
     private void OnEnable()
     {
@@ -25,10 +25,10 @@ public class DisableAfterTime : MonoBehaviour
             gameObject.SetActive(false);
         }
 
-        if (gfukbck > 0)
+        if (weaponLayerTimer > 0)
         {
-            gfukbck -= Time.deltaTime;
-            if (gfukbck <= 0)
+            weaponLayerTimer -= Time.deltaTime;
+            if (weaponLayerTimer <= 0)
             {
                 if (renderer)
                 {
@@ -38,16 +38,16 @@ public class DisableAfterTime : MonoBehaviour
         }
     }
 
-    internal void GetNewCartridgeProperties(Vector3 vel, Vector3 ang, bool v)
+    internal void GetNewCartridgeProperties(Vector3 vel, Vector3 ang, bool onWeaponLayer)
     {
         rigid.velocity = vel;
         rigid.angularVelocity = ang;
         if (renderer)
         {
-            if (v)
+            if (onWeaponLayer)
             {
                 renderer.gameObject.layer = LayerData.RENDER_WEP_ONLY;
-                gfukbck = 0.5f;
+                weaponLayerTimer = 0.5f;
             }
         }
     }

@@ -5,7 +5,7 @@ public class ObjBlinker : MonoBehaviour
 	public float blinkInterval = 0.1f;
 	public GameObject objToBlink;
 
-	private float fu;
+	private float blinkTimer;
 	private bool blinkState;
 	// Start is called before the first frame update
 	void Start()
@@ -16,10 +16,10 @@ public class ObjBlinker : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		fu -= Time.deltaTime;
-		if (fu < 0f)
+		blinkTimer -= Time.deltaTime;
+		if (blinkTimer < 0f)
 		{
-			fu += blinkInterval;
+			blinkTimer += blinkInterval;
 			blinkState = !blinkState;
 			objToBlink.SetActive(blinkState);
 		}

@@ -14,7 +14,7 @@ public class ProximityDoors : MonoBehaviour
     /// Each actor is listed once, so a second enter from another collider of the same actor is not
     /// counted twice.
     /// </summary>
-    List<Actor> ass = new List<Actor>();
+    List<Actor> actorsInside = new List<Actor>();
     bool isClosed = true;
 
     Vector3[] startpos;
@@ -34,9 +34,9 @@ public class ProximityDoors : MonoBehaviour
         Actor actor = other.GetComponent<Actor>();
         if (actor)
         {
-            if (ass.Contains(actor) == false)
+            if (actorsInside.Contains(actor) == false)
             {
-                ass.Add(actor);
+                actorsInside.Add(actor);
                 UpdateDoorState();
             }
         }
@@ -48,9 +48,9 @@ public class ProximityDoors : MonoBehaviour
         Actor actor =   other.GetComponent<Actor>();
         if (actor)
         {
-            if (ass.Contains(actor))
+            if (actorsInside.Contains(actor))
             {
-                ass.Remove(actor);
+                actorsInside.Remove(actor);
                 UpdateDoorState();
             }
         }
@@ -59,7 +59,7 @@ public class ProximityDoors : MonoBehaviour
 
     void UpdateDoorState()
     {
-        isClosed = ass.Count <= 0;
+        isClosed = actorsInside.Count <= 0;
     }
 
     // Update is called once per frame

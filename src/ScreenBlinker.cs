@@ -36,17 +36,17 @@ public class ScreenBlinker : MonoBehaviour
         }
     }
 
-    public static void Blink(float v)
+    public static void Blink(float alpha)
     {
-        instance.LB(v);
+        instance.StartBlink(alpha);
     }
 
-    void LB(float v)
+    void StartBlink(float alpha)
     {
         isActive = true;
         blinkImage.enabled = true;
         Color c = blinkImage.color;
-        c.a = v;
+        c.a = alpha;
         blinkImage.color = c;
     }
 }

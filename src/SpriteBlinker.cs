@@ -7,7 +7,7 @@ public class SpriteBlinker : MonoBehaviour
 {
     public SpriteRenderer sr;
 
-    float nobt = 0;
+    float timer = 0;
     void Awake()
     {
         if (!sr)
@@ -16,15 +16,15 @@ public class SpriteBlinker : MonoBehaviour
 
     void Update()
     {
-        nobt += Time.deltaTime;
-        if (nobt > 1f)
+        timer += Time.deltaTime;
+        if (timer > 1f)
         {
             sr.material.SetFloat("_FlashAmount", 1);
-            if (nobt > 1.2f)
+            if (timer > 1.2f)
             {
                 // Subtracting rather than resetting keeps the leftover time, so the cycle does not
                 // drift.
-                nobt -= 1.2f;
+                timer -= 1.2f;
                 sr.material.SetFloat("_FlashAmount", 0);
             }
         }

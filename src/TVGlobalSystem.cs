@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class TvGlobalSystem : MonoBehaviour
 {
-    public static TvGlobalSystem i;
+    public static TvGlobalSystem instance;
     public Sprite[] tvAnimationFrames;
     public static Sprite currentTvSprite;
     float frameTime = 0.07f;
@@ -14,9 +14,9 @@ public class TvGlobalSystem : MonoBehaviour
 
     void Awake()
     {
-        if (!i)
+        if (!instance)
         {
-            i = this;
+            instance = this;
             
             if(tvAnimationFrames.Length != 0)
             {
@@ -26,7 +26,7 @@ public class TvGlobalSystem : MonoBehaviour
     }
     void Update()
     {
-        if (i == this)
+        if (instance == this)
         {
             frameTime -= Time.deltaTime;
             if (frameTime < 0)

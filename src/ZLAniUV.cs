@@ -9,7 +9,7 @@ public class ZLAniUV : ZLAni {
 
     public bool moveSmooth;
     public Vector2 smoothMov;
-    Vector2 tv2;
+    Vector2 uvOffset;
 
     void Awake()
     {
@@ -21,10 +21,10 @@ public class ZLAniUV : ZLAni {
     {
         base.Update();
         if (moveSmooth) {
-            tv2 += new Vector2(Time.deltaTime * smoothMov.x, Time.deltaTime * smoothMov.y);
+            uvOffset += new Vector2(Time.deltaTime * smoothMov.x, Time.deltaTime * smoothMov.y);
             foreach (string t in mapsToMove) {
 
-                renderer.material.SetTextureOffset(t, tv2);
+                renderer.material.SetTextureOffset(t, uvOffset);
             }
         }
     }
@@ -33,12 +33,12 @@ public class ZLAniUV : ZLAni {
     {
         base.NextFrame();
 
-        tv2.x += 1f / numFrames;
+        uvOffset.x += 1f / numFrames;
 
         if (mapsToMove.Length > 0) {
             foreach (string t in mapsToMove) {
 
-                renderer.material.SetTextureOffset(t, tv2);
+                renderer.material.SetTextureOffset(t, uvOffset);
             }
         }
     }
