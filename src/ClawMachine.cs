@@ -143,21 +143,21 @@ public class ClawMachine : MonoBehaviour
             l.x -= Time.deltaTime * 1 * speed;
             l.y += Time.deltaTime * 1 * speed;
 
-            bool a = false;
-            bool b = false;
+            bool reachedX = false;
+            bool reachedY = false;
 
             if (l.x < hb.x)
             {
                 l.x = hb.x;
-                a = true;
+                reachedX = true;
             }
             if (l.y > vb.y)
             {
                 l.y = vb.y;
-                b = true;
+                reachedY = true;
             }
 
-            if(a&&b)
+            if(reachedX&&reachedY)
             {
                 EnterWaitState();
                 OpenClaw();

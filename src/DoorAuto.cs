@@ -57,7 +57,7 @@ public class DoorAuto : MonoBehaviour
             {
                 doors[i].transform.position = Vector3.Lerp(doors[i].transform.position, endPos[i].transform.position, Time.deltaTime * 3f);
             }
-            ChangeLock(v: false);
+            ChangeLock(locked: false);
         }
         else if (isLocked)
         {
@@ -67,17 +67,17 @@ public class DoorAuto : MonoBehaviour
                 // at once.
                 doors[j].transform.localPosition = Vector3.Lerp(doors[j].transform.localPosition, originalPos[j], Time.deltaTime * 23f);
             }
-            ChangeLock(v: true);
+            ChangeLock(locked: true);
         }
     }
 
-    private void ChangeLock(bool v)
+    private void ChangeLock(bool locked)
     {
-        if (v != waslocked)
+        if (locked != waslocked)
         {
             GetComponent<AudioSource>().Play();
         }
-        waslocked = v;
+        waslocked = locked;
     }
 
     internal void ForceToOpen()

@@ -5,9 +5,9 @@ public class ParticleSystemAnimatorHelper : MonoBehaviour
     public ParticleSystem[] particleSystems;
 
     public void PlayParticleSystem() {
-        bool first = true;
+        bool play = true;
         foreach (ParticleSystem ps in particleSystems) {
-            if (first) {
+            if (play) {
                 ps.Play();
             }
             else {
@@ -17,9 +17,9 @@ public class ParticleSystemAnimatorHelper : MonoBehaviour
     }
 
     public void StopParticleSystem() {
-        bool first = false;
+        bool play = false;
         foreach (ParticleSystem ps in particleSystems) {
-            if (first) {
+            if (play) {
                 ps.Play();
             }
             else {

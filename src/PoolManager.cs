@@ -49,25 +49,25 @@ public class PoolManager : MonoBehaviour
         }
     }
 
-    public static GameObject CreateElementalAt(Vector3 pos, ElementType elementalData, bool smallVersion = false)
+    public static GameObject CreateElementalAt(Vector3 pos, ElementType elementType, bool smallVersion = false)
     {
-        GameObject pekadooker;
+        GameObject pooled;
         if (smallVersion == false)
         {
-            pekadooker = instance.poolDic[elementalData].GetPooledObj();
+            pooled = instance.poolDic[elementType].GetPooledObj();
         }
         else
         {
-            pekadooker = instance.poolDic[elementalData].GetPooledObjSmall();
+            pooled = instance.poolDic[elementType].GetPooledObjSmall();
         }
 
         // Turning the object off and on again makes a recycled effect that is still active run
         // OnDisable and OnEnable. This restarts it at the new position.
-        pekadooker.SetActive(false);
-        pekadooker.transform.position = pos;
-        pekadooker.SetActive(true);
+        pooled.SetActive(false);
+        pooled.transform.position = pos;
+        pooled.SetActive(true);
 
-        return pekadooker;
+        return pooled;
     }
 
     public void ShowTeleportEffect(Vector3 spawnPos)
@@ -98,10 +98,10 @@ public class PoolManager : MonoBehaviour
         // Picks one material part at random, then plays the collision clips of every roster entry
         // with the same type.
         int i = Utils.Random(0, elementalParts.Length);
-        ElementalData elemDataName = elementalParts[i];
+        ElementalData part = elementalParts[i];
         for (int a = 0; a < instance.elementalRooster.Length; a++)
         {
-            if (instance.elementalRooster[a].elementType == elemDataName.elementType)
+            if (instance.elementalRooster[a].elementType == part.elementType)
             {
                 PlayRandomAudioClipAtPos(instance.elementalRooster[a].sfxCollisions, position);
             }
@@ -117,11 +117,11 @@ public class PoolManager : MonoBehaviour
             return;
 
         int i = Utils.Random(0, elementalParts.Length);
-        ElementalData elemDataName = elementalParts[i];
+        ElementalData part = elementalParts[i];
 
         for (int a = 0; a < instance.elementalRooster.Length; a++)
         {
-            if (instance.elementalRooster[a].elementType == elemDataName.elementType)
+            if (instance.elementalRooster[a].elementType == part.elementType)
             {
                 PlayRandomAudioClipAtPos(instance.elementalRooster[a].sfxDestroy, position);
             }
@@ -174,8 +174,8 @@ public class DumbPoolFuck
         // grouped.
         if (pool[index] == null)
         {
-            int v = Random.Range(0, elementRefs.Length);
-            target = MonoBehaviour.Instantiate(elementRefs[v]);
+            int variant = Random.Range(0, elementRefs.Length);
+            target = MonoBehaviour.Instantiate(elementRefs[variant]);
             target.transform.parent = PoolManager.instance.transform;
             pool[index] = target;
         }
@@ -198,8 +198,8 @@ public class DumbPoolFuck
         if (poolSmall[indexSmall] == null)
         {
             // Needs a non-empty small variant list, just as the full pool needs elementRefs.
-            int v = Random.Range(0, elementRefsSmall.Length);
-            target = MonoBehaviour.Instantiate(elementRefsSmall[v]);
+            int variant = Random.Range(0, elementRefsSmall.Length);
+            target = MonoBehaviour.Instantiate(elementRefsSmall[variant]);
             target.transform.parent = PoolManager.instance.transform;
             poolSmall[indexSmall] = target;
         }
