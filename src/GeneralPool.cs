@@ -41,9 +41,9 @@ public class PoolData
     public GameObject[] poolList = new GameObject[64];
     public int lastIndex = 0;
 
-    public PoolData(string refe)
+    public PoolData(string resourcePath)
     {
-        resourceRef = refe;
+        resourceRef = resourcePath;
     }
 
     internal GameObject GetPooledFella()

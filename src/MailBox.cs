@@ -8,18 +8,18 @@ public class MailBox : MonoBehaviour {
 
     bool used = false;
 
-    private bool ItemUnlocked(string v)
+    private bool ItemUnlocked(string key)
     {
-        return CurrentSaveData.GetString(v, "") == "true";
+        return CurrentSaveData.GetString(key, "") == "true";
     }
 
-    private void AddNameToMail(string v)
+    private void AddNameToMail(string contentName)
     {
         if (used)
         {
             return;
         }
-        ActorPlayerStub.AddContentToUnlock(v);
+        ActorPlayerStub.AddContentToUnlock(contentName);
     }
 
     public bool IsAvailable()

@@ -51,11 +51,11 @@ public class MeshColorHelper : MonoBehaviour {
     /// <summary>
     /// Turning shadows on also sets the DEFAULT layer; turning them off also sets RENDER_WEP_ONLY.
     /// </summary>
-    public void EnableShadows(bool v)
+    public void EnableShadows(bool shadowsEnabled)
     {
         for(int i=0;i<meshToBlink.Length;i++)
         {
-            if (v)
+            if (shadowsEnabled)
             {
                 meshToBlink[i].shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
                 meshToBlink[i].gameObject.layer = LayerData.DEFAULT;
@@ -67,7 +67,7 @@ public class MeshColorHelper : MonoBehaviour {
             }
         }
 
-        OnEnableShadows?.Invoke(v);
+        OnEnableShadows?.Invoke(shadowsEnabled);
     }
 
     /// <summary>
@@ -148,10 +148,10 @@ public class MeshColorHelper : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reads the colour actually on renderer v's material, not the helper's field.
+    /// Reads the colour actually on the indexed renderer's material, not the helper's field.
     /// </summary>
-    internal Color GetCurrentColor(int v)
+    internal Color GetCurrentColor(int index)
     {
-        return meshToBlink[v].material.GetColor("_Color");
+        return meshToBlink[index].material.GetColor("_Color");
     }
 }

@@ -5,14 +5,14 @@ public class MoveUV : MonoBehaviour
     public float speed = 4;
     public Vector2 moveVector = new Vector2(0, 32);
     public string[] mapsToMove = new string[] { "_MainTex", "_MetallicGlossMap" };
-    private Renderer renderer2;
+    private Renderer targetRenderer;
     public bool unscaledDeltaTime;
 
     private Vector2 currentUv = new Vector2(0, 0);
 
     private void Awake()
     {
-        renderer2 = GetComponent<Renderer>();
+        targetRenderer = GetComponent<Renderer>();
     }
 
     public void Update()
@@ -27,14 +27,14 @@ public class MoveUV : MonoBehaviour
         }
         foreach (var map in mapsToMove)
         {
-            renderer2.material.SetTextureOffset(map, currentUv);
+            targetRenderer.material.SetTextureOffset(map, currentUv);
         }
     }
 
     Vector2 tv2;
-    internal void SetUvOffset(float v1, float v2)
+    internal void SetUvOffset(float x, float y)
     {
-        currentUv.x = v1;
-        currentUv.y = v2;
+        currentUv.x = x;
+        currentUv.y = y;
     }
 }

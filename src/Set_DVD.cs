@@ -83,18 +83,18 @@ public class Set_DVD : MonoBehaviour
                 currentDisc.InitProgram(tvsConnected[0]);
                 for (int i = 1; i < tvsConnected.Length; i++)
                 {
-                    Set_TV set_TV = tvsConnected[i];
-                    if (set_TV != null)
-                        set_TV.ConnectAsRefTv(tvsConnected[0]);
+                    Set_TV tv = tvsConnected[i];
+                    if (tv != null)
+                        tv.ConnectAsRefTv(tvsConnected[0]);
                 }
             } else
             {
                 currentDisc.InitProgram(connectedTvSet);
                 for (int i = 0; i < tvsConnected.Length; i++)
                 {
-                    Set_TV set_TV = tvsConnected[i];
-                    if(set_TV != null)
-                        currentDisc.InitProgram(set_TV);
+                    Set_TV tv = tvsConnected[i];
+                    if(tv != null)
+                        currentDisc.InitProgram(tv);
                 }
             }
         } else
