@@ -31,7 +31,7 @@ public class DvdProgram_AnimatorVideo : MonoBehaviour
             // keeps a steady one-second cadence.
             timer -= 1f;
         }
-        if ((bool)explosionToSpawn)
+        if (explosionToSpawn)
         {
             selfDestructTime -= Time.deltaTime;
             if (selfDestructTime < 0f)

@@ -9,7 +9,7 @@ public class SetSkyboxOnEnable : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)skyboxToSet)
+		if (skyboxToSet)
 		{
 			RenderSettings.skybox = skyboxToSet;
 		}

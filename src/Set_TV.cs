@@ -63,12 +63,12 @@ public class Set_TV : MonoBehaviour
             screenSprite.sprite = connectedTV.screenSprite.sprite;
             // Scale is inversely proportional to the new width: with a 128-pixel base at scale 1,
             // a 64-pixel sprite gets scale 2.
-            screenSprite.transform.localScale = baseSize * (((float)baseLen+0) / ((float)connectedTV.screenSprite.sprite.textureRect.width+0));
+            screenSprite.transform.localScale = baseSize * (baseLen / connectedTV.screenSprite.sprite.textureRect.width);
         }
         else
         { 
             screenSprite.sprite = sprite;
-            screenSprite.transform.localScale = baseSize * (((float)baseLen+0f) / ((float)sprite.textureRect.width+0)); 
+            screenSprite.transform.localScale = baseSize * (baseLen / sprite.textureRect.width); 
         }
     }
 
@@ -155,9 +155,9 @@ public class Set_TV : MonoBehaviour
         return actor.health < actor.startingHealth;
     }
 
-    internal void ConnectAsRefTv(Set_TV set_TV)
+    internal void ConnectAsRefTv(Set_TV refTv)
     {
-        connectedTV = set_TV;
+        connectedTV = refTv;
     }
 
     public enum TvMode

@@ -28,9 +28,9 @@ public class ZLAniUV_PB : ZLAni
 	public override void NextFrame()
 	{
 		base.NextFrame();
-		int num = framesList[currentFrame] % tilesX;
-		int num2 = framesList[currentFrame] / tilesX;
-		_propBlock.SetVector("_MainTex_ST", new Vector4(1f, 1f, (float)num * (1f / (float)tilesX), (float)num2 * (1f / (float)tilesY)));
+		int column = framesList[currentFrame] % tilesX;
+		int row = framesList[currentFrame] / tilesX;
+		_propBlock.SetVector("_MainTex_ST", new Vector4(1f, 1f, column * (1f / tilesX), row * (1f / tilesY)));
 		_renderer.SetPropertyBlock(_propBlock);
 	}
 }
