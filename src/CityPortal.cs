@@ -128,16 +128,16 @@ public class CityPortal : MonoBehaviour
         gameObject.transform.position = v;
         gameObject.transform.LookAt(gameObject.transform.position + instance.transform.forward * -1 * 16);
 
-        instance.StartCoroutine(instance.Fuck());
+        instance.StartCoroutine(instance.CloseCityNextFrame());
     }
 
-    public IEnumerator Fuck()
+    public IEnumerator CloseCityNextFrame()
     {
         yield return null;
         if (StageMotherSystem.CityMode)
         {
             
-            StageMotherSystem.FuckItself();
+            StageMotherSystem.CloseCity();
             yield return null;
             Resources.UnloadUnusedAssets();
             yield return null;

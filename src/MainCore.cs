@@ -350,7 +350,7 @@ public class MainCore : MonoBehaviour {
 
         if (StageMotherSystem.CityMode)
         {
-            StageMotherSystem.FuckItself();
+            StageMotherSystem.CloseCity();
             yield return null;
             Resources.UnloadUnusedAssets();
             yield return null;

@@ -23,15 +23,15 @@ public class OuterPortal : MonoBehaviour
         MainPlayer.instance.SetPosition(pos);
         gameObject.transform.position = pos;
         gameObject.transform.LookAt(gameObject.transform.position + instance.transform.forward * -16);
-        instance.StartCoroutine(instance.Fuck());
+        instance.StartCoroutine(instance.CloseCityNextFrame());
     }
 
-    public IEnumerator Fuck()
+    public IEnumerator CloseCityNextFrame()
     {
         yield return null;
         if (StageMotherSystem.CityMode)
         {
-            StageMotherSystem.FuckItself();
+            StageMotherSystem.CloseCity();
             yield return null;
             Resources.UnloadUnusedAssets();
             yield return null;

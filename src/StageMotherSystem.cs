@@ -11,9 +11,9 @@ public class ProcessingOrder {
     public ProcessingOrder.JobType jobType;
     public int lineIndex;
 
-    public ProcessingOrder(ProcessingOrder.JobType jobType, int y) {
+    public ProcessingOrder(ProcessingOrder.JobType jobType, int lineIndex) {
         this.jobType = jobType;
-        this.lineIndex = y;
+        this.lineIndex = lineIndex;
     }
 
     
@@ -77,11 +77,11 @@ public class StageMotherSystem : MonoBehaviour {
         if (!instance) {
             return 5000;
         }
-        float ratio = (position.z) / (float)((instance.stageData.Length / 3) * tileSize + 0);
+        float ratio = (position.z) / ((instance.stageData.Length / 3) * tileSize + 0);
         return instance.episodeIndex * 100 + 100 * (ratio / 3f);
     }
 
-    public System.Collections.IEnumerator FuckMeRight(GameObject gameObject)
+    public System.Collections.IEnumerator HoldStartRotation(GameObject gameObject)
     {
         gameObject.transform.rotation = instance.startCamera.transform.rotation;
         yield return 0;
@@ -138,15 +138,15 @@ public class StageMotherSystem : MonoBehaviour {
 
     }
 
-    internal static void ResumeCityGen(bool v)
+    internal static void ResumeCityGen(bool resume)
     {
         if (!instance) {
             return;
         }
-        instance.isRenderingCity = v;
+        instance.isRenderingCity = resume;
     }
 
-    internal static void FuckItself()
+    internal static void CloseCity()
     {
         if (instance.scoreCurrent > scoreBest) {
             scoreBest = instance.scoreCurrent;
@@ -255,13 +255,13 @@ public class StageMotherSystem : MonoBehaviour {
                         enemyMoney -= gameObject.GetComponent<Actor>().value;
                     }
                     
-                    int bi = Random.Range(0, myRects.Count);
-                    var r = myRects[bi];
+                    int rectIndex = Random.Range(0, myRects.Count);
+                    var r = myRects[rectIndex];
                     Vector3 pos = r.getPos();
                     pos.x += zl.Utils.Random(-r.bounds.x * 0.5f, r.bounds.x * 0.5f);
                     pos.z += zl.Utils.Random(-r.bounds.z * 0.5f, r.bounds.z * 0.5f);
                     RaycastHit hit;
-                    if (Physics.Raycast(pos + Vector3.up * 5, Vector3.down, out hit, 10f, (int)LayerData.LayersToIgnoreGeneral())) {
+                    if (Physics.Raycast(pos + Vector3.up * 5, Vector3.down, out hit, 10f, LayerData.LayersToIgnoreGeneral())) {
                         pos = hit.point + Vector3.up * 2;
                     }
                     gameObject.transform.position = (pos);
@@ -336,7 +336,7 @@ public class StageMotherSystem : MonoBehaviour {
                     }
                 }
             }
-            float ratio = (q + 0f) / (float)(stageData.Length / tilesX);
+            float ratio = (q + 0f) / (stageData.Length / tilesX);
             MainPlayer.instance.TranstitingToWorld(ratio);
             GeneralHud.instance.ShowLoading(true, ratio);
             MainCore.DecreaseDeltaTime(0.01f);
@@ -443,10 +443,10 @@ public class StageData {
 
     public List<BoundsCoord> spawnRects = new List<BoundsCoord>();
 
-    public void SetRot(float v)
+    public void SetRot(float degrees)
     {
         rotSet = true;
-        rotValue = v;
+        rotValue = degrees;
     }
 
     internal void CopyFrom(StageData stageData)
@@ -466,7 +466,7 @@ public class StageData {
 
     }
 
-    static private int[] arrais = new int[99];
+    static private int[] eligibleTypeIds = new int[99];
 
     internal void GetCoords(int x, int y)
     {
@@ -509,12 +509,12 @@ public class StageData {
             int objectsAmount = 0;
             for (int i = 0; i < typesAvailable.Length; i++) {
                 if (GetRatingScore(typesAvailable[i].rating) <= myScore) {
-                    arrais[objectsAmount] = i;
+                    eligibleTypeIds[objectsAmount] = i;
                     objectsAmount++;
                 }
             }
             if (objectsAmount > 0) {
-                typeID = arrais[UnityEngine.Random.Range(0, objectsAmount)];
+                typeID = eligibleTypeIds[UnityEngine.Random.Range(0, objectsAmount)];
             }
         }
 
@@ -625,7 +625,7 @@ public class StageData {
     {
         posToBeSet += add;
         foreach (BoundsCoord r in spawnRects) {
-            r.GetGlobalPos(posToBeSet);
+            r.SetGlobalPos(posToBeSet);
         }
     }
 
@@ -702,13 +702,13 @@ public class BoundsCoord {
     public Vector3 bounds = new Vector2();
     Vector3 globalPos = Vector3.zero;
 
-    public BoundsCoord(BoundsCoord r, Vector3 pos = default)
+    public BoundsCoord(BoundsCoord source, Vector3 pos = default)
     {
-        position = (r.position) + pos;
-        bounds = r.bounds;
+        position = (source.position) + pos;
+        bounds = source.bounds;
     }
 
-    internal void GetGlobalPos(Vector3 vector3)
+    internal void SetGlobalPos(Vector3 vector3)
     {
         this.globalPos = vector3;
     }
