@@ -3,7 +3,7 @@
  * is road with a 35% chance and building otherwise. The code grid preStageData goes to the road
  * tile set and the inner-building filler, which create StageData for the cells they handle. Build
  * then picks a building set per vertical run of equal codes, creates and positions the remaining
- * cells, and finally runs the alley and extra fillers over the finished array. fu, GetRoadIndex
+ * cells, and finally runs the alley and extra fillers over the finished array. MatchesPattern, GetRoadIndex
  * and TilesEqual read preStageData, so they are valid only after Build has filled it.
  */
 using UnityEngine;
@@ -34,7 +34,7 @@ public class BlueprintCityBlock : Blueprint
     /// Per-cell list index, into listBuildings for building cells and into listAlts otherwise; all
     /// cells of one vertical run share a value.
     /// </summary>
-    int[] preStageData2;
+    int[] cellSetIndex;
 
     bool[] coordsP1 = new bool[] { false, false, true, true, true, true, true, true, false, true, true, true, true, false, true, false };
     bool[] coordsP2 = new bool[] { true, false, false, true, true, true, true, true, false, true, true, true, true, false, true, false };
@@ -232,7 +232,7 @@ public class BlueprintCityBlock : Blueprint
         float startY = 0;
 
         //this is supposed to give a neat big horizontal road!
-        int evenstOfMmonkey = Mathf.RoundToInt(tilesX / 2);
+        int roadColumn = Mathf.RoundToInt(tilesX / 2);
 
         // Column tilesX/2 (1 for width 3, since the division is integer before rounding) is forced
         // to road; every other cell is road when Random.Range exceeds 0.65.
@@ -240,7 +240,7 @@ public class BlueprintCityBlock : Blueprint
         {
             for (int x = 0; x < tilesX; x++)
             {
-                if (x == evenstOfMmonkey)
+                if (x == roadColumn)
                 {
                     preStageData[tilesX * z + x] = CODE_ROAD;
                 }
@@ -264,7 +264,7 @@ public class BlueprintCityBlock : Blueprint
         tileSetRoads.FillIt(preStageData, stageData, tilesX, tilesZ, CODE_ROAD);
         tilesetInnerBuild.FillIt(preStageData, stageData, tilesX, tilesZ, CODE_BUILDING);
 
-        preStageData2 = new int[preStageData.Length];
+        cellSetIndex = new int[preStageData.Length];
 
         // A new index is drawn on row 0 and wherever a cell's code differs from the row before it;
         // otherwise the cell copies the previous row's value. For example, codes B,B,R,B down a
@@ -285,17 +285,17 @@ public class BlueprintCityBlock : Blueprint
 
                 if (newSeedGen)
                 {
-                    int rr;
+                    int setIndex;
                     if (preStageData[tilesX * z + x] == CODE_BUILDING)
-                        rr = Random.Range(0, listBuildings.Length);
+                        setIndex = Random.Range(0, listBuildings.Length);
                     else
-                        rr = Random.Range(0, listAlts.Length);
+                        setIndex = Random.Range(0, listAlts.Length);
 
-                    preStageData2[tilesX * z + x] = rr;
+                    cellSetIndex[tilesX * z + x] = setIndex;
                 }
                 else
                 {
-                    preStageData2[tilesX * z + x] = preStageData2[tilesX * (z - 1) + x];
+                    cellSetIndex[tilesX * z + x] = cellSetIndex[tilesX * (z - 1) + x];
                 }
             }
         }
@@ -326,14 +326,14 @@ public class BlueprintCityBlock : Blueprint
                 {
                     stageData[tilesX * z + x] = new StageData();
                     stageData[tilesX * z + x].father = StageMotherSystem.mainStageData;
-                    int rrr = GetRoadIndex(z);
+                    int roadIndex = GetRoadIndex(z);
 
                     stageData[tilesX * z + x].CopyFrom(listRoads[0]);
-                    stageData[tilesX * z + x].typeID = rrr;
+                    stageData[tilesX * z + x].typeID = roadIndex;
 
-                    bool b3 = x < Mathf.RoundToInt((tilesX / 2));
+                    bool isRight = x < Mathf.RoundToInt((tilesX / 2));
 
-                    stageData[tilesX * z + x].isRight = b3;
+                    stageData[tilesX * z + x].isRight = isRight;
                     stageData[tilesX * z + x].GetCoords(x, z);
 
                     stageData[tilesX * z + x].SetInitialPos(new Vector3(startX + (x * tileSize), startY, startZ + (z * tileSize)));
@@ -341,9 +341,9 @@ public class BlueprintCityBlock : Blueprint
                 }
                 else
                 {
-                    // b2 is true for columns left of tilesX/2; it is stored as isRight and mirrors
+                    // True for columns left of tilesX/2; it is stored as isRight and mirrors
                     // typeIds 1 and 2 below.
-                    bool b2 = x < Mathf.RoundToInt((tilesX / 2));
+                    bool isRight = x < Mathf.RoundToInt((tilesX / 2));
 
                     stageData[tilesX * z + x] = new StageData();
                     stageData[tilesX * z + x].father = StageMotherSystem.mainStageData;
@@ -360,11 +360,11 @@ public class BlueprintCityBlock : Blueprint
                     }
                     else if (z + 1 < tilesZ && TilesEqual(x, z, x, z + 1) == false && z - 1 >= 0 && TilesEqual(x, z, x, z - 1) == true)
                     {
-                        if (b2) typeId = 2; else typeId = 1;
+                        if (isRight) typeId = 2; else typeId = 1;
                     }
                     else if (z - 1 >= 0 && TilesEqual(x, z, x, z - 1) == false && z + 1 < tilesZ && TilesEqual(x, z, x, z + 1) == true)
                     {
-                        if (b2) typeId = 1; else typeId = 2;
+                        if (isRight) typeId = 1; else typeId = 2;
                     }
                     else  if (z - 1 >= 0 && TilesEqual(x, z, x, z - 1) == true && z + 1 < tilesZ && TilesEqual(x, z, x, z + 1) == true )
                     {
@@ -378,12 +378,12 @@ public class BlueprintCityBlock : Blueprint
                     {
                         if (preStageData[tilesX * z + x] == BlueprintCityBlock.CODE_BUILDING)
                         {
-                            stageData[tilesX * z + x].CopyFrom(listBuildings[preStageData2[tilesX * z + x]].sData);
+                            stageData[tilesX * z + x].CopyFrom(listBuildings[cellSetIndex[tilesX * z + x]].sData);
                             stageData[tilesX * z + x].typeID = typeId;
                         }
                     }
 
-                    stageData[tilesX * z + x].isRight = b2;
+                    stageData[tilesX * z + x].isRight = isRight;
                     stageData[tilesX * z + x].GetCoords(x, z);
                     stageData[tilesX * z + x].SetInitialPos(new Vector3(startX + (x * tileSize), startY, startZ + (z * tileSize)));
                 }
@@ -410,17 +410,17 @@ public class BlueprintCityBlock : Blueprint
     /// pcy. The value 2 is a wildcard and every other entry must equal the cell code exactly, so
     /// viaduct code 12 never matches. y needs a row on each side.
     /// </summary>
-    bool fu(int[] li, int y)
+    bool MatchesPattern(int[] pattern, int y)
     {
-        for (int i = 0; i < li.Length; i++)
+        for (int i = 0; i < pattern.Length; i++)
         {
-            if (li[i] == 2)
+            if (pattern[i] == 2)
                 continue;
 
             int cX = pcx[i];
             int cY = y + pcy[i];
 
-            if (li[i] != preStageData[tilesX * cY + cX])
+            if (pattern[i] != preStageData[tilesX * cY + cX])
             {
                 return false;
             }
@@ -429,7 +429,7 @@ public class BlueprintCityBlock : Blueprint
         return true;
     }
 
-    bool IsB(int x, int y)
+    bool IsBuilding(int x, int y)
     {
         return preStageData[tilesX * y + x] == BlueprintCityBlock.CODE_BUILDING;
     }
@@ -443,7 +443,7 @@ public class BlueprintCityBlock : Blueprint
     }
 
     /// <summary>
-    /// The first and last rows return 0 before fu could read row -1 or row tilesZ. Otherwise
+    /// The first and last rows return 0 before MatchesPattern could read row -1 or row tilesZ. Otherwise
     /// patterns are tried in order p1..p20 and the first match wins. For example, outer columns
     /// that are road in all three rows fail p1..p15, each of which needs a building somewhere, and
     /// match p16, giving 16.
@@ -460,7 +460,7 @@ public class BlueprintCityBlock : Blueprint
 
         for (int i = 0; i < lists.Length; i++)
         {
-            if (fu(lists[i], y))
+            if (MatchesPattern(lists[i], y))
                 return (i + 1);
         }
 

@@ -76,7 +76,7 @@ public class BlueprintCityHorizontal : Blueprint
     int[] pcy = { 1,1,0,0,-1,-1};
 
     int[] preStageData;
-    int[] preStageData2;
+    int[] cellSetIndex;
 
     public override StageData[] Build(float money, int level)
     {
@@ -92,8 +92,8 @@ public class BlueprintCityHorizontal : Blueprint
 
         int finRow = initI + tilesZ;
 
-        float pz = (float)(tilesX / 2) * -(tileSize);
-        float px = 0f;
+        float startX = (tilesX / 2) * -(tileSize);
+        float startZ = 0f;
 
         int colHalf = Mathf.RoundToInt(tilesX / 2);
         bool lineLeft = false;
@@ -128,7 +128,7 @@ public class BlueprintCityHorizontal : Blueprint
         tilesetInnerBuild.FillIt(preStageData, stageData, tilesX, tilesZ, CODE_BUILDING);
 
 
-        preStageData2 = new int[preStageData.Length];
+        cellSetIndex = new int[preStageData.Length];
         for (int i = initI; i < finRow; i++)
         {
             for (int j = 0; j < tilesX; j++)
@@ -152,21 +152,21 @@ public class BlueprintCityHorizontal : Blueprint
                 if (preDifferent)
                 {
 
-                    int euu;
+                    int setIndex;
 
                     if (preStageData[tilesX * i + j] == CODE_BUILDING)
                     {
-                        euu = UnityEngine.Random.Range(0, listBuildings.Length);
+                        setIndex = UnityEngine.Random.Range(0, listBuildings.Length);
                     } else
                     {
-                        euu = UnityEngine.Random.Range(0, listAlts.Length);
+                        setIndex = UnityEngine.Random.Range(0, listAlts.Length);
                     }
 
-                    preStageData2[tilesX * i + j] = euu;
+                    cellSetIndex[tilesX * i + j] = setIndex;
                 }
                 else
                 {
-                    preStageData2[tilesX * i + j] = preStageData2[tilesX * (i - 1) + j];
+                    cellSetIndex[tilesX * i + j] = cellSetIndex[tilesX * (i - 1) + j];
                 }
             }
 
@@ -174,14 +174,14 @@ public class BlueprintCityHorizontal : Blueprint
 
         for (int i = initI; i < finRow; i++)
         {
-            bool isRrr = zl.Utils.Random(0f, 1f) > 0.5f;
+            bool isRight = zl.Utils.Random(0f, 1f) > 0.5f;
 
             for (int j = 0; j < tilesX; j++)
             {
                 // CREATE ON TILE
                 if (stageData[tilesX * i + j] != null)
                 {
-                    stageData[tilesX * i + j].SetInitialPos(new Vector3(pz + j * tileSize, 0, px + i * tileSize));
+                    stageData[tilesX * i + j].SetInitialPos(new Vector3(startX + j * tileSize, 0, startZ + i * tileSize));
                     stageData[tilesX * i + j].LateInit(StageMotherSystem.mainStageData, j, i);
                 }
                 else
@@ -190,7 +190,7 @@ public class BlueprintCityHorizontal : Blueprint
                     // PutInRoadHere!
                     if (preStageData[tilesX * i + j] == CODE_ROAD)
                     {
-                        stageData[tilesX * i + j].SetInitialPos(new Vector3(pz + j * tileSize, 0, px + i * tileSize));
+                        stageData[tilesX * i + j].SetInitialPos(new Vector3(startX + j * tileSize, 0, startZ + i * tileSize));
                     }
                     else if (j == 111)
                     {
@@ -201,9 +201,9 @@ public class BlueprintCityHorizontal : Blueprint
 
                         stageData[tilesX * i + j].CopyFrom(listRoads[0]);
                         stageData[tilesX * i + j].typeID = iStage;
-                        stageData[tilesX * i + j].isRight = isRrr;
+                        stageData[tilesX * i + j].isRight = isRight;
                         stageData[tilesX * i + j].GetCoords(j, i);
-                        stageData[tilesX * i + j].SetInitialPos(new Vector3(pz + j * tileSize, 0, px + i * tileSize));
+                        stageData[tilesX * i + j].SetInitialPos(new Vector3(startX + j * tileSize, 0, startZ + i * tileSize));
                     }
                     else
                     {
@@ -217,7 +217,7 @@ public class BlueprintCityHorizontal : Blueprint
                         } else if (i + 1 < tilesZ && !TilesEqual(j, i, j, i + 1) && i - 1 >= 0 && TilesEqual(j, i, j, i-1))
                             {
 
-                            if (isRrr)
+                            if (isRight)
                             {
                                 iStage = 2;
                             }
@@ -229,7 +229,7 @@ public class BlueprintCityHorizontal : Blueprint
                             }
                             else if (i - 1 >= 0  && !TilesEqual(j, i, j, i-1) && i + 1 < tilesZ && TilesEqual(j, i, j, i + 1))
                         {
-                            if (isRrr)
+                            if (isRight)
                             {
                                 iStage = 1;
                             }
@@ -247,17 +247,17 @@ public class BlueprintCityHorizontal : Blueprint
                         {
                             if (preStageData[tilesX * i + j] == CODE_BUILDING)
                             {
-                                stageData[tilesX * i + j].CopyFrom(listBuildings[preStageData2[tilesX * i + j]].sData);
+                                stageData[tilesX * i + j].CopyFrom(listBuildings[cellSetIndex[tilesX * i + j]].sData);
                                 stageData[tilesX * i + j].typeID = iStage;
                             }
 
                             stageData[tilesX * i + j].SetRot(90);
                         }
 
-                        stageData[tilesX * i + j].isRight = isRrr;
+                        stageData[tilesX * i + j].isRight = isRight;
                         stageData[tilesX * i + j].GetCoords(j, i);
 
-                        stageData[tilesX * i + j].SetInitialPos(new Vector3(pz + j * tileSize, 0, px + i * tileSize));
+                        stageData[tilesX * i + j].SetInitialPos(new Vector3(startX + j * tileSize, 0, startZ + i * tileSize));
                     }
                 }
             }
@@ -271,17 +271,17 @@ public class BlueprintCityHorizontal : Blueprint
         return stageData;
     }
 
-    // fu
-    bool fu(int[] li, int y)
+    // MatchesPattern
+    bool MatchesPattern(int[] pattern, int y)
     {
-        for (int i = 0; i < li.Length; i++)
+        for (int i = 0; i < pattern.Length; i++)
         {
-            if (li[i] != 2)
+            if (pattern[i] != 2)
             {
-                int a = pcx[i];
-                int b = y + pcy[i];
+                int cX = pcx[i];
+                int cY = y + pcy[i];
 
-                if (preStageData[tilesX * b + a] != li[i])
+                if (preStageData[tilesX * cY + cX] != pattern[i])
                 {
                     return false;
                 }
@@ -290,7 +290,7 @@ public class BlueprintCityHorizontal : Blueprint
         return true;
     }
 
-    bool IsB(int x, int y)
+    bool IsBuilding(int x, int y)
     {
         return preStageData[tilesX * y + x] == CODE_BUILDING;
     }
@@ -302,7 +302,7 @@ public class BlueprintCityHorizontal : Blueprint
 
     int GetRoadIndex(int y)
     {
-        int[][] fg = { p1, p2, p3, p4, p5, p6, p7, p8,p9,p10,p11, p12, p13, p14, p15, p16, p17, p18, p19, p20
+        int[][] patterns = { p1, p2, p3, p4, p5, p6, p7, p8,p9,p10,p11, p12, p13, p14, p15, p16, p17, p18, p19, p20
         };
 
         if (y == 0)
@@ -315,9 +315,9 @@ public class BlueprintCityHorizontal : Blueprint
             return 0;
         }
 
-        for (int i=0;i<fg.Length;i++)
+        for (int i=0;i<patterns.Length;i++)
         {
-            if ( fu(fg[i], y) )
+            if ( MatchesPattern(patterns[i], y) )
             {
                 return i+1;
             }

@@ -22,16 +22,16 @@ public class BlueprintCityMixer : Blueprint
 
         for (int i = 0; i < numBlocksForMix; i++)
         {
-            int lastIndex = zl.Utils.Random(0, optsIndices.Count);
-            finalChoices.Add(blocks[optsIndices[lastIndex]]);
+            int pickIndex = zl.Utils.Random(0, optsIndices.Count);
+            finalChoices.Add(blocks[optsIndices[pickIndex]]);
 
             if (!placeFidaStop)
             {
                 if (i < numBlocksForMix - 1 && connections.Length != 0)
                 {
-                    int conc = zl.Utils.Random(0, connections.Length);
-                    if (connections[conc] != null)
-                        finalChoices.Add(connections[conc]);
+                    int connectionIndex = zl.Utils.Random(0, connections.Length);
+                    if (connections[connectionIndex] != null)
+                        finalChoices.Add(connections[connectionIndex]);
                 }
             }
             else
@@ -40,7 +40,7 @@ public class BlueprintCityMixer : Blueprint
                 placeFidaStop = false;
             }
 
-            optsIndices.RemoveAt(lastIndex);
+            optsIndices.RemoveAt(pickIndex);
         }
 
         finalChoices[0].tilesZ = blockLenForMix;
@@ -49,37 +49,37 @@ public class BlueprintCityMixer : Blueprint
 
         for (int i = 1; i < finalChoices.Count; i++)
         {
-            bool isConc = false;
+            bool isConnection = false;
 
             if (connections.Length != 0)
             {
                 foreach (Blueprint bp in connections)
                 {
                     if (bp == finalChoices[i])
-                        isConc = true;
+                        isConnection = true;
                 }
             }
 
-            if (!isConc)
+            if (!isConnection)
                 finalChoices[i].tilesZ = blockLenForMix;
 
-            StageData[] secd = finalChoices[i].Build(money, level);
-            StageData[] mixd = new StageData[rval.Length + secd.Length];
+            StageData[] nextCells = finalChoices[i].Build(money, level);
+            StageData[] merged = new StageData[rval.Length + nextCells.Length];
 
             for (int j = 0; j < rval.Length; j++)
-                mixd[j] = rval[j];
+                merged[j] = rval[j];
 
-            for (int j = 0; j < secd.Length; j++)
+            for (int j = 0; j < nextCells.Length; j++)
             {
-                mixd[rval.Length + j] = secd[j];
+                merged[rval.Length + j] = nextCells[j];
 
-                if (secd[j] != null)
+                if (nextCells[j] != null)
                 {
-                    secd[j].AddToInitialPos(new Vector3(0, 0, prevLen * StageMotherSystem.tileSize));
+                    nextCells[j].AddToInitialPos(new Vector3(0, 0, prevLen * StageMotherSystem.tileSize));
                 }
             }
 
-            rval = mixd;
+            rval = merged;
             prevLen = rval.Length / 3;
         }
 

@@ -13,38 +13,38 @@ public class BlueprintDistrict : Blueprint
 
     public override StageData[] Build(float money = 0, int level = 0)
     {
-        StageData[] a = cityBlueprint.Build(money, level);
+        StageData[] cells = cityBlueprint.Build(money, level);
 
-        int pbase = a.Length / 3;
+        int rowsPlaced = cells.Length / 3;
 
         for (int i = 0; i < this.blocks.Length; i++)
         {
             StageData[] add = blocks[i].Build(money, level);
-            int max = a.Length + add.Length;
+            int max = cells.Length + add.Length;
 
             StageData[] result = new StageData[max];
 
-            for (int j = 0; j < a.Length; j++)
+            for (int j = 0; j < cells.Length; j++)
             {
-                result[j] = a[j];
+                result[j] = cells[j];
             }
 
             for (int j = 0; j < add.Length; j++)
             {
-                result[a.Length + j] = add[j];
+                result[cells.Length + j] = add[j];
 
                 if (add[j] != null)
                 {
-                    add[j].AddToInitialPos(new Vector3(0, 0, pbase * StageMotherSystem.tileSize));
+                    add[j].AddToInitialPos(new Vector3(0, 0, rowsPlaced * StageMotherSystem.tileSize));
                 }
             }
 
-            pbase = result.Length / 3;
+            rowsPlaced = result.Length / 3;
 
-            a = result;
+            cells = result;
         }
 
-        return a;
+        return cells;
     }
 
 }

@@ -23,26 +23,26 @@ public class BlueprintEpisode : Blueprint
 
         level = 0;
         StageData[] returned = sortedStages[0].Build(money, level);
-        int tileSubSize = returned.Length / 3;
+        int rowsPlaced = returned.Length / 3;
         for (int i = 1; i < sortedStages.Count; i++)
         {
             level++;
             StageData[] others = sortedStages[i].Build(money, level);
-            StageData[] superSort = new StageData[returned.Length + others.Length];
+            StageData[] merged = new StageData[returned.Length + others.Length];
             for (int j = 0; j < returned.Length; j++)
             {
-                superSort[j] = returned[j];
+                merged[j] = returned[j];
             }
             for (int j = 0; j < others.Length; j++)
             {
-                superSort[returned.Length + j] = others[j];
+                merged[returned.Length + j] = others[j];
                 if (others[j] != null)
                 {
-                    others[j].AddToInitialPos(new Vector3(0f, 0f, tileSubSize * StageMotherSystem.tileSize));
+                    others[j].AddToInitialPos(new Vector3(0f, 0f, rowsPlaced * StageMotherSystem.tileSize));
                 }
             }
-            returned = superSort;
-            tileSubSize = returned.Length / 3;
+            returned = merged;
+            rowsPlaced = returned.Length / 3;
         }
 
         return returned;

@@ -8,7 +8,7 @@ public class CityBlockAlley : Blueprint
 	public StageData firstFuk;
 	public BP_Alleyway tilesetAlleys;
  private int[] preStageData;
-	private int[] preStageData2;
+	private int[] cellSetIndex;
 
 	
  public BP_SquareTile tileSetRoads;
@@ -96,7 +96,7 @@ preStageData[tilesX*i+u] = Blueprint.CODE_ROAD;
   tileSetRoads.FillIt(preStageData, returnData, tilesX, tilesZ, Blueprint.CODE_ROAD);
 
   
-  preStageData2 = new int[preStageData.Length];
+  cellSetIndex = new int[preStageData.Length];
   for (int i = yy; i < yy + tilesZ; i++)
   {
    for (int u = 0; u < tilesX; u++)
@@ -123,11 +123,11 @@ preStageData[tilesX*i+u] = Blueprint.CODE_ROAD;
 				else
      newIndex = 0;
 					
-     preStageData2[tilesX * i + u] = newIndex;
+     cellSetIndex[tilesX * i + u] = newIndex;
     }else{
      int newIndex = tilesX * (i-1) + u;
         if(newIndex >= 0) 
-        preStageData2[tilesX * i + u] = preStageData2[newIndex];
+        cellSetIndex[tilesX * i + u] = cellSetIndex[newIndex];
     }
 
 
@@ -186,9 +186,9 @@ preStageData[tilesX*i+u] = Blueprint.CODE_ROAD;
 				}
 				
 				if(preStageData[i * tilesX + u] == Blueprint.CODE_ROAD){
-    returnData[tilesX * i + u].CopyFrom(listAlts[preStageData2[tilesX * i + u]]);
+    returnData[tilesX * i + u].CopyFrom(listAlts[cellSetIndex[tilesX * i + u]]);
 				}else{
-					returnData[tilesX * i + u].CopyFrom(listBuildings[preStageData2[tilesX * i + u]].sData);
+					returnData[tilesX * i + u].CopyFrom(listBuildings[cellSetIndex[tilesX * i + u]].sData);
 				}
     returnData[tilesX * i + u].typeID = index;
     returnData[tilesX * i + u].isRight = blockFlip;
@@ -206,12 +206,12 @@ tilesetAlleys.FillIt(preStageData, returnData, tilesX, tilesZ, Blueprint.CODE_RO
  }
  
 	
-	bool fu(int[] li, int y){
-		for(int i = 0; i < li.Length; i++){
-			if(li[i] != 2){
-				int ax = pcx[i];
-				int ay = y + pcy[i];
-				if(li[i] != preStageData[tilesX * ay + ax]){
+	bool MatchesPattern(int[] pattern, int y){
+		for(int i = 0; i < pattern.Length; i++){
+			if(pattern[i] != 2){
+				int cX = pcx[i];
+				int cY = y + pcy[i];
+				if(pattern[i] != preStageData[tilesX * cY + cX]){
 					return false;
 				}
 			}
@@ -219,7 +219,7 @@ tilesetAlleys.FillIt(preStageData, returnData, tilesX, tilesZ, Blueprint.CODE_RO
 		
 		return true;
 	}
-	bool IsB(int x, int y){
+	bool IsBuilding(int x, int y){
 					return preStageData[tilesX*y+x] == Blueprint.CODE_BUILDING;
 	}
 	
@@ -257,14 +257,14 @@ tilesetAlleys.FillIt(preStageData, returnData, tilesX, tilesZ, Blueprint.CODE_RO
 	int[] pcy = {1, 1, 0, 0, -1, -1};
  int GetRoadIndex(int y)
  {
-  int[][] lallii = {p1, p2, p3, p4, p5, p6, p7, p8,p9, p10, p11, p12, p13, p14, p15, p16, p17, p18, p19, p20};
+  int[][] patterns = {p1, p2, p3, p4, p5, p6, p7, p8,p9, p10, p11, p12, p13, p14, p15, p16, p17, p18, p19, p20};
 		
 		if(y == 0)return 0;
 		if(y >= tilesZ - 1)return 0;
   
-  for (int i = 0; i < lallii.Length; i++)
+  for (int i = 0; i < patterns.Length; i++)
   {
-   if(fu(lallii[i], y))return i + 1;
+   if(MatchesPattern(patterns[i], y))return i + 1;
   }
 		
 		
