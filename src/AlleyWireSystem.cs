@@ -22,11 +22,11 @@ public class AlleyWireSystem : MonoBehaviour {
 
         // Counts the entries examined from the end of the list, so at most the eight most recently
         // added wires are tested.
-        int cunt = 8;
+        int wiresLeft = 8;
         // a wire starts if close to another and not facing the same direction
         for (int i = wires.Count - 1; i >= 0; i--) {
-            cunt--;
-            if (cunt < 0) {
+            wiresLeft--;
+            if (wiresLeft < 0) {
                 return;
             }
             if (wires[i] != this && WireCheck(this, wires[i])) {

@@ -63,7 +63,6 @@ public class BP_AlleyFences : BP_Filler
         StageData parent = stageData[tilesX * y + x];
         StageData son = new StageData();
         son.CopyFrom(fencesAvailable[Utils.Random(0, fencesAvailable.Length)]);
-        float piece = StageMotherSystem.tileSize;
         son.typeID = 0;
 
         if (parent.childStageData == null)

@@ -64,7 +64,6 @@ public class BP_Alleyway : BP_Filler {
 					sdTile.AddChild(slot);
                 } else if (clearedHoriz[zz] < 0) {
 
-					float tileSize = StageMotherSystem.tileSize;
 					sdNew.typeID = 0;
 					if (sdTile.childStageData == null) {
 						sdTile.childStageData = new List<StageData>();

@@ -218,18 +218,18 @@ public class BP_SquareTile : BP_Filler
                             // lies off the grid, and 0 for road.
                             int[] nbs = new int[9];
 
-                            int al = (x * tilesRes + xx);
-                            int am = (z * tilesRes + zz);
+                            int subX = (x * tilesRes + xx);
+                            int subZ = (z * tilesRes + zz);
 
                             for (int i = 0; i < nbs.Length; i++)
                             {
                                 // Float division before flooring sends negative subcell
-                                // coordinates to the cell on the left. For example, tilesRes 2, al
+                                // coordinates to the cell on the left. For example, tilesRes 2, subX
                                 // 0 and offset -1 give floor(-0.5) = -1, which the bounds test
                                 // treats as off-grid; integer division would give 0 and wrongly
                                 // read cell 0.
-                                int cx = Mathf.FloorToInt(((al + boundX[i])) / (tilesRes * 1f));
-                                int cy = Mathf.FloorToInt(((am + boundY[i])) / (tilesRes * 1f));
+                                int cx = Mathf.FloorToInt(((subX + boundX[i])) / (tilesRes * 1f));
+                                int cy = Mathf.FloorToInt(((subZ + boundY[i])) / (tilesRes * 1f));
 
                                 int index = tilesX * cy + cx;
 
@@ -504,16 +504,16 @@ public class BP_SquareTile : BP_Filler
                     // other columns of those rows get nothing.
                     if (x == 0 && clearedHoriz[z] > 0)
                     {
-                        StageData hhh = new StageData();
-                        hhh.childStageData = new List<StageData>();
-                        hhh.prefabLink = horizCheckpoints[Utils.Random(0, horizCheckpoints.Length)];
-                        hhh.typeID = 0;
-                        hhh.AddLocalPosCoords(Vector3.zero);
+                        StageData checkpoint = new StageData();
+                        checkpoint.childStageData = new List<StageData>();
+                        checkpoint.prefabLink = horizCheckpoints[Utils.Random(0, horizCheckpoints.Length)];
+                        checkpoint.typeID = 0;
+                        checkpoint.AddLocalPosCoords(Vector3.zero);
 
                         if (sd.childStageData == null)
                             sd.childStageData = new List<StageData>();
 
-                        sd.AddChild(hhh);
+                        sd.AddChild(checkpoint);
                     }
                     else if (clearedHoriz[z] < 0)
                     {
@@ -584,14 +584,14 @@ public class BP_SquareTile : BP_Filler
     /// For example, ab6 matches nbs {1,0,0,0,0,0,0,0,0} but fails on {1,1,0,...} at index 1. The
     /// loop runs over the mask's length, so nbs must be at least that long.
     /// </summary>
-    bool BoundsCheck(int[] bounds1, int[] bounds2)
+    bool BoundsCheck(int[] mask, int[] nbs)
     {
-        for (int i = 0; i < bounds1.Length; i++)
+        for (int i = 0; i < mask.Length; i++)
         {
-            if (bounds1[i] == 1 && bounds2[i] != 1)
+            if (mask[i] == 1 && nbs[i] != 1)
                 return false;
 
-            if (bounds1[i] == 0 && bounds2[i] != 0)
+            if (mask[i] == 0 && nbs[i] != 0)
                 return false;
         }
 
