@@ -24,10 +24,10 @@ public class Scanwall : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
     }
 
-    float fpos = 0;
+    float startZ = 0;
     void Update()
     {
-        float a = 0;
+        float closeness = 0;
         if (slowdownTime > 0)
         {
             slowdownTime -= Time.deltaTime;
@@ -44,56 +44,56 @@ public class Scanwall : MonoBehaviour
             {
                 // The first frame in city mode records the start z.
                 first = false;
-                fpos = pos.z;
+                startZ = pos.z;
             }
 
-            if (pos.z < fpos + 6)
+            if (pos.z < startZ + 6)
                 return;
 
 
             // A limit behind the player can replace the chase target, so the wall stops at that
             // marker.
             pos = ScanwallLimit.GetLatestLimit(pos);
-            float ratio = pos.z - transform.position.z;
-            if (ratio < 6)
+            float gap = pos.z - transform.position.z;
+            if (gap < 6)
             {
                 // Rises from 0 to 1 as the gap closes below six. A gap of 3 gives 0.5.
-                a = (1 - ratio / 6);
+                closeness = (1 - gap / 6);
             }
-            float runAway = speed;
-            if (ratio > maxDragDistance)
+            float chaseSpeed = speed;
+            if (gap > maxDragDistance)
             {
                 // Doubles the base speed when the gap is over 28.
-                runAway = speed * 2;
+                chaseSpeed = speed * 2;
             }
 
             int diff = CurrentSaveData.GetInt("Difficulty");
-            float ratialDiff = 1;
+            float difficultyFactor = 1;
             //easy, normal hard inferno
             if(diff == 0)
             {
-                ratialDiff = 0.5f;
+                difficultyFactor = 0.5f;
             }else if (diff == 1)
             {
-                ratialDiff = 0.75f;
+                difficultyFactor = 0.75f;
             }
             else if (diff == 2)
             {
-                ratialDiff = 0.9f;
+                difficultyFactor = 0.9f;
             }
             else if (diff == 3)
             {
-                ratialDiff = 1f;
+                difficultyFactor = 1f;
             }
 
             // Example: speed 0.2, gap 10, difficulty 1 gives 0.75 × 0.2 × 1.5 = 0.225 units per
             // second. A gap of 30 gives 0.75 × 0.4 × 4.5 = 1.35. Any other stored difficulty keeps
             // the factor at 1.
-            transform.Translate(0, 0, Time.deltaTime * ratialDiff * ( runAway * (ratio * 0.15f)));
+            transform.Translate(0, 0, Time.deltaTime * difficultyFactor * ( chaseSpeed * (gap * 0.15f)));
         }
 
-        // A gap of 4.5 gives a of 0.25 and volume 0.5.
-        audioSource.volume = a * 2f;
+        // A gap of 4.5 gives closeness of 0.25 and volume 0.5.
+        audioSource.volume = closeness * 2f;
     }
 
     void OnTriggerEnter(Collider other)

@@ -55,26 +55,26 @@ public class ScanwallLimit : MonoBehaviour
 
     void ReorganizeStaticList()
     {
-        List<ScanwallLimit> newListDtaa = new List<ScanwallLimit>();
+        List<ScanwallLimit> sortedLimits = new List<ScanwallLimit>();
         // Selection sort: each pass moves the lowest remaining z into the new list.
         while (currentLimits.Count > 0)
         {
-            int ryou = 0;
-            float bestRatio = 6666666;
+            int lowestIndex = 0;
+            float lowestZ = 6666666;
             for (int i = 0; i < currentLimits.Count; i++)
             {
-                if (currentLimits[i].transform.position.z < bestRatio)
+                if (currentLimits[i].transform.position.z < lowestZ)
                 {
-                    bestRatio = currentLimits[i].transform.position.z;
-                    ryou = i;
+                    lowestZ = currentLimits[i].transform.position.z;
+                    lowestIndex = i;
                 }
             }
-            newListDtaa.Add(currentLimits[ryou]);
-            currentLimits.RemoveAt(ryou);
+            sortedLimits.Add(currentLimits[lowestIndex]);
+            currentLimits.RemoveAt(lowestIndex);
         }
 
 
-        currentLimits = newListDtaa;
+        currentLimits = sortedLimits;
     }
 
     void OnDestroy()
