@@ -82,25 +82,25 @@ public class BakenekoAtHome : MonoBehaviour
                 interactableObject.SetActive(true);
             }
 
-            string tmpString;
+            string interactionLabel;
 
             if ( GetDialogIndex() >= 0 )
             {
-                tmpString = "TALK";
+                interactionLabel = "TALK";
             } else
             {
                 if (IsCatSittinghere)
                 {
-                    tmpString = "GET BAKENEKO";
+                    interactionLabel = "GET BAKENEKO";
                 }
                 else
                 {
-                    tmpString = "DROP BAKENEKO";
+                    interactionLabel = "DROP BAKENEKO";
                 }
             }
 
 
-            interactableObject.name = tmpString;
+            interactableObject.name = interactionLabel;
 
             if (IsCatSittinghere)
             {
@@ -304,14 +304,14 @@ public class BakenekoAtHome : MonoBehaviour
 
     }
 
-    private void MakeCatShow(bool v)
+    private void MakeCatShow(bool show)
     {
-        IsCatSittinghere = v;
+        IsCatSittinghere = show;
         // SET THE CAT
-        bakeneko.gameObject.SetActive(v);
+        bakeneko.gameObject.SetActive(show);
         particles.Play();
          
-       if ( v )
+       if ( show )
         {
             interactableObject.name = "GET BAKENEKO";
         } else

@@ -12,8 +12,8 @@ public class BankFullroomSystem : MonoBehaviour
         
     }
 
-    float timerr = 1f;
-    float timerda = 0.1f;
+    float spawnTimeLeft = 1f;
+    float nextPaperTimer = 0.1f;
 
     // Update is called once per frame
     void Update()
@@ -23,27 +23,27 @@ public class BankFullroomSystem : MonoBehaviour
         {
             if (!door || door.isAlive == false)
             {
-                Fuckup();
+                ScatterPapers();
             }
         } else
         {
             papermess[0].transform.position = Vector3.Lerp(papermess[0].transform.position, papermess[1].transform.position, Time.deltaTime);
 
-            if ( timerr > 0)
+            if ( spawnTimeLeft > 0)
             {
-                timerr -= Time.deltaTime;
-                timerda -= Time.deltaTime;
-                if (timerda < 0)
+                spawnTimeLeft -= Time.deltaTime;
+                nextPaperTimer -= Time.deltaTime;
+                if (nextPaperTimer < 0)
                 {
                     PoolManager.CreateElementalAt(papermess[0].transform.position + Vector3.up, PoolManager.ElementType.PaperXXX, false);
-                    timerda = 0.1f;
+                    nextPaperTimer = 0.1f;
                 }
             }
 
         }
     }
 
-    private void Fuckup()
+    private void ScatterPapers()
     {
         for(int i=0;i<8*4;i++)
         {

@@ -56,9 +56,9 @@ public class CityPortal : MonoBehaviour
     private void OnEnable()
     {
         setPlayerOnHubMode = true;
-        int k = CurrentSaveData.GetInt("RESUMEKEY",0);
-        buttons[1].gameObject.SetActive(k > 0);
-        SelectEpisode(k.ToString());
+        int resumeKey = CurrentSaveData.GetInt("RESUMEKEY",0);
+        buttons[1].gameObject.SetActive(resumeKey > 0);
+        SelectEpisode(resumeKey.ToString());
         
         
     }
@@ -123,9 +123,9 @@ public class CityPortal : MonoBehaviour
     {
         if(StageMotherSystem.CityMode)
         instance.transform.parent.gameObject.SetActive(true);
-        Vector3 v = instance.returnPosRef.position;
+        Vector3 returnPos = instance.returnPosRef.position;
         gameObject.transform.parent = instance.transform.parent;
-        gameObject.transform.position = v;
+        gameObject.transform.position = returnPos;
         gameObject.transform.LookAt(gameObject.transform.position + instance.transform.forward * -1 * 16);
 
         instance.StartCoroutine(instance.CloseCityNextFrame());
@@ -165,11 +165,11 @@ public class CityPortal : MonoBehaviour
     /// <param name="nextEpisode"></param>
     internal void SaveNextEpisodeIndex(GameObject nextEpisode)
     {
-        StageMotherSystem s = nextEpisode.GetComponent<StageMotherSystem>();
-        if (s)
+        StageMotherSystem stage = nextEpisode.GetComponent<StageMotherSystem>();
+        if (stage)
         {
             //breaks the guardia soft rule. :3
-            CurrentSaveData.AddInt("RESUMEKEY", s.episodeIndex);
+            CurrentSaveData.AddInt("RESUMEKEY", stage.episodeIndex);
 
             //then its up to the checkpointSelector (or other i hope its just it..) to return you to the start of the episode for some reason
             //you finish an episode.

@@ -32,32 +32,31 @@ public class HouseMasterSystem : MonoBehaviour
     {
         unlockedChatMessages.Clear();
 
-        int n = 0;
-        ChatData[] l = new ChatData[666];
+        int savedCount = 0;
+        ChatData[] chatsByOrder = new ChatData[666];
         for (int i = 0; i < allChatData.Length; i++)
         {
             Vector3 nullVector = new Vector3(-666, -666, -666);
             Vector3 retrieve = CurrentSaveData.GetVector3(Tagmap.CHAT_PREFIX + allChatData[i].ID, nullVector);
             if(retrieve.x >= 0)
             {
-                n++;
-                l[Mathf.RoundToInt(retrieve.x)] = allChatData[i];
+                savedCount++;
+                chatsByOrder[Mathf.RoundToInt(retrieve.x)] = allChatData[i];
                 allChatData[i].lastReadIndex = Mathf.RoundToInt(retrieve.y);
             }
         }
 
-        if(n <= 0)
+        if(savedCount <= 0)
         {
             initialized = true;
             return;
         }
 
-        var enums = l.Length;
-        for (int i = 0; i < enums; i++)
+        for (int i = 0; i < chatsByOrder.Length; i++)
         {
-            if (l[i] != null)
+            if (chatsByOrder[i] != null)
             {
-                unlockedChatMessages.Add(l[i]);
+                unlockedChatMessages.Add(chatsByOrder[i]);
             }
         }
 
@@ -114,10 +113,10 @@ public class HouseMasterSystem : MonoBehaviour
         {
             instance.unlockedChatMessages.Add(chatData);
 
-            int l = instance.unlockedChatMessages.Count;
+            int count = instance.unlockedChatMessages.Count;
             string address = Tagmap.CHAT_PREFIX + chatData.ID;
-            Vector3 retrieve = CurrentSaveData.GetVector3(address, new Vector3(l, 0, 0));            
-            l = Mathf.RoundToInt(retrieve.x);
+            Vector3 retrieve = CurrentSaveData.GetVector3(address, new Vector3(count, 0, 0));            
+            count = Mathf.RoundToInt(retrieve.x);
             chatData.lastReadIndex = Mathf.RoundToInt(retrieve.y);
             CurrentSaveData.AddVector3(address, retrieve);
         }

@@ -92,7 +92,7 @@ public class Piramid_Chapter4 : MonoBehaviour
         }
 
         // factoring in databank destruction
-        bool[] destroyedDataBanks = 
+        bool[] intactDataBanks = 
             {CurrentSaveData.GetInt("C4DB1", 0) == 0,
              CurrentSaveData.GetInt("C4DB2", 0) == 0,
              CurrentSaveData.GetInt("C4DB3", 0) == 0,
@@ -103,10 +103,10 @@ public class Piramid_Chapter4 : MonoBehaviour
         // A key still at 0 shows the intact databank, and any other value shows the destroyed one.
         // databanks and databanksDestroyed need at least six entries each, in the same order as
         // C4DB1 to C4DB6.
-        for (int i = 0; i < destroyedDataBanks.Length; i++)
+        for (int i = 0; i < intactDataBanks.Length; i++)
         {
-            databanks[i].SetActive(destroyedDataBanks[i]);
-            databanksDestroyed[i].SetActive(!destroyedDataBanks[i]);
+            databanks[i].SetActive(intactDataBanks[i]);
+            databanksDestroyed[i].SetActive(!intactDataBanks[i]);
         }
 
     }
