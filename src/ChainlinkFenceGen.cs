@@ -35,14 +35,14 @@ public class ChainlinkFenceGen : MonoBehaviour
 
         float maxDist = Vector3.Distance(hits[0], hits[1]);
 
-        float ran = zl.Utils.Random(0f, 1f) * (maxDist - 1.2f);
+        float doorOffset = zl.Utils.Random(0f, 1f) * (maxDist - 1.2f);
 
-        door.transform.position = hits[0] - transform.right * (ran + 0.075f);
+        door.transform.position = hits[0] - transform.right * (doorOffset + 0.075f);
 
-        if (ran > 0.1f)
-            CreateFenceAt(hits[0], hits[0] - transform.right * ran);
+        if (doorOffset > 0.1f)
+            CreateFenceAt(hits[0], hits[0] - transform.right * doorOffset);
 
-        CreateFenceAt(hits[0] - transform.right * (ran + 1.2f), hits[1]);
+        CreateFenceAt(hits[0] - transform.right * (doorOffset + 1.2f), hits[1]);
 
         Destroy(metalBar);
         Destroy(fenceCollider);

@@ -42,9 +42,9 @@ public class CityGenMaster : MonoBehaviour
                         prefabToUse = blockObj;
                     }
                 }
-                GameObject a =Instantiate(prefabToUse);
-                a.transform.position=  new Vector3(offsetX + (i * tileSize), 0, offsetY + (j * tileSize));
-                c.clusterObjRef = a;
+                GameObject tile =Instantiate(prefabToUse);
+                tile.transform.position=  new Vector3(offsetX + (i * tileSize), 0, offsetY + (j * tileSize));
+                c.clusterObjRef = tile;
                 cityClusters[(tilesX*j) + i]=c;
                
             }

@@ -33,16 +33,16 @@ public class SelfCleaningStageData : StageDataComponent
         }
     }
 
-    internal void AddItsSpawnPosses(StageData sdma)
+    internal void AddItsSpawnPosses(StageData target)
     {
         // Creates the target list when it is missing, then appends copies so the two StageData
         // never share rect objects.
-        if (sdma.spawnRects == null)
-            sdma.spawnRects = new List<BoundsCoord>();
+        if (target.spawnRects == null)
+            target.spawnRects = new List<BoundsCoord>();
 
         foreach(BoundsCoord bc in this.spawnRects)
         {
-            sdma.spawnRects.Add(bc.GetCopy());
+            target.spawnRects.Add(bc.GetCopy());
         }
     }
 }

@@ -9,11 +9,11 @@ public class StreetWeatherElement : MonoBehaviour {
 
     private void Update()
     {
-        bool sh = false;
+        bool show = false;
         if (StageMotherSystem.CityMode) {
-            float pz = transform.position.z - StageMotherSystem.GetCurrentCenter().z;
-            sh = (pz < disToShow && pz > -disToShow);
+            float offsetZ = transform.position.z - StageMotherSystem.GetCurrentCenter().z;
+            show = (offsetZ < disToShow && offsetZ > -disToShow);
         }
-        obj.SetActive(sh);
+        obj.SetActive(show);
     }
 }

@@ -16,7 +16,7 @@ public class WeatherSystem : MonoBehaviour
 		preciptationManager = PrecipitationManager.instance;
 		if (!preciptationManager)
 		{
-			((Behaviour)this).enabled = false;
+			enabled = false;
 		}
 	}
 
@@ -35,7 +35,7 @@ public class WeatherSystem : MonoBehaviour
 	private void OnEnable()
 	{
 		preciptationManager = PrecipitationManager.instance;
-		if ((bool)preciptationManager)
+		if (preciptationManager)
 		{
 			ApplyCurrentWeather();
 		}
@@ -48,11 +48,11 @@ public class WeatherSystem : MonoBehaviour
 
 	private void ResetWeather()
 	{
-		if ((bool)preciptationManager)
+		if (preciptationManager)
 		{
 			preciptationManager.rain.amount = 0f;
 			preciptationManager.snow.amount = 0f;
-			Debug.Log((object)"reset weather");
+			Debug.Log("reset weather");
 		}
 	}
 
@@ -65,6 +65,6 @@ public class WeatherSystem : MonoBehaviour
 	{
 		preciptationManager.rain.amount = CurrentWeather().rainStrength;
 		preciptationManager.snow.amount = CurrentWeather().snowStrength;
-		Debug.Log((object)"apply weather");
+		Debug.Log("apply weather");
 	}
 }

@@ -38,14 +38,14 @@ public class WireSect : MonoBehaviour
 			return;
 		}
 		timeLeft -= Time.deltaTime;
-		float num = 1f - timeLeft / maxTime;
-		int num2 = Mathf.RoundToInt((float)wireVoxels.Length * num);
-		num2 = Mathf.Clamp(num2, 0, wireVoxels.Length - 1);
+		float progress = 1f - timeLeft / maxTime;
+		int fireIndex = Mathf.RoundToInt(wireVoxels.Length * progress);
+		fireIndex = Mathf.Clamp(fireIndex, 0, wireVoxels.Length - 1);
 		for (int i = 0; i < wireVoxels.Length; i++)
 		{
-			wireVoxels[i].SetActive(num2 < i);
+			wireVoxels[i].SetActive(fireIndex < i);
 		}
-		fireObj.transform.position = wireVoxels[num2].transform.position;
+		fireObj.transform.position = wireVoxels[fireIndex].transform.position;
 	}
 
 	internal void Reset()
