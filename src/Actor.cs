@@ -67,7 +67,7 @@ public class Actor : ObjectZL {
     [HideInInspector]
     public bool touchedByPlayer;
     private SoundBox soundBox;
-    private bool bossta;
+    private bool soundBoxLookedUp;
     public bool onStaggerState;
     public float staggerTime;
     public MeshColorHelper meshColorHelper;
@@ -111,7 +111,7 @@ public class Actor : ObjectZL {
 	}
 
 
-    public virtual void SetTrigger(string v) {
+    public virtual void SetTrigger(string trigger) {
     }
 
     public virtual void SetSpecialCommand1() {
@@ -164,7 +164,6 @@ public class Actor : ObjectZL {
             inputMagnitude = directionDesired.magnitude + directionForce.magnitude;
             if (inputMagnitude > inputTolerance && rigid) {
                 Vector3 v = directionDesired * moveSpeed;
-                Vector3 i = rigid.velocity;
                 v.y = rigid.velocity.y;
                 v += directionForce;
                 if (isMainPlayer) {
@@ -214,7 +213,6 @@ public class Actor : ObjectZL {
 		inputMagnitude = directionDesired.magnitude + directionForce.magnitude;
 		if (inputMagnitude > inputTolerance && rigid) {
 			Vector3 v = directionDesired * moveSpeed;
-			Vector3 i = rigid.velocity;
 			v.y = rigid.velocity.y;
 			v += directionForce;
 			if (isMainPlayer) {
@@ -513,9 +511,9 @@ public class Actor : ObjectZL {
 
 
 	public SoundBox GetSoundBox() {
-		if (!bossta) {
+		if (!soundBoxLookedUp) {
 			soundBox = this.GetComponent<SoundBox>();
-			bossta = true;
+			soundBoxLookedUp = true;
             if (!soundBox) {
                 soundBox = this.GetComponentInChildren<SoundBox>();
             }
@@ -527,7 +525,7 @@ public class Actor : ObjectZL {
         float distance = 0.44f;
         Vector3 dir = new Vector3(0f, -1f);
         RaycastHit hit;
-        bool hitSomething = Physics.Raycast(this.transform.position + Vector3.up * 0.15f, dir, out hit, distance, (int)LayerData.LayersToIgnoreGeneral());
+        bool hitSomething = Physics.Raycast(this.transform.position + Vector3.up * 0.15f, dir, out hit, distance, LayerData.LayersToIgnoreGeneral());
         return hitSomething;
 	}
 

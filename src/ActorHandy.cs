@@ -42,21 +42,21 @@ public class ActorHandy : ActorCCB
         relativeDistance = Mathf.Clamp(relativeDistance, 0, 1);
         float desired = 0.95f;
         var stableCenterTracker = baseAimRatio;
-        int deditinyigetdef = CurrentSaveData.GetInt("Difficulty", 0);
-        if (deditinyigetdef == 0)
+        int difficulty = CurrentSaveData.GetInt("Difficulty", 0);
+        if (difficulty == 0)
         {
             desired = 0.85f;
         }
-        else if (deditinyigetdef == 1)
+        else if (difficulty == 1)
         {
             desired = 0.925f;
         }
-        else if (deditinyigetdef == 2)
+        else if (difficulty == 2)
         {
             desired = 0.955f;
             stableCenterTracker = stableCenterTracker * 1.1f;
         }
-        else if (deditinyigetdef == 3)
+        else if (difficulty == 3)
         {
             desired = 0.98f;
             stableCenterTracker = stableCenterTracker * 1.2f;
@@ -326,43 +326,43 @@ public class ActorHandy : ActorCCB
     public void EquipNext(bool forward = true)
     {
         int cCount = collectedPickups.Length;
-        int storeV = pickupIndex;
+        int index = pickupIndex;
         for (int i = 0; i < cCount; i++)
         {
             if (forward)
             {
-                storeV++;
-                if (storeV >= collectedPickups.Length)
-                    storeV = 0;
+                index++;
+                if (index >= collectedPickups.Length)
+                    index = 0;
             }
             else
             {
-                storeV--;
-                if (storeV < 0)
-                    storeV = collectedPickups.Length - 1;
+                index--;
+                if (index < 0)
+                    index = collectedPickups.Length - 1;
             }
 
-            if (collectedPickups[storeV] != null)
+            if (collectedPickups[index] != null)
             {
-                EquipPickupByIndex(storeV);
+                EquipPickupByIndex(index);
                 return;
             }
         }
     }
 
-    public virtual void EquipPickupByIndex(int v)
+    public virtual void EquipPickupByIndex(int index)
     {
-        if (v >= collectedPickups.Length)
+        if (index >= collectedPickups.Length)
             return;
         equipTimer = 0.35f;
         if (collectedPickups[pickupIndex] != null)
             if (collectedPickups[pickupIndex].GetCurrentItem() != null)
                 collectedPickups[pickupIndex].EnableCurrent(false);
-        pickupIndex = v;
+        pickupIndex = index;
         PickupBase toEquip = null;
-        if (collectedPickups[v] != null)
+        if (collectedPickups[index] != null)
         {
-            toEquip = collectedPickups[v].GetCurrentItem();
+            toEquip = collectedPickups[index].GetCurrentItem();
         }
         equippedPickup = toEquip;
         EquipPickup(toEquip);
@@ -378,9 +378,9 @@ public class ActorHandy : ActorCCB
             pk.gameObject.SetActive(true);
     }
 
-    internal void SetStageCredits(int y)
+    internal void SetStageCredits(int amount)
     {
-        credits += y;
+        credits += amount;
         creditsSet = true;
     }
 

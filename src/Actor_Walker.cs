@@ -289,9 +289,9 @@ public class Actor_Walker : ActorHandy {
 		rotAverageX = 0f;
 		// Each sample is the accumulated yaw itself, so the result is an average of recent
 		// absolute angles.
-		float delta = mouseLook.x;
+		float yaw = mouseLook.x;
 
-		rotArrayX.Add(delta);
+		rotArrayX.Add(yaw);
 
 		// Adding and then trimming at ten keeps nine samples: the tenth add brings the count to 10
 		// and the oldest is dropped.
@@ -410,12 +410,12 @@ public class Actor_Walker : ActorHandy {
 		base.ShowDamage(damage);
 	}
 
-	public override void SetTrigger(string v) {
-		animator.SetTrigger(v);
+	public override void SetTrigger(string trigger) {
+		animator.SetTrigger(trigger);
 	}
 
-	public void SetAnimatorBool(string n, bool b) {
-		animator.SetBool(n, b);
+	public void SetAnimatorBool(string parameter, bool value) {
+		animator.SetBool(parameter, value);
 	}
 	#endregion
 
