@@ -27,7 +27,7 @@ public class Controller_Player : Controller
 	public float kickPushRatio = 1f;
 
 	private float kickDamageBase;
-	private ActorHandy ah;
+	private ActorHandy handyActor;
 	private IK_BipedHelper ik;
 
 	private KeyCode[] selectKeys = new KeyCode[]
@@ -59,10 +59,10 @@ public class Controller_Player : Controller
 			playerData = PlayerSystem.GetDefaultPlayer();
 		}
 
-		this.ah = actor as ActorHandy;
+		this.handyActor = actor as ActorHandy;
 		this.ik = base.GetComponentInChildren<IK_BipedHelper>();
 		this.soundBox = GetComponent<SoundBox>();
-		this.ik.GetActor(this.ah, this);
+		this.ik.GetActor(this.handyActor, this);
 		this.kickDamageBase = this.kickDamage;
 	}
 
@@ -104,7 +104,7 @@ public class Controller_Player : Controller
 	Vector2 currentMove;
 
 	bool doubleJumpCharge;
-	private Actor_Walker ahh;
+	private Actor_Walker walker;
 
 	internal override void SetTrappedByJellyfish(bool v)
 	{
@@ -114,10 +114,10 @@ public class Controller_Player : Controller
 	public Transform meshFatherObject;
 	public CapsuleCollider[] cc;
 
-	float[] cch;
-	Vector3[] ccc;
+	float[] capsuleHeights;
+	Vector3[] capsuleCenters;
 
-	bool fcc;
+	bool capsuleSizesStored;
 	private bool isCrouching;
 
 	float prevScroll;
@@ -128,7 +128,7 @@ public class Controller_Player : Controller
 	{
 		if (!this.InitPlayerControl())
 			return;
-		ahh = this.actor as Actor_Walker;
+		walker = this.actor as Actor_Walker;
 		if (playerData.PauseWasPressed())
 			MainCore.SwapPause();
 		if (Time.timeScale == 0f)
@@ -251,25 +251,25 @@ public class Controller_Player : Controller
 			this.yInput = Mathf.Clamp(this.yInput, movements.y, this.yInput);
 		}
 		Vector3 center = actor.GetCenterPos();
-		Vector3 v = camera.transform.position + camera.transform.forward * 0.2f -center;
+		Vector3 toCamera = camera.transform.position + camera.transform.forward * 0.2f -center;
 
-		RaycastHit[] rch = Physics.RaycastAll(center, v, v.magnitude, LayerData.LayersToIgnoreGeneral());
-		for (int i = 0; i < rch.Length; i++)
+		RaycastHit[] hits = Physics.RaycastAll(center, toCamera, toCamera.magnitude, LayerData.LayersToIgnoreGeneral());
+		for (int i = 0; i < hits.Length; i++)
 		{
-			if (rch[i].rigidbody)
-				if (rch[i].rigidbody == actor.rigid)
+			if (hits[i].rigidbody)
+				if (hits[i].rigidbody == actor.rigid)
 					continue;
 
-			if (ah.equippedPickup)
-				if (rch[i].rigidbody)
-					if (rch[i].rigidbody == ah.equippedPickup.rigid)
+			if (handyActor.equippedPickup)
+				if (hits[i].rigidbody)
+					if (hits[i].rigidbody == handyActor.equippedPickup.rigid)
 						continue;
 			Vector3 strt = camera.transform.position + camera.transform.forward * 0.2f;
-			Vector3 end = rch[i].point;
+			Vector3 end = hits[i].point;
 			strt.y = 0;
 			end.y = 0;
-			Vector3 vvc = end - strt;
-			this.transform.position = this.transform.position + vvc;
+			Vector3 offset = end - strt;
+			this.transform.position = this.transform.position + offset;
 		}
 
 
@@ -351,8 +351,8 @@ public class Controller_Player : Controller
 						{
 							continue;
 						}
-						if (ah.equippedPickup)
-							if (kickHits[i].rigidbody == ah.equippedPickup.rigid)
+						if (handyActor.equippedPickup)
+							if (kickHits[i].rigidbody == handyActor.equippedPickup.rigid)
 								continue;
 
 						GameCamera.instance.TempShootShake2();
@@ -426,7 +426,7 @@ public class Controller_Player : Controller
 
 		UpdateWeaponSelect();
 
-		UpdateCrouchOrStanding(ahh);
+		UpdateCrouchOrStanding(walker);
 	}
 
 	private void UpdateWeaponSelect()
@@ -435,16 +435,16 @@ public class Controller_Player : Controller
 		{
 			if (Input.GetKeyDown(this.selectKeys[i]))
 			{
-				ahh.EquipPickupByIndex(i);
+				walker.EquipPickupByIndex(i);
 			}
 		}
 		if (Input.GetAxis("Mouse ScrollWheel") < 0f || (playerData.SelectNextWasPressed()))
 		{
-			ahh.EquipNext(true);
+			walker.EquipNext(true);
 		}
 		else if (Input.GetAxis("Mouse ScrollWheel") > 0f || (playerData.SelectPreviousWasPressed()))
 		{
-			ahh.EquipNext(false);
+			walker.EquipNext(false);
 		}
 	}
 
@@ -484,24 +484,24 @@ public class Controller_Player : Controller
 		this.camera.gameObject.SetActive(!v);
 	}
 
-	private void UpdateCrouchOrStanding(Actor_Walker ahh)
+	private void UpdateCrouchOrStanding(Actor_Walker walker)
 	{
 
 
-		if (!fcc)
+		if (!capsuleSizesStored)
 		{
-			cch = new float[cc.Length];
-			ccc = new Vector3[cc.Length];
+			capsuleHeights = new float[cc.Length];
+			capsuleCenters = new Vector3[cc.Length];
 			for (int i = 0; i < cc.Length; i++)
 			{
-				cch[i] = cc[i].height;
-				ccc[i] = cc[i].center;
+				capsuleHeights[i] = cc[i].height;
+				capsuleCenters[i] = cc[i].center;
 			}
-			fcc = true;
+			capsuleSizesStored = true;
 		}
 
 
-		bool cflag = false;
+		bool blockedAbove = false;
 
 		if (this.isCrouching)
 		{
@@ -514,26 +514,26 @@ public class Controller_Player : Controller
 					if (rcs[i].rigidbody == actor.rigid)
 						continue;
 
-				if (ah.equippedPickup)
+				if (handyActor.equippedPickup)
 					if (rcs[i].rigidbody)
-						if (rcs[i].rigidbody == ah.equippedPickup.rigid)
+						if (rcs[i].rigidbody == handyActor.equippedPickup.rigid)
 							continue;
 
-				cflag = true;
+				blockedAbove = true;
 			}
 		}
 
 
-		this.isCrouching = playerData.GetCrouchButton() || cflag;
-		ahh.SetAnimatorBool("isCrouching", this.isCrouching);
+		this.isCrouching = playerData.GetCrouchButton() || blockedAbove;
+		walker.SetAnimatorBool("isCrouching", this.isCrouching);
 		this.actor.SetCrouching(this.isCrouching);
 	}
 
 	private bool IsGrounded()
 	{
-		bool flag = this.actor.IsGrounded();
-		this.ik.UpdateAirState(flag);
-		return flag;
+		bool grounded = this.actor.IsGrounded();
+		this.ik.UpdateAirState(grounded);
+		return grounded;
 	}
 
 	public static bool IsInteractPressing()
@@ -577,22 +577,22 @@ public class Controller_Player : Controller
 			}
 			lastPkInSight = pkInSight;
 			this.pkInRange = true;
-			string ss2 = this.GetInteractButton() + "pick up " + StringMap.getText(pkInSight.name);
+			string interactText = this.GetInteractButton() + "pick up " + StringMap.getText(pkInSight.name);
 			if (pkInSight.tag == "instruction")
-				ss2 = pkInSight.name;
-			ss2 += "\nHOLD: SWAP ";
+				interactText = pkInSight.name;
+			interactText += "\nHOLD: SWAP ";
 
 			if (playerData.isInteractReleased())
 			{
 				PickupBase presspkb = pkInSight;
 				if (presspkb)
 				{
-					Actor_Walker ahh = this.actor as Actor_Walker;
+					Actor_Walker walker = this.actor as Actor_Walker;
 					if (ActorPlayerStub.isOnHubMode)
 					{
 						CurrentSaveData.AddString("LAST_EQUIPPED_ITEM",presspkb.name);
 					}
-					ahh.CollectAndEquipAtOnce(presspkb);
+					walker.CollectAndEquipAtOnce(presspkb);
 				}
 			}
 			else
@@ -600,7 +600,7 @@ public class Controller_Player : Controller
 				if (playerData.isInteractPressing())
 				{
 					chartime += Time.unscaledDeltaTime;
-					ss2 += swapChars[swapindex];
+					interactText += swapChars[swapindex];
 					if (chartime > 0.1f)
 					{
 						swapindex++;
@@ -616,12 +616,12 @@ public class Controller_Player : Controller
 						PickupBase presspkb = pkInSight;
 						if (presspkb)
 						{
-							Actor_Walker ahh = this.actor as Actor_Walker;
+							Actor_Walker walker = this.actor as Actor_Walker;
 							if (ActorPlayerStub.isOnHubMode)
 							{
 								CurrentSaveData.AddString("LAST_EQUIPPED_ITEM", presspkb.name);
 							}
-							ahh.CollectAndEquipAtOnce(presspkb, true);
+							walker.CollectAndEquipAtOnce(presspkb, true);
 						}
 						equipHoldRatio = 0f;
 						pickupButtonReleased = false;
@@ -631,8 +631,8 @@ public class Controller_Player : Controller
 			}
 
 
-			ss2 = ss2.ToUpper();
-			PlayerHUD.instance.ShowInteractText(ss2);
+			interactText = interactText.ToUpper();
+			PlayerHUD.instance.ShowInteractText(interactText);
 		}
 	}
 
@@ -649,8 +649,7 @@ public class Controller_Player : Controller
 		RaycastHit rcinfo;
 		if (Physics.Raycast(vPpoint, this.camera.transform.forward, out rcinfo, this.pickRange, 1 << LayerData.DEFAULT))
 		{
-			Transform rt = rcinfo.transform;
-			CheckPickupTransform(rt);
+			CheckPickupTransform(rcinfo.transform);
 		}
 
 
@@ -701,7 +700,7 @@ public class Controller_Player : Controller
 	{
 		CharacterSetup.ElementCategory category = CharacterSetup.ElementCategory.Firearm;
 		int lastScreenIndex = 0;
-		float ldist = 0.35f;
+		float closestScreenDistance = 0.35f;
 
 		ElementPart selectedEP = null;
 		for (int i = 0; i < (CharacterSetup.instance.elementList[category].elements.Count); i++)
@@ -739,13 +738,13 @@ public class Controller_Player : Controller
 								{
 									if (rcinfo.rigidbody.transform == ep.transform)
 									{
-										float sd = GameCamera.instance.GetScreenPos(ep.transform.position);
-										if (sd < ldist)
+										float screenDistance = GameCamera.instance.GetScreenPos(ep.transform.position);
+										if (screenDistance < closestScreenDistance)
 										{
 
 											selectedEP = ep;
 											lastScreenIndex++;
-											ldist = sd;
+											closestScreenDistance = screenDistance;
 										}
 
 
