@@ -12,21 +12,21 @@ public class CharacterList
 		
 		this.cc = cc;
 		
-		int lenSong = 0;
-		foreach (CharacterSetup.CharacterCategory cc2 in System.Enum.GetValues(typeof(CharacterSetup.CharacterCategory))){
-   lenSong++;
+		int count = 0;
+		foreach (CharacterSetup.CharacterCategory category in System.Enum.GetValues(typeof(CharacterSetup.CharacterCategory))){
+   count++;
 		}
 		
-		enemieGroups = new CharacterSetup.CharacterCategory[lenSong - 1];
+		enemieGroups = new CharacterSetup.CharacterCategory[count - 1];
 		
-		lenSong = 0;
-		foreach (CharacterSetup.CharacterCategory cc2 in System.Enum.GetValues(typeof(CharacterSetup.CharacterCategory)))
+		count = 0;
+		foreach (CharacterSetup.CharacterCategory category in System.Enum.GetValues(typeof(CharacterSetup.CharacterCategory)))
   {
-   if(cc2 == cc)//Skip our own kind
+   if(category == cc)//Skip our own kind
     continue;
 				
-			enemieGroups[lenSong] = cc2;
-				lenSong++;
+			enemieGroups[count] = category;
+				count++;
   }
  }
 

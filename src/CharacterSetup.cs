@@ -191,7 +191,7 @@ public class CharacterSetup
   Vector3 playerPos = player.transform.position;
   
   len = 0;
-  int gg = 0;
+  int count = 0;
 
   foreach (var cc in cl.enemieGroups)
   {
@@ -221,11 +221,11 @@ public class CharacterSetup
     if (!ViewConeTest(player.transform, ctr, viewDistance))
      continue;
 
-    actorsQuery[gg] = character.actor;
-    gg++;
-    len = gg;
+    actorsQuery[count] = character.actor;
+    count++;
+    len = count;
     
-    if (gg >= actorsQuery.Length)
+    if (count >= actorsQuery.Length)
     {
      return actorsQuery;
     }
@@ -249,9 +249,7 @@ public class CharacterSetup
 		
 		float distance = Utils.Dis2d(controllerPos, charPos);
 		
-		float ex = viewDistance;
-		
-  if (distance < ex)
+  if (distance < viewDistance)
   {
 			if(target.elementFlag){
    if (!RaycastViewTest(controller, target, viewDistance))
@@ -273,7 +271,7 @@ public class CharacterSetup
   RaycastHit r;
 
   if (Physics.Raycast(hunter.GetCenterPos(), prey.GetCenterPos() - hunter.GetCenterPos(), out r, viewDistance,
-   (int) LayerData.LayersToIgnoreGeneral()))
+   LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
    {
@@ -291,7 +289,7 @@ public class CharacterSetup
   RaycastHit r;
 
   if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.GetCenterPos() - hunter.actor.GetCenterPos(), out r, viewDistance,
-   (int) LayerData.LayersToIgnoreGeneral()))
+   LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
    {
@@ -309,7 +307,7 @@ public class CharacterSetup
   RaycastHit r;
 
   if (Physics.Raycast(hunter.actor.GetCenterPos(), prey.actor.GetCenterPos() - hunter.actor.GetCenterPos(), out r, viewDistance,
-   (int) LayerData.LayersToIgnoreGeneral()))
+   LayerData.LayersToIgnoreGeneral()))
   {
    if (r.collider.attachedRigidbody != null)
    {
@@ -328,7 +326,7 @@ public class CharacterSetup
 		
 			Vector3 pos = hunter.actor.GetCenterPos();
   if (Physics.Raycast(pos, prey.GetActor().GetCenterPos() - pos, out r, viewDistance,
-   (int) LayerData.DefaultHitableLayers()))
+   LayerData.DefaultHitableLayers()))
   {
    if (r.collider.attachedRigidbody != null)
    {

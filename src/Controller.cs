@@ -17,8 +17,8 @@ public class Controller : MonoBehaviour
 
  public Actor target;
  
- private float lwftimer;
- private float lwfetimer;
+ private float interestCheckTimer;
+ private float elementCheckTimer;
  internal bool isTrappedByJellyfish;
 
  private void Awake() 
@@ -53,11 +53,11 @@ public class Controller : MonoBehaviour
  } 
 
  public virtual bool ListenWatchFeel(){
-    lwftimer -= Time.deltaTime;
-    if(lwftimer > 0f){
+    interestCheckTimer -= Time.deltaTime;
+    if(interestCheckTimer > 0f){
      return false;
     }
-    lwftimer = zl.Utils.Random(0.125f,0.65f);
+    interestCheckTimer = zl.Utils.Random(0.125f,0.65f);
     
     if(characterSystem.LookForInterest(this, out target, viewDistance)){
      return true;
@@ -67,11 +67,11 @@ public class Controller : MonoBehaviour
  }
  
  public virtual bool ListenWatchFeelForElements(){
-    lwfetimer -= Time.deltaTime;
-    if(lwfetimer > 0f){
+    elementCheckTimer -= Time.deltaTime;
+    if(elementCheckTimer > 0f){
      return false;
     }
-    lwfetimer = zl.Utils.Random(0.25f,0.75f);
+    elementCheckTimer = zl.Utils.Random(0.25f,0.75f);
     
     ElementPart e;
     if(characterSystem.LookForElements(this, out e, viewDistance)){
