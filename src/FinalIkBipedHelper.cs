@@ -22,8 +22,8 @@ public class FinalIkBipedHelper : MonoBehaviour
     public Transform aimTransform;
 
     private Vector3 oldMouse;
-    bool teco;
-    float fuk;
+    bool bobRising;
+    float bobProgress;
 
     void Start()
     {
@@ -84,30 +84,30 @@ public class FinalIkBipedHelper : MonoBehaviour
             
             Vector3 weaponStart = onHandsItem.transform.position;
 
-            Vector3 oldFUCK = weaponStart;
+            Vector3 originalPosition = weaponStart;
             Quaternion quatOld = onHandsItem.transform.rotation;
 
-            Vector3 delta2 = (Input.mousePosition - oldMouse);
+            Vector3 mouseDelta = (Input.mousePosition - oldMouse);
             oldMouse = Input.mousePosition;
             float pow = 1f;
             
-            if(teco)
-                weaponStart += Vector3.Lerp(upWeapon * -pow, upWeapon * pow, fuk);
+            if(bobRising)
+                weaponStart += Vector3.Lerp(upWeapon * -pow, upWeapon * pow, bobProgress);
             else
-                weaponStart += Vector3.Lerp(upWeapon * -pow, upWeapon * pow, 1-fuk);
+                weaponStart += Vector3.Lerp(upWeapon * -pow, upWeapon * pow, 1-bobProgress);
 
-            fuk += Time.deltaTime;
-            if(fuk>1)
+            bobProgress += Time.deltaTime;
+            if(bobProgress>1)
             {
-                fuk = 0;
-                teco = !teco;
+                bobProgress = 0;
+                bobRising = !bobRising;
             }
 
             onHandsItem.transform.position = weaponStart;
 
             Vector3 lookHere = onHandsItem.transform.forward;
-            lookHere.x += delta2.x * 0.005f;
-            lookHere.y += delta2.z * 0.005f;
+            lookHere.x += mouseDelta.x * 0.005f;
+            lookHere.y += mouseDelta.z * 0.005f;
 
             onHandsItem.transform.LookAt(weaponStart + lookHere * 16);
 
@@ -119,7 +119,7 @@ public class FinalIkBipedHelper : MonoBehaviour
             Vector3 leftHandPos = leftHandTarget.transform.position;
             Quaternion leftHandRotation = leftHandTarget.transform.rotation;
 
-            onHandsItem.transform.position = oldFUCK;
+            onHandsItem.transform.position = originalPosition;
             onHandsItem.transform.rotation = quatOld;
 
             ik.solver.rightHandEffector.position = rightHandPos;

@@ -22,7 +22,7 @@ public class IK_BipedHelper : MonoBehaviour
     private Vector3 offsetPickupPos;
     private Quaternion leftHandRotationRelative;
     private bool first = true;
-    private Vector3 defIFCK;
+    private Vector3 defaultAimAxis;
     [HideInInspector]
     public bool isWalking;
 
@@ -82,8 +82,8 @@ public class IK_BipedHelper : MonoBehaviour
     private int shoulderLeft;
     private int legLeft;
     private Material currentUnderarmor;
-    private ArmorPiece leg1;
-    private ArmorPiece leg2;
+    private ArmorPiece rightLegArmor;
+    private ArmorPiece rightBootArmor;
     private ArmorPiece shoulderArmor;
     private float timeToAimToPos;
     private Vector3 customAimPos;
@@ -149,8 +149,8 @@ public class IK_BipedHelper : MonoBehaviour
                 armLeft = 0;
                 legLeft = 0;
                 shoulderLeft = 0;
-                leg1 = null;
-                leg2 = null;
+                rightLegArmor = null;
+                rightBootArmor = null;
                 shoulderArmor = null;
                 GetComponent<MeshColorHelper>().DisableRenderers();
                 for (int a = 0; a < GeneralPool.instance.skeletonMesh.Length; a++)
@@ -278,7 +278,7 @@ public class IK_BipedHelper : MonoBehaviour
         aim.solver.target = null;
         if (first)
         {
-            defIFCK = aim.solver.axis;
+            defaultAimAxis = aim.solver.axis;
             first = false;
         }
         if (currentPickup != null && !currentPickup.onPointAimMode)
@@ -337,8 +337,8 @@ public class IK_BipedHelper : MonoBehaviour
             {
                 GameObject newPiece = Instantiate(armorPiece.extraParts[a].gameObject);
                 newPiece.name = armorPiece.extraParts[a].name;
-                ArmorPiece mApce = newPiece.GetComponent<ArmorPiece>();
-                PlaceArmorPart(mApce, isPlayer);
+                ArmorPiece extraPiece = newPiece.GetComponent<ArmorPiece>();
+                PlaceArmorPart(extraPiece, isPlayer);
             }
 
             if (armorPiece.armorPart == ArmorPiece.ArmorPart.arm || armorPiece.armorPart == ArmorPiece.ArmorPart.arm2)
@@ -365,8 +365,8 @@ public class IK_BipedHelper : MonoBehaviour
             Destroy(item.gameObject);
         }
         placedArmorParts.Clear();
-        leg1 = null;
-        leg2 = null;
+        rightLegArmor = null;
+        rightBootArmor = null;
         shoulderArmor = null;
     }
 
@@ -403,10 +403,10 @@ public class IK_BipedHelper : MonoBehaviour
         }
         else if (armorPiece.armorPart == ArmorPiece.ArmorPart.leg)
         {
-            if (legLeft == 0 && leg1 == null)
+            if (legLeft == 0 && rightLegArmor == null)
             {
                 armorPiece.transform.parent = legRightTransform;
-                leg1 = armorPiece;
+                rightLegArmor = armorPiece;
             }
             else
             {
@@ -444,10 +444,10 @@ public class IK_BipedHelper : MonoBehaviour
         }
         else if (armorPiece.armorPart == ArmorPiece.ArmorPart.boot)
         {
-            if (legLeft == 0 && leg2 == null)
+            if (legLeft == 0 && rightBootArmor == null)
             {
                 armorPiece.transform.parent = bootRightTransform;
-                leg2 = armorPiece;
+                rightBootArmor = armorPiece;
             }
             else
             {
@@ -630,20 +630,20 @@ public class IK_BipedHelper : MonoBehaviour
         if (isWalking)
         {
 
-            if (fuk < 0.5f)
+            if (stepPhase < 0.5f)
             {
-                fuk += Time.deltaTime * 6.5f * (fuk * 2 + 0.1f);
+                stepPhase += Time.deltaTime * 6.5f * (stepPhase * 2 + 0.1f);
             }
             else
             {
-                fuk += Time.deltaTime * 6.5f * ((1 - fuk) * 2 + 0.1f);
+                stepPhase += Time.deltaTime * 6.5f * ((1 - stepPhase) * 2 + 0.1f);
             }
-            if (fuk > 1)
+            if (stepPhase > 1)
             {
-                fuk -= 1;
-                fuk = Mathf.Clamp01(fuk);
-                teco = !teco;
-                if (teco)
+                stepPhase -= 1;
+                stepPhase = Mathf.Clamp01(stepPhase);
+                onLeftStep = !onLeftStep;
+                if (onLeftStep)
                 {
                     soundHelper.StepLeft();
                 }
@@ -663,11 +663,11 @@ public class IK_BipedHelper : MonoBehaviour
             Vector3 noMovPos = upVector * 0f;
             Vector3 MovPos = upVector * oscillateMod;
 
-            float ratio = fuk;
+            float ratio = stepPhase;
 
-            if (teco)
+            if (onLeftStep)
             {
-                ratio = 1 - fuk;
+                ratio = 1 - stepPhase;
             }
             if (aimEnabled)
             {
@@ -749,8 +749,8 @@ public class IK_BipedHelper : MonoBehaviour
 
     }
 
-    private bool teco;
-    private float fuk;
+    private bool onLeftStep;
+    private float stepPhase;
 
     private float wx;
     private float wy;
