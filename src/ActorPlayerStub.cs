@@ -886,7 +886,7 @@ public class ActorPlayerStub : Actor_Walker
 
     }
 
-    internal void GetPickupHealth(int v, bool atomicHealth = false)
+    internal void GetPickupHealth(int amount, bool atomicHealth = false)
     {
         if (!atomicHealth && health > 100)
         {
@@ -896,7 +896,7 @@ public class ActorPlayerStub : Actor_Walker
         if (isMainPlayer)
         {
             int difficultyCode = CurrentSaveData.GetInt("Difficulty", 0);
-            float medicalActual = v;
+            float medicalActual = amount;
 
             if (difficultyCode == 0)
             {
@@ -907,20 +907,20 @@ public class ActorPlayerStub : Actor_Walker
                 medicalActual = medicalActual * 0.75f;
             }
 
-            v = Mathf.RoundToInt(medicalActual);
+            amount = Mathf.RoundToInt(medicalActual);
         }
 
 
-        if (v > 0)
+        if (amount > 0)
         {
             CatHud.FlagHeal();
         }
 
-        health += v;
+        health += amount;
 
         if(isMainPlayer)
         {
-            ShowMessage("got " + v + " hp");
+            ShowMessage("got " + amount + " hp");
         }
 
         if (atomicHealth)

@@ -26,10 +26,10 @@ public class DropItemOnDeath : MonoBehaviour
 				if (dropPool.Length > 0)
 				{
 					int choice = zl.Utils.Random(0, dropPool.Length);
-					int trueNUm = zl.Utils.Random(1, numDrops + 1);
-					for (int i = 0; i < trueNUm; i++)
+					int dropCount = zl.Utils.Random(1, numDrops + 1);
+					for (int i = 0; i < dropCount; i++)
 					{
-						GameObject go = Instantiate(dropPool[choice], transform.position + Vector3.up, transform.rotation, transform.parent) as GameObject;
+						Instantiate(dropPool[choice], transform.position + Vector3.up, transform.rotation, transform.parent);
 					}
 				}
 			}

@@ -41,9 +41,9 @@ public class FaceExpressions : MonoBehaviour
 
     void ChangeMaterial(Material mat)
     {
-        var getm = rend.materials;
-        getm[0] = mat;
-        rend.materials = getm;
+        var materials = rend.materials;
+        materials[0] = mat;
+        rend.materials = materials;
     }
 
     void OnDeath()

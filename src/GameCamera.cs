@@ -230,10 +230,10 @@ public class GameCamera : MonoBehaviour
         if (distFromMe < 20)
             instance.InitScreenShake((20 - distFromMe)/20 * maxDamage * 0.025f);
     }
-    public void InitScreenShake(float v)
+    public void InitScreenShake(float amount)
     {
-        if (v > screenShakeLeft)
-            screenShakeLeft = v;
+        if (amount > screenShakeLeft)
+            screenShakeLeft = amount;
     }    
 
     internal static void ShowDamageDirection(float dmg, Vector3 contactPoint, ActorPlayerStub actorPlayerStub, Actor attacker)
@@ -242,11 +242,11 @@ public class GameCamera : MonoBehaviour
 
     internal float GetScreenPos(Vector3 position)
     {
-        Vector3 viewportPos = camera.WorldToScreenPoint(position);
+        Vector3 screenPoint = camera.WorldToScreenPoint(position);
         Vector2 screenPos;
         screenPos = new Vector2();
-        screenPos.x = viewportPos.x / camera.pixelWidth;
-        screenPos.y = viewportPos.y / camera.pixelHeight;        
+        screenPos.x = screenPoint.x / camera.pixelWidth;
+        screenPos.y = screenPoint.y / camera.pixelHeight;        
 
         screenPos.x -= 0.5f;
         screenPos.y -= 0.5f;

@@ -165,16 +165,16 @@ public class MainPlayer : MonoBehaviour
 
     }
 
-    internal static void RegisterQuake(float v, Vector3 position)
+    internal static void RegisterQuake(float strength, Vector3 position)
     {
-        // Within 10 units the shake scales inversely with distance: 5 / dist gives 2.5 times v at
-        // 2 units, v at 5 and about 0.56 v at 9. Quakes farther away do nothing.
+        // Within 10 units the shake scales inversely with distance: 5 / dist gives 2.5 times strength at
+        // 2 units, strength at 5 and about 0.56 strength at 9. Quakes farther away do nothing.
         float dist = (instance.transform.position - position).magnitude;
 
         if (dist < 10)
         {
             dist = 5 / dist;       
-            GameCamera.instance.InitScreenShake(dist*v);
+            GameCamera.instance.InitScreenShake(dist*strength);
         }
 
     }

@@ -31,9 +31,9 @@ public class SLizaSystem : MonoBehaviour
         GameObject specialDev = GameObject.Instantiate(specialWeapon);
      
         specialDev.transform.parent = transform; specialDev.name = specialWeapon.name;
-        PickupBase loqua = specialDev.GetComponent<PickupBase>();
+        PickupBase specialPickup = specialDev.GetComponent<PickupBase>();
 
-        MainPlayer.instance.actor.ForcePickupAt(loqua,10);
+        MainPlayer.instance.actor.ForcePickupAt(specialPickup,10);
         GetComponent<Controller_Player>().enabled = false;
         CutsceneSystem.PlayTransformCutscene();
         GameCamera.instance.gameObject.SetActive(false);
@@ -76,13 +76,13 @@ public class SLizaSystem : MonoBehaviour
         GetComponent<Controller_Player>().ResetKickDamage();
         // The selected index is read before the inventory shrinks. An index of 10 or above is the
         // special weapon slot, so the weapon held before the transform is equipped again.
-        int actual = MainPlayer.instance.actor.GetSelectedIndex();
+        int selectedIndex = MainPlayer.instance.actor.GetSelectedIndex();
         if(!MainPlayer.IsOnHubMode())
         {
             MainPlayer.instance.actor.ChangeInventorySize(10);
         }
         
-        if (actual >= 10)
+        if (selectedIndex >= 10)
         {
             MainPlayer.instance.actor.EquipPickupByIndex(lastSelectedWeapon);
         }

@@ -64,17 +64,15 @@ public class SoundHelperForBipeds : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 down = Vector3.down;
-		Vector3 position = transform.position;
 		// Casts 0.75 units down from the foot; RaycastAll returns hits in no guaranteed order.
-		RaycastHit[] array = Physics.RaycastAll(new Ray(position, down), 0.75f, LayerData.LayersToIgnoreGeneral());
-		for (int i = 0; i < array.Length; i++)
+		RaycastHit[] hits = Physics.RaycastAll(new Ray(transform.position, Vector3.down), 0.75f, LayerData.LayersToIgnoreGeneral());
+		for (int i = 0; i < hits.Length; i++)
 		{
-			lastCollision = array[i].transform;
-			if ((bool)array[i].rigidbody)
+			lastCollision = hits[i].transform;
+			if (hits[i].rigidbody)
 			{
 				// Skips the actor's own body and its held pickup so they never count as ground.
-				if (array[i].rigidbody != actor.rigid && (!actor.equippedPickup || !(array[i].rigidbody == actor.equippedPickup.rigid)))
+				if (hits[i].rigidbody != actor.rigid && (!actor.equippedPickup || !(hits[i].rigidbody == actor.equippedPickup.rigid)))
 				{
 					return true;
 				}

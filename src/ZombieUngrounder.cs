@@ -10,12 +10,12 @@ public class ZombieUngrounder : MonoBehaviour
         actor.enabled = false;
     }
 
-    private float pi;
+    private float dustTimer;
 
     void Update() {
-        pi -= Time.deltaTime;
-        if (pi < 0) {
-            pi = 0.07f;
+        dustTimer -= Time.deltaTime;
+        if (dustTimer < 0) {
+            dustTimer = 0.07f;
             PoolManager.CreateElementalAt(transform.position + Utils.RandomVec3(0.2f) + Vector3.up * 0.25f, PoolManager.ElementType.Concrete);
         }
     }
