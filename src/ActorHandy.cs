@@ -6,7 +6,7 @@ using zl;
 
 public class ActorHandy : ActorCCB
 {
-    private StackSlot[] collectedPickups = new StackSlot[10];
+    private StackSlot[] collectedPickups = new StackSlot[maxLegalInventory];
     public PickupBase equippedPickup;
     internal int pickupIndex;
     public float credits = 10;

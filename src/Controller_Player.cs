@@ -356,26 +356,26 @@ public class Controller_Player : Controller
 								continue;
 
 						GameCamera.instance.TempShootShake2();
-						Actor rchact = kickHits[i].rigidbody.gameObject.GetComponent<Actor>();
-						if (rchact && rchact.gameObject != this.gameObject)
+						Actor hitActor = kickHits[i].rigidbody.gameObject.GetComponent<Actor>();
+						if (hitActor && hitActor.gameObject != this.gameObject)
 						{
-							rchact.ApplyFixedDamage(this.kickDamage, ik.GetKickFootPos(), actor);
+							hitActor.ApplyFixedDamage(this.kickDamage, ik.GetKickFootPos(), actor);
 
 							Vector3 forceV = Vector3.zero;
 							Vector3 tgt = ldir;
-							if (rchact.health < 0)
+							if (hitActor.health < 0)
 							{
 								// Killed by player kick
-								if (rchact.controller != null)
+								if (hitActor.controller != null)
 								{
-									if (rchact.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
+									if (hitActor.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
 									{
 										wasKillHit = true;
 									}
 								}
 							}
 							forceV += ((tgt.normalized * 7.5f) + (Vector3.up) * 0.5f) * kickPushRatio;
-							rchact.AddDirectionForce(forceV);
+							hitActor.AddDirectionForce(forceV);
 							wasHit = true;
 						}
 						else
@@ -390,17 +390,17 @@ public class Controller_Player : Controller
 					else
 					{
 						GameCamera.instance.TempShootShake2();
-						Actor rchact = kickHits[i].transform.gameObject.GetComponent<Actor>();
-						if (rchact)
-							if (rchact.gameObject != this.gameObject)
+						Actor hitActor = kickHits[i].transform.gameObject.GetComponent<Actor>();
+						if (hitActor)
+							if (hitActor.gameObject != this.gameObject)
 							{
-								rchact.ApplyFixedDamage(this.kickDamage, ik.GetKickFootPos(), actor);
-								if (rchact.health < 0)
+								hitActor.ApplyFixedDamage(this.kickDamage, ik.GetKickFootPos(), actor);
+								if (hitActor.health < 0)
 								{
 									// Killed by player kick
-									if (rchact.controller != null)
+									if (hitActor.controller != null)
 									{
-										if (rchact.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
+										if (hitActor.controller.characterCategory != CharacterSetup.CharacterCategory.Pickup)
 										{
 											wasKillHit = true;
 										}

@@ -752,15 +752,15 @@ public class IK_BipedHelper : MonoBehaviour
     private bool onLeftStep;
     private float stepPhase;
 
-    private float wx;
-    private float wy;
+    private float smoothedMoveX;
+    private float smoothedMoveY;
     private Vector2 lastAimDelta;
     private Vector2 lerpAimDelta;
 
     internal void SetMovementDelta(float xInput, float yInput)
     {
-        wx = Mathf.Lerp(wx, xInput, Time.deltaTime * 2f);
-        wy = Mathf.Lerp(wy, yInput, Time.deltaTime * 2f);
+        smoothedMoveX = Mathf.Lerp(smoothedMoveX, xInput, Time.deltaTime * 2f);
+        smoothedMoveY = Mathf.Lerp(smoothedMoveY, yInput, Time.deltaTime * 2f);
         SetAnimatorFloat("moveX", xInput);
         SetAnimatorFloat("moveY", yInput);
         isWalking = (xInput != 0) || (yInput != 0);
