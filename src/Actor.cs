@@ -87,7 +87,7 @@ public class Actor : ObjectZL {
 		this.transform.position = p;
 	}
 
-	public virtual void GetCommandFire(int v, bool c) {
+	public virtual void GetCommandFire(int trigger, bool pressed) {
 	}
 
 	public Vector3 GetDirectionForce() {

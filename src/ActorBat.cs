@@ -62,7 +62,7 @@ public class ActorBat : Actor
         }
     }
 
-    public override void GetCommandFire(int v, bool c)
+    public override void GetCommandFire(int trigger, bool pressed)
     {
         if (!IsAlive() || onAttackState)
             return;

@@ -80,7 +80,7 @@ public class ActorJellyfish : ActorCCB
         }
     }
 
-    public override void GetCommandFire(int v, bool c)
+    public override void GetCommandFire(int trigger, bool pressed)
     {
         if (!IsAlive() || onAttackState)
             return;

@@ -74,7 +74,7 @@ public class ActorMecha : ActorHandy
         base.UpdateActor();
     }
 
-    public override void GetCommandFire(int v, bool c)
+    public override void GetCommandFire(int trigger, bool pressed)
     {
         if (!IsAlive())
             return;
@@ -85,12 +85,12 @@ public class ActorMecha : ActorHandy
         for (int j = 0; j < mainRockets.Length; j++)
         {
             if (mainRockets[j] != null)
-                mainRockets[j].GetCommandFire(0, (c && v == 0));
+                mainRockets[j].GetCommandFire(0, (pressed && trigger == 0));
         }
         for (int j = 0; j < handRockets.Length; j++)
         {
             if (handRockets[j] != null)
-                handRockets[j].GetCommandFire(0, (c && v == 1));
+                handRockets[j].GetCommandFire(0, (pressed && trigger == 1));
         }
     }
 

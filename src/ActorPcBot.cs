@@ -33,13 +33,13 @@ public class ActorPcBot : ActorHandy
         Destroy(destroyiedHull,10);
     }
 
-    public override void GetCommandFire(int v, bool c) {
+    public override void GetCommandFire(int trigger, bool pressed) {
         if (equipTimer > 0) {
-            c = false;
+            pressed = false;
         }
         if (equippedPickup != null) {
             equippedPickup.SetAimRatio(aimRatio);
-            equippedPickup.GetCommandFire(v, c);
+            equippedPickup.GetCommandFire(trigger, pressed);
         }
     }
 

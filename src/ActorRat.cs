@@ -105,7 +105,7 @@ public class ActorRat : ActorCCB
         onJump = false;
     }
 
-    public override void GetCommandFire(int v, bool c)
+    public override void GetCommandFire(int trigger, bool pressed)
     {
         if (!IsAlive() || onAttackState)
         {

@@ -62,7 +62,7 @@ public class ActorRatOld : Actor
         return base.ApplyDamage(damage, isArmorPiercing);
     }
 
-    public override void GetCommandFire(int v, bool c) {
+    public override void GetCommandFire(int trigger, bool pressed) {
         if (!IsAlive() || onAttackState) return;
         base.SetActorByControl(0, 0);
         rigid.velocity = transform.forward * 12 + transform.up * 5;

@@ -330,20 +330,20 @@ public class Actor_Walker : ActorHandy {
 		return Mathf.Clamp(angle, min, max);
 	}
 
-	public override void GetCommandFire(int v, bool c) {
+	public override void GetCommandFire(int trigger, bool pressed) {
 
 		// While an equip is in progress the fire command is forced to released, so a weapon cannot
 		// fire in the middle of a swap.
 		if (equipTimer > 0) {
-			c = false;
+			pressed = false;
 		}
 		if (equippedPickup != null) {
 			equippedPickup.SetAimRatio(aimRatio);
-            equippedPickup.GetCommandFire(v, c);
+            equippedPickup.GetCommandFire(trigger, pressed);
 
             // For the main player, pressing the primary fire with a weapon that cannot be used
             // switches weapons automatically.
-            if (isMainPlayer && c && v == 0) {
+            if (isMainPlayer && pressed && trigger == 0) {
                 // out of ammo and still shoot
                 if (equippedPickup != null && equippedPickup.UnableToBeUsed(this)) {
                     WeaponAutoSwitch();

@@ -47,9 +47,9 @@ public class FirearmComponent : MonoBehaviour
     }
 
 
-    public virtual void GetCommandFire(int v, bool c)
+    public virtual void GetCommandFire(int trigger, bool pressed)
     {
-        trigger1IsOn = c;
+        trigger1IsOn = pressed;
     }
 
     public void SetTargetOverride(Vector3 targetPos)

@@ -7,9 +7,9 @@ public class PK_DvdDisc : PickupBase {
     public GameObject programToInstall;
     public GameObject programToInstallAltToMature;
 
-    public override void GetCommandFire(int v, bool b) {
-        if (v == 0) {
-            trigger1IsOn = b;
+    public override void GetCommandFire(int trigger, bool pressed) {
+        if (trigger == 0) {
+            trigger1IsOn = pressed;
         }
     }
 

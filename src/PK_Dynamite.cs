@@ -158,17 +158,17 @@ public class PK_Dynamite : PickupBase {
         }
     }
 
-    public override void GetCommandFire(int v, bool b) {
-        if (v == 0) {
-            trigger1IsOn = b;
+    public override void GetCommandFire(int trigger, bool pressed) {
+        if (trigger == 0) {
+            trigger1IsOn = pressed;
         }
-        if (v == 0 && wireSect.IsLit() && !b) {
+        if (trigger == 0 && wireSect.IsLit() && !pressed) {
             ThrowIt();
         }
-        else if (v == 0 && wireSect.IsLit() && b) {
+        else if (trigger == 0 && wireSect.IsLit() && pressed) {
             throwStrength += Time.deltaTime * 2;
         }
-        if (v == 1 && b) {
+        if (trigger == 1 && pressed) {
             FireNow();
             ThrowIt(false);
         }

@@ -7,12 +7,12 @@ public class PK_Magazine : PickupBase{
 
     public Animator[] animatorPages;
     private int currentPage;
-    public override void GetCommandFire(int v, bool b) {
-        if (v == 0) {
-            trigger1IsOn = b;
+    public override void GetCommandFire(int trigger, bool pressed) {
+        if (trigger == 0) {
+            trigger1IsOn = pressed;
         }
-        if (v == 1) {
-            trigger2IsOn = b;
+        if (trigger == 1) {
+            trigger2IsOn = pressed;
         }
     }
 

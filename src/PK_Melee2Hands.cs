@@ -199,11 +199,11 @@ public class PK_Melee2Hands : PickupBase
     /// <summary>
     /// Only channel 0 drives this weapon; other channels are ignored.
     /// </summary>
-    public override void GetCommandFire(int v, bool b)
+    public override void GetCommandFire(int trigger, bool pressed)
     {
-        if (v == 0)
+        if (trigger == 0)
         {
-            trigger1IsOn = b;
+            trigger1IsOn = pressed;
         }
     }
 

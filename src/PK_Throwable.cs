@@ -37,14 +37,14 @@ public class PK_Throwable : PickupBase {
         markToDrop = false;
     }
 
-    public override void GetCommandFire(int v, bool b) {
-        if (v == 0) {
-            trigger1IsOn = b;
+    public override void GetCommandFire(int trigger, bool pressed) {
+        if (trigger == 0) {
+            trigger1IsOn = pressed;
         }
-        if (v == 0 && markToDrop && b) {
+        if (trigger == 0 && markToDrop && pressed) {
             ThrowIt(true);
         }
-        if (v == 1 && b) {
+        if (trigger == 1 && pressed) {
             ThrowIt(false);
         }
     }

@@ -434,16 +434,16 @@ public class PickupRifle : PickupBase {
         SoundManager.PlaySoundAt(audioClip, transform.position);
     }
 	
-	public override void GetCommandFire(int v, bool c)
+	public override void GetCommandFire(int trigger, bool pressed)
 	{
-		if (v == 0) {
-			trigger1IsOn = c;
+		if (trigger == 0) {
+			trigger1IsOn = pressed;
 		} else {
-			trigger2IsOn = c;
+			trigger2IsOn = pressed;
            
             foreach (var f in firearmComponent)
             {
-                f.GetCommandFire(v, c);
+                f.GetCommandFire(trigger, pressed);
             }
 		}
 	}
