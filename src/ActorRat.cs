@@ -21,9 +21,9 @@ public class ActorRat : ActorCCB
             ragdollHelper.EnableRagdoll(false);
     }
 
-    internal void SetAnimatorFloat(string v, float f)
+    internal void SetAnimatorFloat(string parameter, float value)
     {
-        animator.SetFloat(v, f);
+        animator.SetFloat(parameter, value);
     }
 
     public override void SetActorByControl(float xInput, float yInput)

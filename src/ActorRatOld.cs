@@ -14,9 +14,9 @@ public class ActorRatOld : Actor
             ragdollHelper.EnableRagdoll(false, null, Vector3.zero, Vector3.zero);
         }
     }
-    internal void SetAnimatorFloat(string v, float f)
+    internal void SetAnimatorFloat(string parameter, float value)
     {
-        animator.SetFloat(v, f);
+        animator.SetFloat(parameter, value);
     }
 
     public override void SetActorByControl(float xInput, float yInput) {

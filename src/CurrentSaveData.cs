@@ -33,9 +33,9 @@ public class CurrentSaveData
         currentData.AddString(attribute, value.ToString() ?? "");
     }
 
-    internal static void AddInt(string key, int v)
+    internal static void AddInt(string key, int value)
     {
-        currentData.AddInt(key,v);
+        currentData.AddInt(key,value);
     }
 
     public static void AddString(string attribute, string value)
@@ -48,9 +48,9 @@ public class CurrentSaveData
         return currentData.GetString(attribute, standardValue);
     }
 
-    internal static int GetInt(string key, int v = 0)
+    internal static int GetInt(string key, int standardValue = 0)
     {
-        return currentData.GetInt(key, v);
+        return currentData.GetInt(key, standardValue);
     }
 
     internal static void AddVector3(string key, Vector3 v3)

@@ -771,9 +771,9 @@ public class IK_BipedHelper : MonoBehaviour
         lastAimDelta.y = yInput;
     }
 
-    internal void SetAnimatorFloat(string v, float f)
+    internal void SetAnimatorFloat(string parameter, float value)
     {
-        animator.SetFloat(v, f);
+        animator.SetFloat(parameter, value);
     }
 
 

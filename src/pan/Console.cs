@@ -97,14 +97,14 @@ namespace pan
             FocusOnInputField();
         }
 
-        internal static void Print(string v)
+        internal static void Print(string text)
         {
             if(instance == null)
             {
-                Debug.Log("Console: "+v);
+                Debug.Log("Console: "+text);
                 return;
             }
-            instance.print(v);
+            instance.print(text);
         }
 
         public void print(string text)
