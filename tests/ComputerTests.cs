@@ -195,8 +195,9 @@ public class ComputerTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    /// <summary>The messenger: a browser tab listing the threads from a hidden row template, and the chat window it opens.</summary>
-    static ZL_Messager_Browser AddMessenger(ZL_OS os)
+    /// <summary>The messenger: a browser tab listing the threads from a hidden row template, and the chat window it opens;
+    /// the computer is then powered on and the messenger opened from its desktop.</summary>
+    static ZL_Messager_Browser OpenMessenger(ZL_OS os)
     {
         var browser = AddTab<ZL_Messager_Browser>(os, "Messages");
         var row = Ui("Row", browser.gameObject, false);
@@ -217,6 +218,12 @@ public class ComputerTests : GameTest
         bubble.faceIconsMap = new Sprite[0];
         chat.merdaRef = bubble.gameObject;
         browser.chatWindow = chat;
+        var trigger = Power(os);
+        Engine.Step();
+
+        trigger.PressIt();
+        PressInWindow(KeyCode.Return);
+        Assert.Equal("Messages", os.addressText.text);
         return browser;
     }
 
@@ -230,13 +237,7 @@ public class ComputerTests : GameTest
         CurrentSaveData.AddVector3(key, Vector3.zero);
         BuildHouse(intro, Chat("Locked", "Not yet."));
         var os = NewComputer();
-        var browser = AddMessenger(os);
-        var trigger = Power(os);
-        Engine.Step();
-
-        trigger.PressIt();
-        PressInWindow(KeyCode.Return);
-        Assert.Equal("Messages", os.addressText.text);
+        var browser = OpenMessenger(os);
         Assert.Equal(new[] { "(new) Intro" }, browser.currentButtons.Select(b => b.GetComponentInChildren<Text>().text));
 
         PressInWindow(KeyCode.Return);
@@ -260,13 +261,7 @@ public class ComputerTests : GameTest
         BuildPlayer();
         BuildHouse(Chat("Locked", "Not yet."));
         var os = NewComputer();
-        var browser = AddMessenger(os);
-        var trigger = Power(os);
-        Engine.Step();
-
-        trigger.PressIt();
-        PressInWindow(KeyCode.Return);
-        Assert.Equal("Messages", os.addressText.text);
+        var browser = OpenMessenger(os);
         Assert.Empty(browser.currentButtons);
         PressInWindow(KeyCode.Return);
         Assert.Equal("Messages", os.addressText.text);
